@@ -597,7 +597,7 @@ namespace ScaryHouse
             {
                 // A red copy is drawn first, jittered by -5..5 pixels horizontally and -3..3
                 // vertically each frame. The steady white copy is then drawn over it.
-                spriteBatch.DrawString(loadingFont, bestPlayedMessage[c], bestPlayedMessagePosition[c] + new Vector2(random.Next(-5, 6), random.Next(-3, 4)), new Color(bestPlayedColor.R, 0, 0, bestPlayedColor.A));
+                spriteBatch.DrawString(loadingFont, bestPlayedMessage[c], bestPlayedMessagePosition[c] + new Vector2(random.Next(-5, 6), random.Next(-3, 4)), new Color((int)bestPlayedColor.R, 0, 0, (int)bestPlayedColor.A));
                 spriteBatch.DrawString(loadingFont, bestPlayedMessage[c], bestPlayedMessagePosition[c], bestPlayedColor);
             }
             spriteBatch.DrawString(loadingFont, loading, loadingVect, loadingColor);

@@ -793,7 +793,7 @@ namespace ScaryHouse
                     // drawn under the steady text, so the goal message shakes.
                     Game1.spriteBatch.DrawString(Game1.title.menuFont, currentGoalString[c],
                         currentGoalPosition[c] + new Vector2(Game1.random.Next(-5, 6), Game1.random.Next(-3, 4)),
-                        new Color(currentGoalColor.R, 0, 0, currentGoalColor.A));
+                        new Color((int)currentGoalColor.R, 0, 0, (int)currentGoalColor.A));
                     Game1.spriteBatch.DrawString(Game1.title.menuFont, currentGoalString[c], currentGoalPosition[c], currentGoalColor);
                     }
                 Game1.spriteBatch.End();

@@ -254,7 +254,7 @@ namespace ScaryHouse {
                 case State.hiddenInSight:
                     // The shadow-map pass culls against the torch frustum, and every other
                     // technique culls against the camera frustum.
-                    if(boundingSphere.Intersects(technique == "ShadowMap" ? Game1.gameplay.camera.torchFrustrum : Game1.gameplay.camera.cameraFrustrum)) {
+                    if((technique == "ShadowMap" ? Game1.gameplay.camera.torchFrustrum : Game1.gameplay.camera.cameraFrustrum).Intersects(boundingSphere)) {
                         for(int c = 0; c < models[lockIndex].Meshes.Count(); c++) {
                             for(int f = 0; f < models[lockIndex].Meshes[c].Effects.Count(); f++) {
                                 // The technique and every parameter named here must exist in the
@@ -309,7 +309,7 @@ namespace ScaryHouse {
                 case State.inactive:
                     break;
                 case State.hiddenInSight:
-                    if(boundingSphere.Intersects(Game1.gameplay.camera.cameraFrustrum)) {
+                    if(Game1.gameplay.camera.cameraFrustrum.Intersects(boundingSphere)) {
                         foreach(ModelMesh mesh in models[lockIndex].Meshes) {
                             foreach(BasicEffect effect in mesh.Effects) {
                                 effect.EnableDefaultLighting();

@@ -15,8 +15,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using XnaAux;
-using TimeRuler = TimeRulerLibrary.TimeRuler;
 
 #endregion
 

@@ -1,11 +1,9 @@
-using XNAAux;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.GamerServices;
-using TimeRulerLibrary;
 
 namespace ScaryHouse
 {
