@@ -1,5 +1,7 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using Microsoft.Xna.Framework;
@@ -7,8 +9,45 @@ using Microsoft.Xna.Framework.Input;
 
 namespace ScaryHouse.Tests
 {
+    // A MonoGame process runs one game only (a second one in the same process crashes), and the game
+    // keeps its state in statics: so a test that runs a game runs its body in a child process of its
+    // own, `dotnet ScaryHouse.Tests.dll <class> <method>`, which calls the same test method again.
+    public static class Child
+    {
+        const string Marker = "SCARYHOUSE_TEST_CHILD";
+        public static bool InChild => Environment.GetEnvironmentVariable(Marker) != null;
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static void Run(Action body)
+        {
+            if (InChild) { body(); return; }
+            MethodBase test = new StackFrame(1).GetMethod();
+            var info = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet") {
+                RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = AppContext.BaseDirectory };
+            info.ArgumentList.Add(typeof(Child).Assembly.Location);
+            info.ArgumentList.Add(test.DeclaringType.FullName);
+            info.ArgumentList.Add(test.Name);
+            info.Environment[Marker] = "1";
+            using (Process p = Process.Start(info)) {
+                var err = p.StandardError.ReadToEndAsync();
+                string output = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                if (p.ExitCode != 0) throw new Exception("the test's game process failed (" + p.ExitCode + "):\n" + output + err.Result);
+            }
+        }
+
+        // The child's entry point: runs one test method.
+        public static int Main(string[] args)
+        {
+            Type type = typeof(Child).Assembly.GetType(args[0]);
+            try { type.GetMethod(args[1]).Invoke(Activator.CreateInstance(type), null); return 0; }
+            catch (TargetInvocationException e) { Console.WriteLine(e.InnerException); return 1; }
+        }
+    }
+
     // A MonoGame game run headless (SDL_VIDEODRIVER=offscreen) for a test; `frame` runs on every
-    // Update, inside Game.Run, until it returns false.
+    // Update, inside Game.Run, until it returns false. Only inside Child.Run:
+    //   [Fact] public void Something() => Child.Run(() => { HeadlessGame.Run(...); Assert...; });
     public sealed class HeadlessGame : Game
     {
         public readonly GraphicsDeviceManager Graphics;
@@ -33,6 +72,7 @@ namespace ScaryHouse.Tests
 
         public static void Run(Func<HeadlessGame, GameTime, bool> frame)
         {
+            if (!Child.InChild) throw new InvalidOperationException("Wrap the whole test body in Child.Run(() => { ... }).");
             using (var game = new HeadlessGame(frame)) {
                 game.Run();
                 if (game.error != null) ExceptionDispatchInfo.Capture(game.error).Throw();
