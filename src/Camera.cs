@@ -815,7 +815,7 @@ namespace ScaryHouse
             //Key Collection
             for (int i = 0; i < Game1.gameplay.keys.keys.Length; i++)
             {
-                if (Game1.gameplay.keys.keys[i].state == Key.State.onGround && 
+                if (Game1.gameplay.keys.keys[i].state == Key.State.hiddenInSight && 
                     Vector3.Distance(position, Game1.gameplay.keys.keys[i].position) < 150.0f &&
                     inSight(Game1.gameplay.keys.keys[i].position))
                 {

@@ -21,6 +21,19 @@ namespace ScaryHouse
 
         public static Vector3 windowDimensions = new Vector3(metre, 120, 5);
         public static Vector3 shelfD = new Vector3(metre, 5, 50);
+        /// <summary>
+        /// Kitchen cabinets: 100 wide and 50 deep (RoomDecorVertex.addKitchenCabinet), one per
+        /// wall_1m of counter.
+        /// </summary>
+        public const int cabW = metre;
+        public const int cabD = metre / 2;
+        public const int wall_1m = metre;
+        public const float PIOVER2 = MathHelper.PiOver2;
+
+        public static float degreeToRadian(float degrees)
+        {
+            return MathHelper.ToRadians(degrees);
+        }
 
         public const int roomHeightStandard = 3 * metre;
         public const int doorWidth = metre + 0;

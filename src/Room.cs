@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 
 
 
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content;
 
 using Microsoft.Xna.Framework.Graphics;
 
@@ -12,6 +14,124 @@ namespace ScaryHouse
 {
     public partial class Room
     {
+        #region Core
+        public int floor;
+        public int index;
+        public Vector3 dimensions;
+        public Vector3 centre;
+        public Type type;
+        /// <summary>The floor plan in world units (X and Z), used to find which room a point is in.</summary>
+        public Rectangle boundingRect;
+        public BoundingBox boundingBox;
+
+        /// <summary>
+        /// Per wall (0 north/-Z, 1 east/+X, 2 south/+Z, 3 west/-X): the first and second door, the
+        /// room behind each (-1 for none), their centres and whether they are there. Walls 2 and 3
+        /// get the neighbour's Door objects from House.indexRooms.
+        /// </summary>
+        public Door[] doors = new Door[4];
+        public Door[] doors2 = new Door[4];
+        public int[] adjacentIndex = new int[4];
+        public int[] adjacentIndex2 = new int[4];
+        public Vector3[] doorCentre = new Vector3[4];
+        public Vector3[] door2Centre = new Vector3[4];
+        public bool[] door1Present = new bool[4];
+        public bool[] door2Present = new bool[4];
+        public int doorCount;
+        int misc;
+        bool northDoor, eastDoor, hasExit;
+
+        public List<RoomDecorModel> roomDecorModel = new List<RoomDecorModel>();
+        RoomDecorVertex roomDecorVertex = new RoomDecorVertex();
+
+        static BasicEffect effect;
+
+        /// <summary>Triangle counts: 0 ceiling, 1 floor, 2 to 5 the walls 0 to 3.</summary>
+        int[] surfacePrimitives = new int[6];
+        byte ceilingIndex, floorIndex, wallIndex, doorFrameIndex;
+
+        VertexPositionNormalTexture[] ceilingVertices, floorVertices, wallVertices, doorFrameVertices;
+        VertexPositionNormalTexture[] northWallVertices, eastWallVertices, southWallVertices, westWallVertices;
+        VertexPositionNormalTexture[] northDoorFrameVertices, eastDoorFrameVertices, southDoorFrameVertices, westDoorFrameVertices;
+        VertexPositionNormalTexture[] tempWallVertices, tempDoorFrameVertices;
+
+        /// <summary>
+        /// doorPositions holds a world coordinate along each wall, 0 for no door: slots 0 to 3 the
+        /// first door of walls 0 to 3, and (main halls, 8 slots) slots 4 to 7 a second door, right
+        /// of the first seen from inside. The walls are built north, east, south, west; the main
+        /// halls rebuild some surfaces in decorateRoom.
+        /// </summary>
+        public Room(int floor, int index, Vector3 dimensions, Vector3 centre, float[] doorPositions)
+        {
+            this.floor = floor;
+            this.index = index;
+            this.dimensions = dimensions;
+            this.centre = centre;
+            boundingRect = new Rectangle((int)(centre.X - dimensions.X * 0.5f), (int)(centre.Z - dimensions.Z * 0.5f), (int)dimensions.X, (int)dimensions.Z);
+            boundingBox = new BoundingBox(centre - dimensions * 0.5f, centre + dimensions * 0.5f);
+            doorFrameIndex = (byte)floor;
+
+            for (int i = 0; i < 4; i++)
+            {
+                doors[i] = new Door();
+                doors2[i] = new Door();
+            }
+
+            createCeiling();
+            createFloor();
+            for (byte wall = 0; wall < 4; wall++)
+            {
+                float door1 = doorPositions[wall];
+                float door2 = doorPositions.Length > wall + 4 ? doorPositions[wall + 4] : 0;
+                if (door1 > 0 && door2 > 0) createWallWith2Doors(wall, door1, door2);
+                else if (door1 > 0 || door2 > 0) createWallWithDoor(wall, Math.Max(door1, door2));
+                else createWall(wall);
+            }
+        }
+
+        /// <summary>A flat ceiling 1 unit below the top, like the walls' tops.</summary>
+        private void createCeiling()
+        {
+            surfacePrimitives[0] = 2;
+            float y = centre.Y + dimensions.Y * 0.5f - 1;
+            float left = centre.X - dimensions.X * 0.5f, right = centre.X + dimensions.X * 0.5f;
+            float back = centre.Z - dimensions.Z * 0.5f, front = centre.Z + dimensions.Z * 0.5f;
+            Vector2 uvFront = new Vector2(0, dimensions.Z / dimensions.Y), uvRight = new Vector2(dimensions.X / dimensions.Y, 0);
+            ceilingVertices = new VertexPositionNormalTexture[]
+            {
+                new VertexPositionNormalTexture(new Vector3(left, y, back), Vector3.Down, Vector2.Zero),
+                new VertexPositionNormalTexture(new Vector3(left, y, front), Vector3.Down, uvFront),
+                new VertexPositionNormalTexture(new Vector3(right, y, back), Vector3.Down, uvRight),
+                new VertexPositionNormalTexture(new Vector3(right, y, back), Vector3.Down, uvRight),
+                new VertexPositionNormalTexture(new Vector3(left, y, front), Vector3.Down, uvFront),
+                new VertexPositionNormalTexture(new Vector3(right, y, front), Vector3.Down, uvFront + uvRight),
+            };
+        }
+
+        public static void loadContent(ContentManager Content)
+        {
+            ceilingTextures[0] = Content.Load<Texture2D>("ceiling1");
+            for (int i = 0; i < floorTextures.Length; i++) floorTextures[i] = Content.Load<Texture2D>("floor" + (i + 1));
+            for (int i = 0; i < wallTextures.Length; i++) wallTextures[i] = Content.Load<Texture2D>("wall" + (i + 1));
+            for (int i = 0; i < doorFrames.Length; i++) doorFrames[i] = Content.Load<Texture2D>("doorFrame" + (i + 1));
+            effect = new BasicEffect(Game1.graphics.GraphicsDevice);
+        }
+
+        /// <summary>Before a house's rooms are built: door texture slot and the unique rooms' order.</summary>
+        public static void setStaticParameters()
+        {
+            Door.setStaticParameters();
+            Game1.shuffleArray(ref groundFloorUniqueRoomOrder);
+        }
+
+        /// <summary>Before a house's rooms get their types: no unique room given out yet.</summary>
+        public static void resetStaticParameters()
+        {
+            Array.Clear(groundFloorUniqueRooms, 0, groundFloorUniqueRooms.Length);
+            groundFloorUniqueRoomIndex = 0;
+        }
+        #endregion
+
         #region Main hall
         /// <summary>
         /// Builds the main hall's ground-floor floor, red carpet, ceiling and decor. dimensions.Y,

@@ -140,9 +140,9 @@ namespace ScaryHouse
                     world_rotation = getRotation(i);
 
                     // Each bookshelf is placed 200 units from the room centre toward wall i, not
-                    // at the wall itself; rotation 0 moves it along +Z, toward wall 2. bookshelf
-                    // is chosen one time in three, and bookshelf_2 otherwise.
-                    room.addDecorModel(Game1.random.Next(0, 3) == 0 ? RoomDecorModel.Type.bookshelf : RoomDecorModel.Type.bookshelf_2, Vector3.Transform(Vector3.Zero, Matrix.CreateTranslation(0f, 0f, 200f) * Matrix.CreateRotationY(world_rotation) * Matrix.CreateTranslation(room.centre)), world_rotation);
+                    // at the wall itself; rotation 0 moves it along +Z, toward wall 2. bookCase1
+                    // is chosen one time in three, and shelfUnit otherwise.
+                    room.addDecorModel(Game1.random.Next(0, 3) == 0 ? RoomDecorModel.Type.bookCase1 : RoomDecorModel.Type.shelfUnit, Vector3.Transform(Vector3.Zero, Matrix.CreateTranslation(0f, 0f, 200f) * Matrix.CreateRotationY(world_rotation) * Matrix.CreateTranslation(room.centre)), world_rotation);
                 }
             }
             addCoffeeTable(Matrix.CreateTranslation(0f, -150f, 0f) * Matrix.CreateTranslation(room.centre), 1);
