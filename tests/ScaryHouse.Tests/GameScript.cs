@@ -54,9 +54,13 @@ namespace ScaryHouse.Tests
             }
         }
 
-        // Title's own state (private to it): "title" is the splash screen or the main menu.
-        public static string TitleState => typeof(Title).GetField("currentState",
-            System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Game1.title).ToString();
+        // Title's and Gameplay's own states (private to them): "title" is the splash screen or the main
+        // menu; a round goes intro, controls, goalMessage, play...
+        public static string TitleState => Private(Game1.title, "currentState");
+        public static string RoundState => Private(Game1.gameplay, "state");
+
+        public static string Private(object owner, string field) => owner.GetType().GetField(field,
+            System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(owner)?.ToString();
 
         public static (string, Func<bool>) Until(string what, Func<bool> condition) => (what, condition);
 
@@ -78,6 +82,15 @@ namespace ScaryHouse.Tests
             yield return Until("the splash screen", () => TitleState == "title");
             yield return Tap(Buttons.Start);
             yield return Until("the loads", () => TitleState == "title" && !Game1.accessingStorage);
+        }
+
+        // From the start to a new round (PLAY GAME), up to the player's control after the help screen.
+        public static IEnumerable<object> ToRound()
+        {
+            yield return ToMainMenu();
+            yield return Tap(Buttons.A);
+            yield return Until("the round's control", () => Game1.gameState == Game1.GameState.gameplay &&
+                (RoundState == "goalMessage" || RoundState == "play"));
         }
     }
 }

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.IO;
 using Microsoft.Xna.Framework.Input;
+using MyFirstLibrary;
 using Xunit;
 using static ScaryHouse.Tests.GameScript;
 
@@ -21,6 +23,34 @@ namespace ScaryHouse.Tests
             GameScript.Run(Script());
             Assert.Equal(new[] { Game1.GameState.logoScreen, Game1.GameState.loadingContent, Game1.GameState.title }, states);
             Assert.NotNull(Game1.gameplay);
+        });
+    
+        // Saves live in the one container, a folder under the save root.
+        static string Container(string root) => Directory.CreateDirectory(Path.Combine(root, "Game of Horror")).FullName;
+
+        static string SaveRoot() => Directory.CreateTempSubdirectory("scaryhouse").FullName;
+
+        [Fact]
+        public void J2_StartPicksTheDeviceAndLoadsTheSavesInTurn() => Child.Run(() => {
+            string root = SaveRoot();
+            File.WriteAllBytes(Path.Combine(Container(root), "options.sav"), new byte[] { 30, 70, 90 });
+            var data = new MemoryStream();
+            using (var w = new BinaryWriter(data)) {
+                w.Write(7); w.Write(3);
+                for (int c = 0; c < 12; c++) w.Write(c == 2 || c == 9);
+            }
+            File.WriteAllBytes(Path.Combine(Container(root), "data.sav"), data.ToArray());
+
+            GameScript.Run(ToMainMenu(), root);
+
+            Assert.Equal(30, Game1.title.audioVisualOptions.setMusicVol);
+            Assert.Equal(70, Game1.title.audioVisualOptions.setFxVol);
+            Assert.Equal(90, ScreenSize.getScreenScale);
+            // No controlSettings.sav: the defaults stay.
+            Assert.False(Game1.invertY);
+            Assert.Equal((4, 2), (Game1.xSensitivity, Game1.ySensitivity));
+            Assert.Equal((7, 3), (Game1.deaths, Game1.escapes));
+            Assert.Equal(new[] { 2, 9 }, System.Linq.Enumerable.Where(System.Linq.Enumerable.Range(0, 12), c => Game1.licenses[c]));
         });
     }
 }
