@@ -8,25 +8,27 @@ using Microsoft.Xna.Framework.Storage;
 namespace ScaryHouse.Tests
 {
     // Drives the real Game1 with the virtual pad, from a component inside Game.Run (only inside
-    // Child.Run). A script yields a condition to wait for (checked once per update from the next one
-    // on) or a nested script.
-    public sealed class GameScript : GameComponent
+    // Child.Run). A script yields a condition to wait for (checked once per frame from the next one
+    // on) or a nested script. It steps in Draw, once per frame: SDL reads the pad once per frame,
+    // while a slow frame may run several updates.
+    public sealed class GameScript : DrawableGameComponent
     {
-        const int Limit = 60 * 240;
+        static readonly TimeSpan Limit = TimeSpan.FromMinutes(2);
+        readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
         readonly Stack<IEnumerator<object>> steps = new Stack<IEnumerator<object>>();
         Func<bool> waiting;
         string waitingFor;
-        int updates;
+        int frames;
         Exception error;
 
         GameScript(Game game, IEnumerable<object> script) : base(game) { steps.Push(script.GetEnumerator()); }
 
-        public override void Update(GameTime gameTime)
+        public override void Draw(GameTime gameTime)
         {
-            if (updates++ == 0) VirtualPad.Attach();
+            if (frames++ == 0) VirtualPad.Attach();
             try {
                 if (waiting != null && !waiting()) {
-                    if (updates > Limit) throw new TimeoutException("waited too long for: " + waitingFor);
+                    if (clock.Elapsed > Limit) throw new TimeoutException("waited too long for: " + waitingFor);
                     return;
                 }
                 waiting = null;

@@ -52,5 +52,64 @@ namespace ScaryHouse.Tests
             Assert.Equal((7, 3), (Game1.deaths, Game1.escapes));
             Assert.Equal(new[] { 2, 9 }, System.Linq.Enumerable.Where(System.Linq.Enumerable.Range(0, 12), c => Game1.licenses[c]));
         });
+    
+        // Main menu: PLAY GAME, OPTIONS, EXTRAS, EXIT; options: AUDIO AND DISPLAY, CONTROL SETTINGS,
+        // STATS AND COLLECTABLES.
+        static IEnumerable<object> ToOptions(int item)
+        {
+            yield return ToMainMenu();
+            yield return Tap(Buttons.DPadDown);
+            yield return Tap(Buttons.A);
+            for (int c = 0; c < item; c++) yield return Tap(Buttons.DPadDown);
+            yield return Tap(Buttons.A);
+        }
+
+        static IEnumerable<object> Saved(string root, string file) =>
+            new object[] { Until(file, () => !Game1.accessingStorage && File.Exists(Path.Combine(root, "Game of Horror", file))) };
+
+        [Fact]
+        public void J12_AudioAndDisplayChangesTakeEffectAndAreSaved() => Child.Run(() => {
+            string root = SaveRoot();
+            Microsoft.Xna.Framework.Rectangle bounds = default;
+            IEnumerable<object> Script()
+            {
+                yield return ToOptions(0);
+                yield return Tap(Buttons.DPadRight);
+                yield return Tap(Buttons.DPadDown);
+                yield return Tap(Buttons.DPadLeft);
+                yield return Tap(Buttons.DPadDown);
+                yield return Tap(Buttons.DPadLeft);
+                bounds = ScreenSize.screenBounds;
+                yield return Tap(Buttons.B);
+                yield return Saved(root, "options.sav");
+            }
+            GameScript.Run(Script(), root);
+
+            Assert.Equal(new byte[] { 60, 40, 99 }, File.ReadAllBytes(Path.Combine(root, "Game of Horror", "options.sav")));
+            Assert.Equal(0.6f, Game1.musicVolume, 3);
+            Assert.Equal(0.4f, Microsoft.Xna.Framework.Audio.SoundEffect.MasterVolume, 3);
+            Assert.True(bounds.Width < 1280 && bounds.Center == new Microsoft.Xna.Framework.Point(640, 360));
+        });
+
+        [Fact]
+        public void J13_ControlSettingsReachTheCameraAndAreSaved() => Child.Run(() => {
+            string root = SaveRoot();
+            IEnumerable<object> Script()
+            {
+                yield return ToOptions(1);
+                yield return Tap(Buttons.A);
+                yield return Tap(Buttons.DPadDown);
+                yield return Tap(Buttons.DPadRight);
+                yield return Tap(Buttons.DPadDown);
+                yield return Tap(Buttons.DPadLeft);
+                yield return Tap(Buttons.B);
+                yield return Saved(root, "controlSettings.sav");
+            }
+            GameScript.Run(Script(), root);
+
+            Assert.Equal(new byte[] { 1, 5, 1 }, File.ReadAllBytes(Path.Combine(root, "Game of Horror", "controlSettings.sav")));
+            Assert.Equal("0.05", Private(Game1.gameplay.camera, "xSensitivity"));
+            Assert.Equal("0.01", Private(Game1.gameplay.camera, "ySensitivity"));
+        });
     }
 }
