@@ -30,7 +30,7 @@ namespace ScaryHouse
         public static Texture2D torchLight;
         public static SpriteBatch spriteBatch;
         public static Texture2D tex;
-        public static int musicVolume = 50;
+        public static float musicVolume { get { return title == null ? 0.5f : title.audioVisualOptions.setMusicVol / 100f; } }
         public static int fxVolume = 50;
         public static int deaths = 0;
         public static int escapes = 0;

@@ -87,7 +87,7 @@ namespace ScaryHouse
             extras.credits.setUpCredits(new List<string>[4] { new List<string>(credits), new List<string>(music), new List<string>(sfx), new List<string>(playTesters) });
 
             audioVisualOptions = new StandardOptions(menuFont, 1f, Game1.graphics.GraphicsDevice.Viewport.Bounds,
-                Content.Load<SoundEffect>("SoundEffects/beep2"), Game1.musicVolume, Game1.fxVolume, new WordStretcher(), true);
+                Content.Load<SoundEffect>("SoundEffects/beep2"), (int)(Game1.musicVolume * 100), Game1.fxVolume, new WordStretcher(), true);
 
             mainOptions = new StandardMenuScreen(new string[3] { "AUDIO AND DISPLAY", "CONTROL SETTINGS", "STATS AND COLLECTABLES" }, menuFont, 1f, 
                 new Vector2(Game1.graphics.GraphicsDevice.Viewport.Bounds.Center.X, Game1.graphics.GraphicsDevice.Viewport.Bounds.Center.Y),
