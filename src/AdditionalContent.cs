@@ -18,6 +18,8 @@ namespace ScaryHouse
         private static RenderTarget2D renderTarget;
         private static Texture2D articleBase;
         private static Texture2D generatedArticle;
+        // Set on a storage thread; the game thread then redraws the clipping (TitleAnimation.update).
+        public volatile bool texOutOfDate;
 
         private static Rectangle source;
         private static Rectangle sourceTop;
@@ -93,9 +95,9 @@ namespace ScaryHouse
             {
                 Game1.licenses[c] = br.ReadBoolean();
             }
-            // Rebuilds the clipping texture and card geometry so that the loaded values show at
-            // once.
-            createTex();
+            // Rebuilds the card geometry, and has the game thread redraw the clipping texture (load
+            // runs on a storage thread, where drawing is not safe), so that the loaded values show.
+            texOutOfDate = true;
             setLicenses();
         }
         /// <summary>
@@ -111,7 +113,7 @@ namespace ScaryHouse
             {
                 bw.Write(Game1.licenses[c]);
             }
-            createTex();
+            texOutOfDate = true;
             setLicenses();
         }
         #endregion GeneralData
@@ -122,6 +124,7 @@ namespace ScaryHouse
         /// </summary>
         public void createTex()
         {
+            texOutOfDate = false;
             string deathMessage = Game1.deaths + " eviscerated bodies";
             string escapeMessage = Game1.escapes + " survivors emerge";
 

@@ -52,6 +52,9 @@ namespace ScaryHouse
         //update stuff!
         public void update()
         {
+            if (additionalContent.texOutOfDate)
+                additionalContent.createTex();
+
             switch (state)
             {
                 case State.normal:
