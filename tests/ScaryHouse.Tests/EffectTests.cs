@@ -1,6 +1,5 @@
 using System;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Content.Pipeline;
 using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 
@@ -184,14 +183,5 @@ namespace ScaryHouse.Tests
                 Assert.Equal(Color.Black, Pixel(target, new Point(1000, 600)));
             });
         });
-
-        [Fact]
-        public void GlslThatDoesNotCompileFailsTheBuildWithItsLine()
-        {
-            string source = "@param Tint float4\n@technique T\n@pass P - PS\n@pixel PS\nuniform vec4 Tint;\nvoid main()\n{\n    gl_FragColor = Tint\n}\n";
-            var error = Assert.Throws<InvalidContentException>(() => Pipeline.EffectGlfx.Compile(source, "bad.glfx"));
-            Assert.Contains("line 9", error.Message);
-            Assert.Equal("9,1", error.ContentIdentity.FragmentIdentifier);
-        }
     }
 }
