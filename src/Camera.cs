@@ -1881,6 +1881,7 @@ namespace ScaryHouse
             startNewPathFind(Game1.gameplay.enemy.position, Game1.gameplay.enemy.currentFloor);
 
             state = State.cameraToEnemy;
+            cameraToEnemyStage = 0;
             cameraToEnemySpeed = .5f;
 
             SoundEffects.startCToESuspense();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -165,7 +166,14 @@ namespace ScaryHouse.Tests
         [Fact]
         public void J11_CaughtInTrialTheBloodSplatterScreenKillsAndSavesTheDeath() => Child.Run(() => {
             string root = SaveRoot();
-            Color centre = Color.Black;
+            Color[] early = null, late = null;
+            Color[] Screen()
+            {
+                var bounds = Game1.graphics.GraphicsDevice.PresentationParameters.Bounds;
+                var pixels = new Color[bounds.Width * bounds.Height];
+                Game1.graphics.GraphicsDevice.GetBackBufferData(pixels);
+                return pixels;
+            }
             IEnumerable<object> Script()
             {
                 yield return ToRound();
@@ -173,12 +181,13 @@ namespace ScaryHouse.Tests
                 // Standing in front of it, within reach.
                 PutPlayer(33, Foe.position.X, Foe.position.Z + 150, 0);
                 yield return Until("the death screen", () => RoundState == "playerKilled");
-                // The chainsaw alone for 3.5 s, then the splats.
-                yield return Frames(60 * 4 + 120);
-                var pixel = new Color[1];
-                var bounds = Game1.graphics.GraphicsDevice.PresentationParameters.Bounds;
-                Game1.graphics.GraphicsDevice.GetBackBufferData(new Rectangle(bounds.Center.X, bounds.Center.Y, 1, 1), pixel, 0, 1);
-                centre = pixel[0];
+                // The chainsaw alone on black for 3.5 s (past the fade in), then the splats.
+                object splatter = typeof(Gameplay).GetField("bloodSplatterManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game1.gameplay);
+                yield return Frames(60);
+                Assert.Equal("0", Private(splatter, "stage"));
+                early = Screen();
+                yield return Until("all the splats", () => Private(splatter, "stage") == "2");
+                late = Screen();
                 VirtualPad.Press(Buttons.A, true);
                 yield return Until("the title after the save", () => Game1.gameState == Game1.GameState.title &&
                     TitleState == "title" && !Game1.accessingStorage);
@@ -186,7 +195,9 @@ namespace ScaryHouse.Tests
             }
             string log = RunLogged(Script(), root);
             Assert.Contains("[Guide] DON'T LET HIM KILL YOU!", log);
-            Assert.NotEqual(Color.Black, centre);
+            // Black at first (the trial note aside, at the top), then the splats build up on it.
+            Assert.Equal(Color.Black, early[360 * 1280 + 640]);
+            Assert.True(late.Count(c => c != Color.Black) > early.Count(c => c != Color.Black) + 100, "no splats");
             Assert.Equal(1, Game1.deaths);
             Assert.Equal(Data(1, 0), DataSav(root));
         });

@@ -13,7 +13,7 @@ namespace ScaryHouse.Tests
     // while a slow frame may run several updates.
     public sealed class GameScript : DrawableGameComponent
     {
-        static readonly TimeSpan Limit = TimeSpan.FromMinutes(2);
+        static readonly TimeSpan Limit = TimeSpan.FromMinutes(4);
         readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
         readonly Stack<IEnumerator<object>> steps = new Stack<IEnumerator<object>>();
         Func<bool> waiting;

@@ -303,6 +303,52 @@ namespace ScaryHouse.Tests
             Assert.Equal(key.lockIndex == 0 ? "GET TO THE FRONT DOOR" : "SEARCH THE " + wings[key.lockIndex] + " WING", goal[0]);
         });
 
+        [Fact]
+        public void J8_TheFifthKeyStartsTheFlightToTheEnemyInEveryRound() => Child.Run(() => {
+            var rounds = new List<(int frames, Music.State music)>();
+            IEnumerable<object> FifthKey()
+            {
+                yield return Until("play", () => RoundState == "play");
+                Stasis();
+                G.enemy.stage = 4;
+                Key key0 = G.keys.keys.First(k => k.lockIndex == 0);
+                Place(Toward(key0.position, key0.position + Vector3.UnitX, 80), key0.position);
+                yield return Tap(Buttons.A);
+                yield return Frames(40);
+                yield return Tap(Buttons.X);
+                yield return Until("key 0 is held", () => key0.state == Key.State.playerHas);
+                int frames = 0;
+                yield return Until("the goal message", () => {
+                    if (Private(G.camera, "state") == "cameraToEnemy") frames++;
+                    return RoundState == "goalMessage"; });
+                rounds.Add((frames, Music.state));
+                Stasis();
+            }
+            IEnumerable<object> Script()
+            {
+                yield return ToPlay();
+                yield return FifthKey();
+                // Out by the front door, back to the title, and a second round.
+                Door exit = G.house.exit[0];
+                Place(Toward(exit.getCentre, G.house.rooms[G.house.mainHallGFIndex].centre, 100), exit.getPosition);
+                VirtualPad.Press(Buttons.X, true);
+                yield return Until("escaped", () => RoundState == "escaped");
+                VirtualPad.Press(Buttons.X, false);
+                yield return Until("the last line", () => Private(G, "escapeState") == "3");
+                yield return Tap(Buttons.A);
+                yield return Until("the title after the save", () => Game1.gameState == Game1.GameState.title &&
+                    TitleState == "title" && !Game1.accessingStorage);
+                yield return Tap(Buttons.A);
+                yield return Until("the second round", () => Game1.gameState == Game1.GameState.gameplay && RoundState == "play");
+                yield return FifthKey();
+            }
+            GameScript.Run(Script());
+
+            // Each round: the camera flies to the enemy and back, and the chase music starts before the goal.
+            Assert.Equal(2, rounds.Count);
+            Assert.All(rounds, r => Assert.True(r.frames > 120 && r.music == Music.State.playing, r.ToString()));
+        });
+
         // Game1.random as the game uses it, except that a search's 1-in-20 roll for a card comes up.
         sealed class SearchFindsACard : Random
         {
