@@ -10,7 +10,7 @@ using static ScaryHouse.Tests.GameScript;
 
 namespace ScaryHouse.Tests
 {
-    // The round's jobs (JOBS.md J3-J7), each through the real Game1 and the pad. Where the enemy is
+    // The round's jobs (JOBS.md J3-J7, and J8's stage-5 cinematic), each through the real Game1 and the pad. Where the enemy is
     // not the job, it is put in its own stasis state with a long timer, so it neither moves nor
     // comes back during the test.
     public class RoundJobTests
@@ -326,7 +326,7 @@ namespace ScaryHouse.Tests
             }
             IEnumerable<object> Script()
             {
-                yield return ToPlay();
+                yield return ToRound();
                 yield return FifthKey();
                 // Out by the front door, back to the title, and a second round.
                 Door exit = G.house.exit[0];
@@ -339,7 +339,7 @@ namespace ScaryHouse.Tests
                 yield return Until("the title after the save", () => Game1.gameState == Game1.GameState.title &&
                     TitleState == "title" && !Game1.accessingStorage);
                 yield return Tap(Buttons.A);
-                yield return Until("the second round", () => Game1.gameState == Game1.GameState.gameplay && RoundState == "play");
+                yield return Until("the second round", () => Game1.gameState == Game1.GameState.gameplay);
                 yield return FifthKey();
             }
             GameScript.Run(Script());
