@@ -99,6 +99,10 @@ namespace ScaryHouse
 
             Room.setStaticParameters();
             rooms.Clear();
+            // The slots are in world units after the last build; a wing whose connections all
+            // fail must find its slot at 0 again.
+            Array.Clear(mainHallGFDoors, 0, mainHallGFDoors.Length);
+            Array.Clear(mainHall1FDoors, 0, mainHall1FDoors.Length);
             // Each entry records how many rooms already exist when a wing starts. This gives the
             // start index of the ground-floor west wing, ground-floor east wing, first-floor west
             // wing and first-floor east wing, in that order.

@@ -302,7 +302,8 @@ namespace ScaryHouse {
 
         /// <summary>
         /// This draw uses a fixed ambient light. The glow and the pickup animation are not shown
-        /// here.
+        /// here. The loaded meshes carry clones of the custom effect, which keep what
+        /// draw(technique) last set; only a BasicEffect takes these settings.
         /// </summary>
         public void draw() {
             switch(state) {
@@ -311,7 +312,7 @@ namespace ScaryHouse {
                 case State.hiddenInSight:
                     if(Game1.gameplay.camera.cameraFrustrum.Intersects(boundingSphere)) {
                         foreach(ModelMesh mesh in models[lockIndex].Meshes) {
-                            foreach(BasicEffect effect in mesh.Effects) {
+                            foreach(BasicEffect effect in mesh.Effects.OfType<BasicEffect>()) {
                                 effect.EnableDefaultLighting();
                                 effect.AmbientLightColor = new Vector3(Constants.ambientLight, Constants.ambientLight, Constants.ambientLight);
                                 effect.World = world;

@@ -157,7 +157,7 @@ namespace ScaryHouse
 
             // work out the u and v values
             u = v % 1;
-            v = u + (segmentWidth2 / dimensions.Y);
+            v = u + ((segmentWidth2 - 40f) / dimensions.Y);
 
             // Segment 3
             tempWallVertices[12] = new VertexPositionNormalTexture(new Vector3(rDoorVertTop1, height, doorHeight), normal, new Vector2(u, 1));
@@ -182,7 +182,7 @@ namespace ScaryHouse
 
             // work out the u and v values
             u = v % 1;
-            v = u + (segmentWidth3 / dimensions.Y);
+            v = u + ((segmentWidth3 - 20f) / dimensions.Y);
 
             tempWallVertices[24] = new VertexPositionNormalTexture(new Vector3(rDoorVertTop2, height, doorHeight), normal, new Vector2(u, 1));
             tempWallVertices[25] = new VertexPositionNormalTexture(new Vector3(rDoorVertTop2, maxHeight, doorHeight), normal, new Vector2(u, 0));

@@ -85,7 +85,7 @@ namespace ScaryHouse
 			//left wall segment before the door hole
 
 			xCoord = nextCoord % 1;
-			nextCoord = xCoord + 140f / dimensions.Y;
+			nextCoord = xCoord + 240f / dimensions.Y;
 			// V runs from 1 at the floor to 0 at the ceiling. The top of the frame is 235 + 20 =
 			// 255 above the floor, so its V is 1 - 255 / dimensions.Y. With a height of 300 that
 			// gives 0.15.
@@ -99,7 +99,7 @@ namespace ScaryHouse
 			//the door hole and parts above and to the side of it
 
 			xCoord = nextCoord % 1;
-			nextCoord = xCoord + wallSegment2Length / dimensions.Y;
+			nextCoord = xCoord + (wallSegment2Length - 20f) / dimensions.Y;
 			tempWallVertices[12] = new VertexPositionNormalTexture(new Vector3(doorholeFrameRight, floorOffset, doorhole_thickness), doorWallVector, new Vector2(xCoord, 1));
 			tempWallVertices[13] = new VertexPositionNormalTexture(new Vector3(doorholeFrameRight, centre.Y + dimensions.Y / 2, doorhole_thickness), doorWallVector, new Vector2(xCoord, 0));
 			tempWallVertices[14] = new VertexPositionNormalTexture(new Vector3(doorWallOffset, floorOffset, doorhole_thickness), doorWallVector, new Vector2(nextCoord, 1));

@@ -85,9 +85,9 @@ namespace ScaryHouse
 			// stays continuous across segments while u stays small; e.g. an end of 2.3 restarts
 			// the next segment at 0.3.
 			u = deltaV % 1.0f;
-			// The middle segment spans from doorLeft to doorRight, 140 units, so its u width is
-			// 140 over the room height, keeping texels square when the height maps to v 0..1.
-			deltaV = u + 140 / dimensions.Y;
+			// The middle segment spans from doorLeft to doorRight, 240 units, so its u width is
+			// 240 over the room height, keeping texels square when the height maps to v 0..1.
+			deltaV = u + 240 / dimensions.Y;
 
 			tempWallVertices[6] = new VertexPositionNormalTexture(new Vector3(doorLeft, floor, uvWallH), normal, new Vector2(u, v + 1.00f));
 			tempWallVertices[7] = new VertexPositionNormalTexture(new Vector3(doorLeft, centre.Y + dimensions.Y / 2f, uvWallH), normal, new Vector2(u, v + 0.0f));
@@ -96,7 +96,7 @@ namespace ScaryHouse
 			tempWallVertices[10] = new VertexPositionNormalTexture(new Vector3(doorLeft, centre.Y + dimensions.Y / 2, uvWallH), normal, new Vector2(u, v + 0.0f));
 			tempWallVertices[11] = new VertexPositionNormalTexture(new Vector3(doorRight, centre.Y + dimensions.Y / 2, uvWallH), normal, new Vector2(deltaV, v + 0.0f));
 			u = deltaV % 1.0f;
-			deltaV = u + lu / dimensions.Y;
+			deltaV = u + (lu - 20) / dimensions.Y;
 			
 			tempWallVertices[12] = new VertexPositionNormalTexture(new Vector3(doorRight, floor, uvWallH), normal, new Vector2(u, v + 1.0f));
 			tempWallVertices[13] = new VertexPositionNormalTexture(new Vector3(doorRight, centre.Y + dimensions.Y / 2, uvWallH), normal, new Vector2(u, v + 0.0f));

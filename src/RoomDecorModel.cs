@@ -568,8 +568,8 @@ namespace ScaryHouse
                     for (int q = 0; q < model.Meshes[p].Effects.Count(); q++)
                     {
                         // Every instance of a type shares the same effects, so xTexture is set
-                        // again in the non-shadow draw path. Without that, a randomly chosen bed
-                        // layout would be overwritten by the last instance set up.
+                        // again in both draw methods. Without that, a randomly chosen bed layout
+                        // would be overwritten by the last instance set up.
                         model.Meshes[p].Effects[q].Parameters["xTexture"].SetValue(tex);
                         model.Meshes[p].Effects[q].Parameters["xCarLightTexture"].SetValue(Game1.torchLight);
                     }
@@ -853,6 +853,7 @@ namespace ScaryHouse
                             model.Meshes[p].Effects[q].Parameters["xLightsViewProjection"].SetValue(
                                 Game1.gameplay.camera.torchView * Game1.gameplay.camera.torchProjection);
                             model.Meshes[p].Effects[q].Parameters["xWorld"].SetValue(world);
+                            model.Meshes[p].Effects[q].Parameters["xTexture"].SetValue(tex);
                             model.Meshes[p].Effects[q].Parameters["xLightPos"].SetValue(Game1.gameplay.camera.torchPosition);
                             model.Meshes[p].Effects[q].Parameters["xLightPower"].SetValue(Game1.gameplay.camera.torchPower);
                             model.Meshes[p].Effects[q].Parameters["xAmbient"].SetValue(Constants.ambientLight);

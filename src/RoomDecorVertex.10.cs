@@ -61,26 +61,28 @@ namespace ScaryHouse
                     Vector3.Transform(topRight, matrix), Vector3.TransformNormal(Vector3.Backward, matrix),
                     new Vector2(maxUV.X, minUV.Y)));
 
+                // Inner copy of the front quad at the same positions, with a -Z normal and the
+                // back face's winding, so it shows from inside the box.
                 if (doubleSided)
                 {
                     vertexDataList.Add(new VertexPositionNormalTexture(
-                        Vector3.Transform(new Vector3(bottomRight.X, bottomRight.Y, -bottomRight.Z), matrix),
+                        Vector3.Transform(bottomRight, matrix),
                         Vector3.TransformNormal(Vector3.Forward, matrix), new Vector2(minUV.X, maxUV.Y)));
                     vertexDataList.Add(new VertexPositionNormalTexture(
-                        Vector3.Transform(new Vector3(topRight.X, topRight.Y, -topRight.Z), matrix),
+                        Vector3.Transform(topRight, matrix),
                         Vector3.TransformNormal(Vector3.Forward, matrix), new Vector2(minUV.X, minUV.Y)));
                     vertexDataList.Add(new VertexPositionNormalTexture(
-                        Vector3.Transform(new Vector3(bottomLeft.X, bottomLeft.Y, -bottomLeft.Z), matrix),
+                        Vector3.Transform(bottomLeft, matrix),
                         Vector3.TransformNormal(Vector3.Forward, matrix), new Vector2(maxUV.X, maxUV.Y)));
 
                     vertexDataList.Add(new VertexPositionNormalTexture(
-                        Vector3.Transform(new Vector3(bottomLeft.X, bottomLeft.Y, -bottomLeft.Z), matrix),
+                        Vector3.Transform(bottomLeft, matrix),
                         Vector3.TransformNormal(Vector3.Forward, matrix), new Vector2(maxUV.X, maxUV.Y)));
                     vertexDataList.Add(new VertexPositionNormalTexture(
-                        Vector3.Transform(new Vector3(topRight.X, topRight.Y, -topRight.Z), matrix),
+                        Vector3.Transform(topRight, matrix),
                         Vector3.TransformNormal(Vector3.Forward, matrix), new Vector2(minUV.X, minUV.Y)));
                     vertexDataList.Add(new VertexPositionNormalTexture(
-                        Vector3.Transform(new Vector3(topLeft.X, topLeft.Y, -topLeft.Z), matrix),
+                        Vector3.Transform(topLeft, matrix),
                         Vector3.TransformNormal(Vector3.Forward, matrix), new Vector2(maxUV.X, minUV.Y)));
                 }
             }

@@ -88,6 +88,7 @@ namespace ScaryHouse
 
             // create a vertex buffer, fill it with the triangle's vertices, and
             // prepare it to be drawn
+            if (vertexBuffer != null) vertexBuffer.Dispose();
             vertexBuffer = new VertexBuffer(Game1.graphics.GraphicsDevice, VertexPositionNormalTexture.VertexDeclaration,
                 vertexDataList.Count, BufferUsage.None);
             vertexBuffer.SetData(vertexDataList.ToArray());
@@ -169,6 +170,7 @@ namespace ScaryHouse
         /// </summary>
         public void createMainHallCarpet(VertexPositionNormalTexture[] VertexData)
         {
+            if (vertexBuffer != null) vertexBuffer.Dispose();
             vertexBuffer = new VertexBuffer(Game1.graphics.GraphicsDevice, VertexPositionNormalTexture.VertexDeclaration,
                 VertexData.Length, BufferUsage.None);
             vertexBuffer.SetData(VertexData);

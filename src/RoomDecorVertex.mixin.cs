@@ -151,7 +151,7 @@ namespace ScaryHouse
             // at Y * 1.0 because the three height fractions sum to 1. Radii and heights are
             // absolute; only the positions scale.
             addCylinder(sink_radius + burner_padding, sink_radius + burner_padding, sink_baseHeight, 10, false, true, false, Matrix.CreateTranslation(new Vector3(dimensions.X * 0.375f, dimensions.Y * (worktopHeight + baseHeight + bodyHeight) + sink_baseHeight * 0.5f, (-dimensions.Z * 0.25f))) * world, new Vector2(0, 256f * 3.0f + 1f), new Vector2(256f, 256f * 4.0f));
-            addCylinder(sink_radius, sink_radius, sink_depth * 0.5f, 10, false, true, false, Matrix.CreateTranslation(new Vector3(dimensions.X * 0.375f, dimensions.Y * (worktopHeight + baseHeight + bodyHeight) + (sink_baseHeight + sink_depth * 0.5f), (-dimensions.Z * 0.25f))) * world, new Vector2(1507f, 513f), new Vector2(1535f, 525f));
+            addCylinder(sink_radius, sink_radius, sink_depth, 10, false, true, false, Matrix.CreateTranslation(new Vector3(dimensions.X * 0.375f, dimensions.Y * (worktopHeight + baseHeight + bodyHeight) + (sink_baseHeight + sink_depth * 0.5f), (-dimensions.Z * 0.25f))) * world, new Vector2(1507f, 513f), new Vector2(1535f, 525f));
 
             addCylinder(sink_radius2 + burner_padding, sink_radius2 + burner_padding, sink_baseHeight, 10, false, true, false, Matrix.CreateTranslation(new Vector3(dimensions.X * 0.375f, dimensions.Y * (worktopHeight + baseHeight + bodyHeight) + sink_baseHeight * 0.5f, (dimensions.Z * 0.25f))) * world, new Vector2(0, 256f * 3.0f + 1f), new Vector2(256f, 256f * 4.0f));
             addCylinder(sink_radius2, sink_radius2, sink_depth, 10, false, true, false, Matrix.CreateTranslation(new Vector3(dimensions.X * 0.375f, dimensions.Y * (worktopHeight + baseHeight + bodyHeight) + (sink_baseHeight + sink_depth * 0.5f), (dimensions.Z * 0.25f))) * world, new Vector2(1507f, 513f), new Vector2(1535f, 525f));
@@ -191,7 +191,7 @@ namespace ScaryHouse
 
         private void addCookerDoor(Matrix world, Vector3 dimensions)
         {
-            float doorRailThickness = 10f;
+            float doorRailThickness = MathHelper.Min(10f, dimensions.Y * 0.25f);
             // Each rail is shifted back by half its depth, so its rear face lies on the door
             // origin. The caller puts that origin on the cooker's front face, at z = -0.5 of the
             // cooker depth.
@@ -199,8 +199,9 @@ namespace ScaryHouse
             addInCompleteCube(new Vector3(dimensions.X, doorRailThickness, dimensions.Z), false, true, true, true, true, true, true, Matrix.CreateTranslation(0f, -(dimensions.Y * 0.5f) + doorRailThickness * 0.5f, -(dimensions.Z * 0.5f)) * world, new Vector2(1409f, 445f), new Vector2(1475f, 511f));
 
             // Side rails are shortened by two rail thicknesses so they fit between the top and
-            // bottom rails. dimensions.Y must exceed 20, or their height goes negative. Rail
-            // thickness is in absolute units and does not follow the cooker's scale.
+            // bottom rails. Rail thickness is 10 absolute units and does not follow the cooker's
+            // scale, except on a door under 40 tall (the cooker's upper left one), where it is a
+            // quarter of the height so the side rails keep a positive height.
             addInCompleteCube(new Vector3(doorRailThickness, dimensions.Y - doorRailThickness * 2, dimensions.Z), false, true, true, true, true, true, true, Matrix.CreateTranslation(-(dimensions.X * 0.5f) + doorRailThickness * 0.5f, 0f, -(dimensions.Z * 0.5f)) * world, new Vector2(1409f, 445f), new Vector2(1475f, 511f));
             addInCompleteCube(new Vector3(doorRailThickness, dimensions.Y - doorRailThickness * 2, dimensions.Z), false, true, true, true, true, true, true, Matrix.CreateTranslation(dimensions.X * 0.5f - doorRailThickness * 0.5f, 0f, -(dimensions.Z * 0.5f)) * world, new Vector2(1409f, 445f), new Vector2(1475f, 511f));
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
 using Microsoft.Xna.Framework;
@@ -124,6 +125,26 @@ namespace ScaryHouse.Tests
                     Assert.Equal(rooms.Count, reached.Count);
                     Assert.False(house.exit[0].locked || house.exit[1].locked);
                 }
+            });
+        });
+
+        // A kitchen's cooker as RoomDecorVertex builds it (scale 1): every triangle winds the way
+        // its normal points, the short upper door's side rails included.
+        [Fact]
+        public void TheCookerIsBuiltRightWayOut() => Child.Run(() =>
+        {
+            HeadlessGame.Run(g =>
+            {
+                LoadContent(g);
+                var decor = new RoomDecorVertex();
+                typeof(RoomDecorVertex).GetMethod("addCooker", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(decor, new object[] { Matrix.Identity, 1f });
+                var v = (List<VertexPositionNormalTexture>)typeof(RoomDecorVertex).GetField("vertexDataList",
+                    BindingFlags.NonPublic | BindingFlags.Instance).GetValue(decor);
+                int insideOut = 0;
+                for (int i = 0; i < v.Count; i += 3)
+                    if (Vector3.Dot(Vector3.Cross(v[i + 1].Position - v[i].Position, v[i + 2].Position - v[i].Position), v[i].Normal) > 0) insideOut++;
+                Assert.True(v.Count > 0);
+                Assert.Equal(0, insideOut);
             });
         });
 
