@@ -510,6 +510,7 @@ namespace ScaryHouse
                     }
                     else
                     {
+                        SoundEffects.stopDoorFiddlePlayer();
                         state = State.closed;
                     }
                     break;

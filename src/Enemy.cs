@@ -1439,6 +1439,7 @@ namespace ScaryHouse
                     if (createWalkPath(targetPathFindPosition) && !pathFinder.busy)
                     {
                         Thread pathFindThread = new Thread(new ThreadStart(pathFinder.findPathSeperateThread));
+                        pathFinder.busy = true;
                         pathFindThread.Start();
                         movementState = MovementState.pathFindThreaded;
                     }
@@ -2364,6 +2365,7 @@ namespace ScaryHouse
                     if (createWalkPath(targetPathFindPosition) && !pathFinder.busy)
                     {
                         Thread t = new Thread(new ThreadStart(pathFinder.findPathSeperateThread));
+                        pathFinder.busy = true;
                         t.Start();
                         movementState = MovementState.pathFindThreaded;
                     }
@@ -2801,8 +2803,8 @@ namespace ScaryHouse
 
         public void setRoomIndices()
         {
-            // The array is all zeros until shuffled; setChasePosition only shuffles it and never
-            // fills it with room numbers.
+            // Only the length matters: Game1.shuffleArray fills it with the room numbers 0..n-1
+            // before shuffling them in setChasePosition.
             roomIndices = new int[Game1.gameplay.house.rooms.Count];
         }
 

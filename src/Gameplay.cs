@@ -1091,6 +1091,7 @@ namespace ScaryHouse
             {
             enemy.setUpCameraToEnemy();
             camera.setUpCameraToEnemy();
+            state = State.cameraToEnemy;
             }
 
         public void endCameraToEnemy()

@@ -88,7 +88,8 @@ namespace ScaryHouse
         public void findPathSeperateThread()
         {
             // busy is true while the search runs and is set back to false on every exit. Callers
-            // can poll it to know when path is ready to read.
+            // set it too before starting the thread, so a poll before this line does not read an
+            // unfinished path.
             busy = true;
             // SetProcessorAffinity is an Xbox 360 call. It pins whichever thread is running this
             // method to hardware thread 3, so this is meant to be the body of a worker thread.
@@ -621,8 +622,8 @@ namespace ScaryHouse
                         }
                     }
 
-                    // h is the Manhattan distance scaled by 10 so it is in the same units as the
-                    // step costs.
+                    // h is the grid distance with diagonal steps, scaled by 10 so it is in the
+                    // same units as the step costs.
                     open.Add(new Node(new Point(X, Y), closed.Last(), nodeG, calculateManhattanDistance(new Point(X, Y), goal)));
                     return true;
                 }
@@ -641,8 +642,9 @@ namespace ScaryHouse
         {
             int distanceX = Math.Abs(start.X - goal.X);
             int distanceY = Math.Abs(start.Y - goal.Y);
-            // For example, from (2,3) to (5,7) the distance is (3 + 4) * 10 = 70.
-            int distance = (distanceX + distanceY) * 10;
+            // Diagonal steps cost 14, so the shorter axis is covered diagonally: from (2,3) to
+            // (5,7) the estimate is (3 + 4) * 10 - 3 * 6 = 52, never more than the real cost.
+            int distance = (distanceX + distanceY) * 10 - Math.Min(distanceX, distanceY) * 6;
             return distance;
         }
     }

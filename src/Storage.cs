@@ -49,9 +49,8 @@ namespace ScaryHouse
         }
 
         /// <summary>
-        /// Unlike getStorageForAll, the completion check also runs on the first call, and it needs
-        /// a selector request to be active; calling it while the Guide is visible and no request is
-        /// pending reads a result that may be unset.
+        /// Unlike getStorageForAll, the completion check also runs on the first call; while the
+        /// Guide is visible and no request is pending it returns false.
         /// </summary>
         public bool getStorageForOne()
         {
@@ -62,7 +61,7 @@ namespace ScaryHouse
                 actionRequested = true;
             }
 
-            if (result.IsCompleted)
+            if (actionRequested && result.IsCompleted)
             {
                 deviceForOne = StorageDevice.EndShowSelector(result);
                 actionRequested = false;
@@ -86,7 +85,7 @@ namespace ScaryHouse
                 IAsyncResult result = deviceForAll.BeginOpenContainer(containerName, null, null);
                 result.AsyncWaitHandle.WaitOne();
 
-                StorageContainer container = deviceForAll.EndOpenContainer(result);
+                using StorageContainer container = deviceForAll.EndOpenContainer(result);
                 result.AsyncWaitHandle.Close();
 
                 string filename = "options.sav";
@@ -98,7 +97,7 @@ namespace ScaryHouse
                     return;
                 }
 
-                Stream stream = container.OpenFile(filename, FileMode.Open);
+                using Stream stream = container.OpenFile(filename, FileMode.Open);
                 BinaryReader br = new BinaryReader(stream);
 
                 // Reads in the same order and with the same byte widths as DoSaveGameOptions
@@ -127,14 +126,14 @@ namespace ScaryHouse
                 IAsyncResult result = deviceForAll.BeginOpenContainer(containerName, null, null);
                 result.AsyncWaitHandle.WaitOne();
 
-                StorageContainer container = deviceForAll.EndOpenContainer(result);
+                using StorageContainer container = deviceForAll.EndOpenContainer(result);
                 result.AsyncWaitHandle.Close();
 
                 string filename = "options.sav";
                 if (container.FileExists(filename))
                     container.DeleteFile(filename);
 
-                Stream stream = container.CreateFile(filename);
+                using Stream stream = container.CreateFile(filename);
                 BinaryWriter br = new BinaryWriter(stream);
 
                 // BinaryWriter writes each value at the width of its declared type; the loader
@@ -165,7 +164,7 @@ namespace ScaryHouse
                 IAsyncResult result = deviceForAll.BeginOpenContainer(containerName, null, null);
                 result.AsyncWaitHandle.WaitOne();
 
-                StorageContainer container = deviceForAll.EndOpenContainer(result);
+                using StorageContainer container = deviceForAll.EndOpenContainer(result);
                 result.AsyncWaitHandle.Close();
 
                 string filename = "controlSettings.sav";
@@ -177,7 +176,7 @@ namespace ScaryHouse
                     return;
                 }
 
-                Stream stream = container.OpenFile(filename, FileMode.Open);
+                using Stream stream = container.OpenFile(filename, FileMode.Open);
                 BinaryReader br = new BinaryReader(stream);
 
                 Game1.invertY = br.ReadBoolean();
@@ -202,14 +201,14 @@ namespace ScaryHouse
                 IAsyncResult result = deviceForAll.BeginOpenContainer(containerName, null, null);
                 result.AsyncWaitHandle.WaitOne();
 
-                StorageContainer container = deviceForAll.EndOpenContainer(result);
+                using StorageContainer container = deviceForAll.EndOpenContainer(result);
                 result.AsyncWaitHandle.Close();
 
                 string filename = "controlSettings.sav";
                 if (container.FileExists(filename))
                     container.DeleteFile(filename);
 
-                Stream stream = container.CreateFile(filename);
+                using Stream stream = container.CreateFile(filename);
                 BinaryWriter br = new BinaryWriter(stream);
 
                 br.Write(Game1.invertY);
@@ -238,7 +237,7 @@ namespace ScaryHouse
                 IAsyncResult result = deviceForAll.BeginOpenContainer(containerName, null, null);
                 result.AsyncWaitHandle.WaitOne();
 
-                StorageContainer container = deviceForAll.EndOpenContainer(result);
+                using StorageContainer container = deviceForAll.EndOpenContainer(result);
                 result.AsyncWaitHandle.Close();
 
                 string filename = "data.sav";
@@ -250,7 +249,7 @@ namespace ScaryHouse
                     return;
                 }
 
-                Stream stream = container.OpenFile(filename, FileMode.Open);
+                using Stream stream = container.OpenFile(filename, FileMode.Open);
                 BinaryReader br = new BinaryReader(stream);
 
                 Game1.titleAnimation.additionalContent.load(br);
@@ -271,14 +270,14 @@ namespace ScaryHouse
                 IAsyncResult result = deviceForAll.BeginOpenContainer(containerName, null, null);
                 result.AsyncWaitHandle.WaitOne();
 
-                StorageContainer container = deviceForAll.EndOpenContainer(result);
+                using StorageContainer container = deviceForAll.EndOpenContainer(result);
                 result.AsyncWaitHandle.Close();
 
                 string filename = "data.sav";
                 if (container.FileExists(filename))
                     container.DeleteFile(filename);
 
-                Stream stream = container.CreateFile(filename);
+                using Stream stream = container.CreateFile(filename);
                 BinaryWriter br = new BinaryWriter(stream);
 
                 Game1.titleAnimation.additionalContent.save(br);

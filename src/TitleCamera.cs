@@ -252,6 +252,7 @@ namespace ScaryHouse
         {
             if (Game1.controllingPlayers.current[0].ThumbSticks.Right.X != 0)
             {
+                targetRotationY += Game1.controllingPlayers.current[0].ThumbSticks.Right.X * 0.04f;
                 // Shifts both angles and the torch angle by the same 2π so the lerp below keeps
                 // its short way round.
                 if (targetRotationY > MathHelper.Pi)
