@@ -29,9 +29,9 @@ namespace ScaryHouse
                         // is -X (-PiOver2). The same mapping is used by every placement below.
                         Vector3 bedPosition = new Vector3(centre.X, centre.Y, centre.Z - dimensions.Z * 0.5f);
                         positionBed(bedPosition, bedType, MathHelper.Pi);//rotate bedPosition by an initial value
-                        // Both cabinets take the bed's type, so they match the bed and each
+                        // One type is chosen for both cabinets, so the pair always matches each
                         // other.
-                        int bedSideCabinetType = bedType;//3 bed types, so the bed side cabinet will be compatible with the bed
+                        int bedSideCabinetType = Game1.random.Next(0,3);//3 bed types, so the bed side cabinet will be compatible with the bed
                         // The cabinets sit 125 either side of the bed centre, along the wall.
                         positionBedCabinet(new Vector3(bedPosition.X - 125, bedPosition.Y, bedPosition.Z), MathHelper.Pi, bedSideCabinetType);
                         positionBedCabinet(new Vector3(bedPosition.X + 125, bedPosition.Y, bedPosition.Z), MathHelper.Pi, bedSideCabinetType);
@@ -44,7 +44,7 @@ namespace ScaryHouse
                         misc = 1;
                         Vector3 bedPosition = new Vector3(centre.X +  dimensions.X * 0.5f, centre.Y, centre.Z);
                         positionBed(bedPosition, bedType, MathHelper.PiOver2);//rotate bedPosition by an initial value
-                        int bedSideCabinetType = bedType;//3 bed types, so the bed side cabinet will be compatible with the bed
+                        int bedSideCabinetType = Game1.random.Next(0,3);//3 bed types, so the bed side cabinet will be compatible with the bed
                         positionBedCabinet(new Vector3(bedPosition.X , bedPosition.Y, bedPosition.Z - 125f), MathHelper.PiOver2, bedSideCabinetType);
                         positionBedCabinet(new Vector3(bedPosition.X , bedPosition.Y, bedPosition.Z + 125f), MathHelper.PiOver2, bedSideCabinetType);
                         return;
@@ -56,7 +56,7 @@ namespace ScaryHouse
                         misc = 2;
                         Vector3 bedPosition = new Vector3(centre.X, centre.Y, centre.Z + dimensions.Z * 0.5f);
                         positionBed(bedPosition, bedType, 0);//rotate bedPosition by an initial value
-                        int bedSideCabinetType = bedType;//3 bed types, so the bed side cabinet will be compatible with the bed
+                        int bedSideCabinetType = Game1.random.Next(0,3);//3 bed types, so the bed side cabinet will be compatible with the bed
                         positionBedCabinet(new Vector3(bedPosition.X - 125, bedPosition.Y, bedPosition.Z), 0, bedSideCabinetType);
                         positionBedCabinet(new Vector3(bedPosition.X + 125, bedPosition.Y, bedPosition.Z), 0, bedSideCabinetType);
                         return;
@@ -68,7 +68,7 @@ namespace ScaryHouse
                         misc = 3;
                         Vector3 bedPosition = new Vector3(centre.X - dimensions.X * 0.5f, centre.Y, centre.Z);
                         positionBed(bedPosition, bedType, -MathHelper.PiOver2);//rotate bedPosition by an initial value
-                        int bedSideCabinetType = bedType;//3 bed types, so the bed side cabinet will be compatible with the bed
+                        int bedSideCabinetType = Game1.random.Next(0,3);//3 bed types, so the bed side cabinet will be compatible with the bed
                         positionBedCabinet(new Vector3(bedPosition.X , bedPosition.Y, bedPosition.Z - 125f), -MathHelper.PiOver2, bedSideCabinetType);
                         positionBedCabinet(new Vector3(bedPosition.X , bedPosition.Y, bedPosition.Z + 125f), -MathHelper.PiOver2, bedSideCabinetType);
                         return;

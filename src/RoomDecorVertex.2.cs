@@ -85,13 +85,13 @@ namespace ScaryHouse
                             // Z offsets below put the frame and lights in front of the wall.
                             world_rotation -= MathHelper.Pi;
 
-                            if (Game1.random.Next(0, 2) == 0)
+                            if (Game1.random.Next(0, 1) == 0)
                             {
                                 world_offset = new Vector3(0f, 200f, 5f);
                                 addFrame(new Vector3(Game1.random.Next(50, 100), Game1.random.Next(50, 100), 0f), 5, Matrix.CreateTranslation(world_offset) * Matrix.CreateRotationY(world_rotation) * Matrix.CreateTranslation(world_translate));
                             }
 
-                            if (Game1.random.Next(0, 2) == 0)
+                            if (Game1.random.Next(0, 1) == 0)
                             {
                                 world_offset = new Vector3(-100f, 200f, 22.5f);
                                 addWallLight(Matrix.CreateTranslation(world_offset) * Matrix.CreateRotationY(world_rotation) * Matrix.CreateTranslation(world_translate), 2);
