@@ -109,20 +109,19 @@ namespace ScaryHouse
         bool updateInteractionTimer(GameTime gt)
         {
             currentTime -= gt.ElapsedGameTime.Milliseconds;
-            // This local hides the static left edge. It is the fraction of time remaining: 1 at
-            // the start, 0 or below when done.
-            float left = currentTime / startTime;
+            // The fraction of time remaining: 1 at the start, 0 or below when done.
+            float fractionLeft = currentTime / startTime;
             // Moves the quad's top edge down toward the bottom. With startTime 1000 and 250 ms
             // gone, 0.75 gives newY = -10 + 20 * 0.75 = 5.
-            float newY = bottom + (dimensions * left);
+            float newY = bottom + (dimensions * fractionLeft);
             timerVertices[1].Position.Y = newY;
             timerVertices[4].Position.Y = newY;
             timerVertices[5].Position.Y = newY;
             // The top vertices sample from v = 1 - fraction, so the remaining strip shows the
             // lower part of the texture without stretching. At 0.75 that is v 0.25 to 1.
-            timerVertices[1].TextureCoordinate.Y = 1 - left;
-            timerVertices[4].TextureCoordinate.Y = 1 - left;
-            timerVertices[5].TextureCoordinate.Y = 1 - left;
+            timerVertices[1].TextureCoordinate.Y = 1 - fractionLeft;
+            timerVertices[4].TextureCoordinate.Y = 1 - fractionLeft;
+            timerVertices[5].TextureCoordinate.Y = 1 - fractionLeft;
             // currentTime can go below zero on the final frame. The caller then switches to
             // Searched, which never draws the timer quad.
             return currentTime <= 0;
@@ -230,7 +229,7 @@ namespace ScaryHouse
         /// <summary>
         /// Draw a search button.
         /// </summary>
-        public static void drawSearched(string technique, VertexPositionNormalTexture[] interactionVertices)
+        public static void drawSearched(string technique, VertexPositionNormalTexture[] searchedIconVertices)
         {
             Game1.effect.CurrentTechnique = Game1.effect.Techniques[technique];
             Game1.effect.Parameters["xCamerasViewProjection"].SetValue(Game1.gameplay.camera.view * Game1.gameplay.camera.projection);
@@ -249,7 +248,7 @@ namespace ScaryHouse
                 pass.Apply();
                 // The triangle count is Length / 3, so any vertices beyond a multiple of three are
                 // not drawn.
-                Game1.graphics.GraphicsDevice.DrawUserPrimitives(PrimitiveType.TriangleList, interactionVertices, 0, interactionVertices.Length / 3);
+                Game1.graphics.GraphicsDevice.DrawUserPrimitives(PrimitiveType.TriangleList, searchedIconVertices, 0, searchedIconVertices.Length / 3);
             }
         }
         #endregion
