@@ -601,8 +601,7 @@ namespace ScaryHouse
                     // The key lies on the tabletop 50.5 units up, 25 to 40 units from the centre,
                     // at a random angle. Next(-314, 315) / 100 covers about -3.14 to 3.14 radians,
                     // a full turn.
-                    Vector3 torigin = new Vector3(0, 50.5f, (float)(Game1.random.Next(25, 41)));
-                    key.position = position + Vector3.Transform(torigin,
+                    key.position = position + Vector3.Transform(new Vector3(0, 50.5f, Game1.random.Next(25, 41)),
                         Matrix.CreateRotationY(((float)Game1.random.Next(-314, 315) / 100.0f)));
                     // Gives a random facing between about -3.17 and 3.17 radians.
                     key.rotation.Y = (float)Game1.random.Next(-317, 318) / 100.0f;
