@@ -39,15 +39,15 @@ namespace ScaryHouse {
                 }
             }
             shuffleKeyOrder();
-            int gf = 0;
-            int f = 0;
+            int groundHallIndex = 0;
+            int firstFloorHallIndex = 0;
             // If a hall type is missing, its index stays 0. If a type repeats, the last match
             // wins.
             for(int c = 0; c < Game1.gameplay.house.rooms.Count(); c++) {
                 if(Game1.gameplay.house.rooms[c].type == Room.Type.mainHallGF) {
-                    gf = c;
+                    groundHallIndex = c;
                 } else if(Game1.gameplay.house.rooms[c].type == Room.Type.mainHall1F) {
-                    f = c;
+                    firstFloorHallIndex = c;
                 }
             }
             int indexChoice = 0;
@@ -55,7 +55,7 @@ namespace ScaryHouse {
                 switch(roomOrder[c]) {
                     //Make the Ground Floor main hall the possible index choice and place the key there.
                     case 0:
-                        indexChoice = gf;
+                        indexChoice = groundHallIndex;
                         positionKey(keyOrder[c], indexChoice);
                         break;
                     //Set the possible index choice to a random value between the first room
@@ -66,24 +66,24 @@ namespace ScaryHouse {
                         // before the next wing's first room.
                         indexChoice = findAppropriateRoom(0, wingStartIndices[1]);
                         positionKey(keyOrder[c], indexChoice);
-                        Game1.gameplay.house.rooms[gf].doors[3].setLockedDoor(keyOrder[c + 1]);
-                        Game1.gameplay.house.rooms[gf].doors2[3].setLockedDoor(keyOrder[c + 1]);
+                        Game1.gameplay.house.rooms[groundHallIndex].doors[3].setLockedDoor(keyOrder[c + 1]);
+                        Game1.gameplay.house.rooms[groundHallIndex].doors2[3].setLockedDoor(keyOrder[c + 1]);
                         break;
                     //Set the possible index choice to a random value between the wing 2 start and the
                     //wing 3 start. Place the key and assign the next key.
                     case 2:
                         indexChoice = findAppropriateRoom(wingStartIndices[1], wingStartIndices[2]);
                         positionKey(keyOrder[c], indexChoice);
-                        Game1.gameplay.house.rooms[gf].doors[1].setLockedDoor(keyOrder[c + 1]);
-                        Game1.gameplay.house.rooms[gf].doors2[1].setLockedDoor(keyOrder[c + 1]);
+                        Game1.gameplay.house.rooms[groundHallIndex].doors[1].setLockedDoor(keyOrder[c + 1]);
+                        Game1.gameplay.house.rooms[groundHallIndex].doors2[1].setLockedDoor(keyOrder[c + 1]);
                         break;
                     //Set the possible index choice to a random value between the wing 3 start and the
                     //wing 4 start. Place the key and assign the next key.
                     case 3:
                         indexChoice = findAppropriateRoom(wingStartIndices[2], wingStartIndices[3]);
                         positionKey(keyOrder[c], indexChoice);
-                        Game1.gameplay.house.rooms[f].doors[3].setLockedDoor(keyOrder[c + 1]);
-                        Game1.gameplay.house.rooms[f].doors2[3].setLockedDoor(keyOrder[c + 1]);
+                        Game1.gameplay.house.rooms[firstFloorHallIndex].doors[3].setLockedDoor(keyOrder[c + 1]);
+                        Game1.gameplay.house.rooms[firstFloorHallIndex].doors2[3].setLockedDoor(keyOrder[c + 1]);
                         break;
                     //Set the possible index choice to a random value between the wing 4 start and the
                     //second to last room. Place the key and assign the last key.
@@ -92,8 +92,8 @@ namespace ScaryHouse {
                         // receive a key here.
                         indexChoice = findAppropriateRoom(wingStartIndices[3], Game1.gameplay.house.rooms.Count() - 2);
                         positionKey(keyOrder[c], indexChoice);
-                        Game1.gameplay.house.rooms[f].doors[1].setLockedDoor(keyOrder[c + 1]);
-                        Game1.gameplay.house.rooms[f].doors2[1].setLockedDoor(keyOrder[c + 1]);
+                        Game1.gameplay.house.rooms[firstFloorHallIndex].doors[1].setLockedDoor(keyOrder[c + 1]);
+                        Game1.gameplay.house.rooms[firstFloorHallIndex].doors2[1].setLockedDoor(keyOrder[c + 1]);
                         break;
                 }
             }
