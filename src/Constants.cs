@@ -36,7 +36,7 @@ namespace ScaryHouse
         }
 
         public const int roomHeightStandard = 3 * metre;
-        public const int doorWidth = metre + 0;
+        public const int doorWidth = metre;
         public const int doorHeight = 2 * doorWidth;
         /// <summary>
         /// Evaluates to 235 while doorHeight is 200. Otherwise it scales by 1.175, which also gives
@@ -51,15 +51,15 @@ namespace ScaryHouse
         /// <summary>
         /// 0.2 m is 20 units, times 40 gives 800.
         /// </summary>
-        public const int minLivingRoomDimensions = (int)(0.2f * Constants.metre) * 40;
+        public const int minLivingRoomDimensions = (int)(0.2f * metre) * 40;
         /// <summary>
         /// 20 * 25 gives 500; the kitchen below uses the same value.
         /// </summary>
-        public const int minOfficeDimensions = (int)(0.2f * Constants.metre) * 25;
-        public const int minKitchenDimensions = (int)(0.2f * Constants.metre) * 25;
-        public const int minDiningDimensions = (int)(0.2f * Constants.metre) * 40;
+        public const int minOfficeDimensions = (int)(0.2f * metre) * 25;
+        public const int minKitchenDimensions = (int)(0.2f * metre) * 25;
+        public const int minDiningDimensions = (int)(0.2f * metre) * 40;
         public const int maxWCDimensions = 600;
-        public const int playerSize = (int)(metre / 2);
+        public const int playerSize = metre / 2;
         /// <summary>
         /// 150 units; head height and the reach of search and enemy are built from it.
         /// </summary>
