@@ -268,7 +268,7 @@ namespace ScaryHouse
                     {
                         hingePosition = new Vector3(0, 0, 50);
                         rotationYClosed = MathHelper.PiOver2;
-                        rotationYOpen = MathHelper.PiOver4 * 4;
+                        rotationYOpen = MathHelper.Pi;
                     }
 
                     x = (int)((centre.X - 3) / 100.0f * 4.0f);
@@ -680,7 +680,7 @@ namespace ScaryHouse
         public void draw()
         {
             effect.TextureEnabled = true;
-            effect.Texture = doorTex[(int)index];
+            effect.Texture = doorTex[index];
             effect.View = Game1.gameplay.camera.view;
             effect.Projection = Game1.gameplay.camera.projection;
             effect.World = world;
@@ -713,7 +713,7 @@ namespace ScaryHouse
                     Game1.effect.Parameters["xCamerasViewProjection"].SetValue(Game1.gameplay.camera.view * Game1.gameplay.camera.projection);
                     Game1.effect.Parameters["xLightsViewProjection"].SetValue(Game1.gameplay.camera.torchView * Game1.gameplay.camera.torchProjection);
                     Game1.effect.Parameters["xWorld"].SetValue(world);
-                    Game1.effect.Parameters["xTexture"].SetValue(doorTex[(int)index]);
+                    Game1.effect.Parameters["xTexture"].SetValue(doorTex[index]);
                     Game1.effect.Parameters["xLightPos"].SetValue(Game1.gameplay.camera.torchPosition);
                     Game1.effect.Parameters["xLightPower"].SetValue(Game1.gameplay.camera.torchPower);
                     Game1.effect.Parameters["xAmbient"].SetValue(Constants.ambientLight);
@@ -745,7 +745,7 @@ namespace ScaryHouse
                     Game1.effect.Parameters["xCamerasViewProjection"].SetValue(Game1.gameplay.camera.view * Game1.gameplay.camera.projection);
                     Game1.effect.Parameters["xLightsViewProjection"].SetValue(Game1.gameplay.camera.torchView * Game1.gameplay.camera.torchProjection);
                     Game1.effect.Parameters["xWorld"].SetValue(world);
-                    Game1.effect.Parameters["xTexture"].SetValue(doorTex[(int)index]);
+                    Game1.effect.Parameters["xTexture"].SetValue(doorTex[index]);
                     Game1.effect.Parameters["xLightPos"].SetValue(Game1.gameplay.camera.torchPosition);
                     Game1.effect.Parameters["xLightPower"].SetValue(Game1.gameplay.camera.torchPower);
                     Game1.effect.Parameters["xAmbient"].SetValue(Constants.ambientLight);
@@ -777,7 +777,7 @@ namespace ScaryHouse
         public void drawFrontDoor()
         {
             effect.TextureEnabled = true;
-            effect.Texture = doorTex[(int)index];
+            effect.Texture = doorTex[index];
             effect.View = Game1.gameplay.camera.view;
             effect.Projection = Game1.gameplay.camera.projection;
             effect.World = world;
@@ -805,7 +805,7 @@ namespace ScaryHouse
                     Game1.effect.Parameters["xCamerasViewProjection"].SetValue(Game1.gameplay.camera.view * Game1.gameplay.camera.projection);
                     Game1.effect.Parameters["xLightsViewProjection"].SetValue(Game1.gameplay.camera.torchView * Game1.gameplay.camera.torchProjection);
                     Game1.effect.Parameters["xWorld"].SetValue(world);
-                    Game1.effect.Parameters["xTexture"].SetValue(doorTex[(int)index]);
+                    Game1.effect.Parameters["xTexture"].SetValue(doorTex[index]);
                     Game1.effect.Parameters["xLightPos"].SetValue(Game1.gameplay.camera.torchPosition);
                     Game1.effect.Parameters["xLightPower"].SetValue(Game1.gameplay.camera.torchPower);
                     Game1.effect.Parameters["xAmbient"].SetValue(Constants.ambientLight);
@@ -831,7 +831,7 @@ namespace ScaryHouse
                     Game1.effect.Parameters["xCamerasViewProjection"].SetValue(Game1.gameplay.camera.view * Game1.gameplay.camera.projection);
                     Game1.effect.Parameters["xLightsViewProjection"].SetValue(Game1.gameplay.camera.torchView * Game1.gameplay.camera.torchProjection);
                     Game1.effect.Parameters["xWorld"].SetValue(world);
-                    Game1.effect.Parameters["xTexture"].SetValue(doorTex[(int)index]);
+                    Game1.effect.Parameters["xTexture"].SetValue(doorTex[index]);
                     Game1.effect.Parameters["xLightPos"].SetValue(Game1.gameplay.camera.torchPosition);
                     Game1.effect.Parameters["xLightPower"].SetValue(Game1.gameplay.camera.torchPower);
                     Game1.effect.Parameters["xAmbient"].SetValue(Constants.ambientLight);
