@@ -618,15 +618,15 @@ namespace ScaryHouse
             // These fog values are for the custom shader. BasicEffect below ends its fog at 2000
             // instead of 2500.
             effect.Parameters["FogColor"].SetValue(new Vector3(0.0f, 0.0f, 0.0f));
-            effect.Parameters["FogStart"].SetValue(1000f);
+            effect.Parameters["FogStart"].SetValue(Constants.fogStart);
             effect.Parameters["FogEnd"].SetValue(2500f);
 
             basicEffect = new BasicEffect(GraphicsDevice);
 
             basicEffect.FogEnabled = true;
             basicEffect.FogColor = new Vector3(0.0f, 0.0f, 0.0f);
-            basicEffect.FogStart = 1000;
-            basicEffect.FogEnd = 2000;
+            basicEffect.FogStart = Constants.fogStart;
+            basicEffect.FogEnd = Constants.fogEnd;
 
             // Inverse Effect
             inverseEffect = Content.Load<Effect>("InverseEffect");
