@@ -574,15 +574,13 @@ namespace ScaryHouse
 
         private void DrawScene(String technique)
             {
-            Vector3 lightPos = camera.position, lightPower = new Vector3(2, 2, 2);
-
             //Prepare draw for shadow mapping.
             Game1.effect.CurrentTechnique = Game1.effect.Techniques[technique];
             Game1.effect.Parameters["xCamerasViewProjection"].SetValue(camera.view * camera.projection);
             Game1.effect.Parameters["xLightsViewProjection"].SetValue(camera.view * camera.projection);
             Game1.effect.Parameters["xWorld"].SetValue(Matrix.Identity);
-            Game1.effect.Parameters["xLightPos"].SetValue(lightPos);
-            Game1.effect.Parameters["xLightPower"].SetValue(lightPower.X);
+            Game1.effect.Parameters["xLightPos"].SetValue(camera.position);
+            Game1.effect.Parameters["xLightPower"].SetValue(2f);
             Game1.effect.Parameters["xAmbient"].SetValue(Constants.ambientLight);
             Game1.effect.Parameters["xShadowMap"].SetValue(Game1.shadowMap);
             Game1.effect.Parameters["xCarLightTexture"].SetValue(Game1.torchLight);
