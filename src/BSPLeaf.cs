@@ -306,28 +306,28 @@ namespace ScaryHouse
                 case 0:
                     if (position.X > area.X + 1 && position.X < area.Right - 1)
                     {
-                        doorPositions[(int)wall] = position.X;
+                        doorPositions[wall] = position.X;
                         return true;
                     }
                     return false;
                 case 1:
                     if (position.Y > area.Y + 1 && position.Y < area.Bottom - 1)
                     {
-                        doorPositions[(int)wall] = position.Y;
+                        doorPositions[wall] = position.Y;
                         return true;
                     }
                     return false;
                 case 2:
                     if (position.X > area.X + 1 && position.X < area.Right - 1)
                     {
-                        doorPositions[(int)wall] = position.X;
+                        doorPositions[wall] = position.X;
                         return true;
                     }
                     return false;
                 case 3:
                     if (position.Y > area.Y + 1 && position.Y < area.Bottom - 1)
                     {
-                        doorPositions[(int)wall] = position.Y;
+                        doorPositions[wall] = position.Y;
                         return true;
                     }
                     return false;
@@ -398,19 +398,19 @@ namespace ScaryHouse
                 {
                     case 0:
                         if (position.X > area.X + 1 && position.X < area.Right - 1)
-                            doorPositions[(int)wall] = 0;
+                            doorPositions[wall] = 0;
                         break;
                     case 1:
                         if (position.Y > area.Y + 1 && position.Y < area.Bottom - 1)
-                            doorPositions[(int)wall] = 0;
+                            doorPositions[wall] = 0;
                         break;
                     case 2:
                         if (position.X > area.X + 1 && position.X < area.Right - 1)
-                            doorPositions[(int)wall] = 0;
+                            doorPositions[wall] = 0;
                         break;
                     case 3:
                         if (position.Y > area.Y + 1 && position.Y < area.Bottom - 1)
-                            doorPositions[(int)wall] = position.Y;
+                            doorPositions[wall] = position.Y;
                         break;
                 }
             }
@@ -426,21 +426,21 @@ namespace ScaryHouse
         {
             if (childLeafs[0] == null)
             {
-                area = new Rectangle(area.X * 100, area.Y * 100,
-                    area.Width * 100, area.Height * 100);
+                area = new Rectangle(area.X * Constants.PFGridScale, area.Y * Constants.PFGridScale,
+                    area.Width * Constants.PFGridScale, area.Height * Constants.PFGridScale);
 
                 for (int i = 0; i < doorPositions.Length; i++)
                 {
                     // Adds 50 so the door sits at the centre of its cell, e.g. cell 7 becomes 750.
                     // Empty entries stay 0.
-                    doorPositions[i] *= 100;
+                    doorPositions[i] *= Constants.PFGridScale;
                     if (doorPositions[i] > 0)
                         doorPositions[i] += 50;
                 }
 
                 // Center Y puts the room midway up its storey, e.g. floor 1 gives 450.
                 roomsList.Add(new Room(floor, roomsList.Count(),
-                    new Vector3(area.Width, 300, area.Height),
+                    new Vector3(area.Width, Constants.roomHeightStandard, area.Height),
                     new Vector3(area.X + area.Width * 0.5f,
                         300 * (floor + 0.5f),
                         area.Y + area.Height * 0.5f),
