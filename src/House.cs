@@ -81,7 +81,7 @@ namespace ScaryHouse
             // The fine collision grid has four cells per side for every cell of the start grid, so
             // each coarse cell becomes a 4x4 block. With 100 world units per coarse cell, a fine
             // cell is 25 units.
-            mainCollisionGrid = new byte[startCollisionGrid.GetLength(0) * 4, startCollisionGrid.GetLength(1) * 4, floors];
+            mainCollisionGrid = new byte[startCollisionGrid.GetLength(0) * Constants.collisionGridZoom, startCollisionGrid.GetLength(1) * Constants.collisionGridZoom, floors];
             // The two wings split the width left over after the main hall. For example, a house 40
             // cells wide with a main hall 20 cells wide gives wings of (40 - 20) / 2 = 10 cells.
             int colWidth = (dimensions.X - Constants.mainHallDimensions.X) / 2;
@@ -94,8 +94,8 @@ namespace ScaryHouse
             // houseBounds is in world units, at 100 units per grid cell. The wings and main hall
             // bounds stay in grid cells until fillCollisionGridMainHall scales mainHallBounds.
             houseBounds = new Rectangle(0, 0,
-                (westWingBounds.Width + mainHallBounds.Width + eastWingBounds.Width) * 100,
-                westWingBounds.Height * 100);
+                (westWingBounds.Width + mainHallBounds.Width + eastWingBounds.Width) * Constants.PFGridScale,
+                westWingBounds.Height * Constants.PFGridScale);
 
             Room.setStaticParameters();
             rooms.Clear();
@@ -151,11 +151,11 @@ namespace ScaryHouse
             // boundingRect is in world units, so dividing by 100 gives start-grid cells. posZ is
             // the last cell row inside the first-floor main hall, and posZ + 1 is the row just
             // below it.
-            int posZ = rooms[mainHall1FIndex].boundingRect.Bottom / 100 - 1;
+            int posZ = rooms[mainHall1FIndex].boundingRect.Bottom / Constants.PFGridScale - 1;
             // The first and last columns of the hall are skipped, so only the inner span of that
             // row is rewritten.
-            for (int posX = rooms[mainHall1FIndex].boundingRect.X / 100 + 1;
-                posX < rooms[mainHall1FIndex].boundingRect.Right / 100 - 1; posX++)
+            for (int posX = rooms[mainHall1FIndex].boundingRect.X / Constants.PFGridScale + 1;
+                posX < rooms[mainHall1FIndex].boundingRect.Right / Constants.PFGridScale - 1; posX++)
             {
                 // On the first floor, this opens the hall's last inner row and blocks the row
                 // below it for pathfinding.
@@ -166,8 +166,8 @@ namespace ScaryHouse
                 startCollisionGrid[posX, posZ + 1, 0] = 1;
                 // Only the middle of the row is opened on the ground floor. Columns up to four
                 // cells from the left end and up to five from the right end are left as they were.
-                if (posX > rooms[mainHall1FIndex].boundingRect.X / 100 + 3 &&
-                    posX < rooms[mainHall1FIndex].boundingRect.Right / 100 - 4)
+                if (posX > rooms[mainHall1FIndex].boundingRect.X / Constants.PFGridScale + 3 &&
+                    posX < rooms[mainHall1FIndex].boundingRect.Right / Constants.PFGridScale - 4)
                 {
                     startCollisionGrid[posX, posZ, 0] = 0;
                 }
@@ -208,13 +208,13 @@ namespace ScaryHouse
                 if (mainHallGFDoors[i] > 0)
                 {
                     setMainHallDoorStartGrid((int)mainHallGFDoors[i], i, 0);
-                    mainHallGFDoors[i] *= 100;
+                    mainHallGFDoors[i] *= Constants.PFGridScale;
                     mainHallGFDoors[i] += 50;
                 }
                 if (mainHall1FDoors[i] > 0)
                 {
                     setMainHallDoorStartGrid((int)mainHall1FDoors[i], i, 1);
-                    mainHall1FDoors[i] *= 100;
+                    mainHall1FDoors[i] *= Constants.PFGridScale;
                     mainHall1FDoors[i] += 50;
                 }
             }
@@ -226,10 +226,10 @@ namespace ScaryHouse
             // first-floor hall centre at 150 + 300 = 450, which matches the currentFloor * 300 +
             // 150 used when drawing.
             rooms.Add(new Room(0, rooms.Count(),
-                new Vector3(mainHallBounds.Width * 100, 300, mainHallBounds.Height * 100),
-                new Vector3((mainHallBounds.X + mainHallBounds.Width * 0.5f) * 100,
+                new Vector3(mainHallBounds.Width * Constants.PFGridScale, Constants.roomHeightStandard, mainHallBounds.Height * Constants.PFGridScale),
+                new Vector3((mainHallBounds.X + mainHallBounds.Width * 0.5f) * Constants.PFGridScale,
                     150, 
-                    (mainHallBounds.Y + mainHallBounds.Height * 0.5f) * 100),
+                    (mainHallBounds.Y + mainHallBounds.Height * 0.5f) * Constants.PFGridScale),
                 mainHallGFDoors));
             rooms[rooms.Count() - 1].type = Room.Type.mainHallGF;
             // These indices are kept so drawing and path tidying can find both halls without
@@ -241,12 +241,12 @@ namespace ScaryHouse
             #region Create Main Hall First Floor
 
             rooms.Add(new Room(1, rooms.Count(),
-                new Vector3(mainHallBounds.Width * 100,
-                    300,
-                    mainHallBounds.Height * 100),
-                new Vector3((mainHallBounds.X + mainHallBounds.Width * 0.5f) * 100,
+                new Vector3(mainHallBounds.Width * Constants.PFGridScale,
+                    Constants.roomHeightStandard,
+                    mainHallBounds.Height * Constants.PFGridScale),
+                new Vector3((mainHallBounds.X + mainHallBounds.Width * 0.5f) * Constants.PFGridScale,
                     450,
-                    (mainHallBounds.Y + mainHallBounds.Height * 0.5f) * 100),
+                    (mainHallBounds.Y + mainHallBounds.Height * 0.5f) * Constants.PFGridScale),
                 mainHall1FDoors));
             rooms[rooms.Count() - 1].type = Room.Type.mainHall1F;
             mainHall1FIndex = rooms.Count() - 1;
@@ -474,10 +474,10 @@ namespace ScaryHouse
             #region Multiply by 100 and set width/height as opposed to right/bottom
             // After this, mainHallBounds is in world units. It must not run twice for one layout,
             // or the bounds would be scaled by 100 again.
-            mainHallBounds.X *= 100;
-            mainHallBounds.Y *= 100;
-            mainHallBounds.Width *= 100;
-            mainHallBounds.Height *= 100;
+            mainHallBounds.X *= Constants.PFGridScale;
+            mainHallBounds.Y *= Constants.PFGridScale;
+            mainHallBounds.Width *= Constants.PFGridScale;
+            mainHallBounds.Height *= Constants.PFGridScale;
             #endregion
         }
 
