@@ -262,8 +262,6 @@ namespace ScaryHouse
             #region Check that doors are far away from main hall corners
             // Doors stay at least 3 cells away from each corner and from the middle of the wall.
             int offset = 3;
-            byte mainHallWallConnectTo = (byte)(wallOfMainHall == 0 ? 2 :
-                (wallOfMainHall == 1 ? 3 : wallOfMainHall == 2 ? 0 : 1));
             #endregion
             // The wall position is tried at random up to 50 times. If every try fails to connect,
             // the slot in the door array keeps 0, which the rest of the code reads as "no door".
@@ -1015,11 +1013,10 @@ namespace ScaryHouse
         /// Draws every room whose bounding box meets the view frustum. The shadow pass uses the
         /// torch frustum instead of the camera frustum.
         /// </summary>
-        public void draw2(string technique)
+        public void drawRoomsInFrustum(string technique)
         {
             Game1.graphics.GraphicsDevice.DepthStencilState = bufferEnabled;
             Game1.graphics.GraphicsDevice.SamplerStates[0] = SamplerState.LinearWrap;
-            int count = 0;
             for (int i = 0; i < rooms.Count(); i++)
             {
                 // First check is if the rooms bounding box is within the camera's view frustrum.
@@ -1027,7 +1024,6 @@ namespace ScaryHouse
                     (technique == "ShadowMap" ? Game1.gameplay.camera.torchFrustrum : Game1.gameplay.camera.cameraFrustrum))
                 {
                     rooms[i].draw(technique);
-                    count++;
                 }
                 else if (rooms[i].type == Room.Type.mainHallGF &&
                     rooms[Game1.gameplay.camera.roomIndex].type == Room.Type.mainHall1F)
@@ -1091,8 +1087,8 @@ namespace ScaryHouse
                 {
                     if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors[0].doorwaySphere))
                     {
-                        Vector3 temp = rooms[roomIndex].doorCentre[0];
-                        if (Vector3.Distance(temp, Game1.gameplay.camera.position) < closePrimaryDistance)
+                        Vector3 rayTarget = rooms[roomIndex].doorCentre[0];
+                        if (Vector3.Distance(rayTarget, Game1.gameplay.camera.position) < closePrimaryDistance)
                         {
                             // The last argument is the wall the neighbour is seen through. Wall 0
                             // of this room is wall 2 of the room beyond it.
@@ -1107,8 +1103,8 @@ namespace ScaryHouse
                             float startPoint = rooms[roomIndex].doorCentre[0].X - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.X = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.X = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex[0], 2);
@@ -1122,8 +1118,8 @@ namespace ScaryHouse
                 {
                     if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors2[0].doorwaySphere))
                     {
-                        Vector3 temp = rooms[roomIndex].door2Centre[0];
-                        if (Vector3.Distance(temp, Game1.gameplay.camera.position) < closePrimaryDistance)
+                        Vector3 rayTarget = rooms[roomIndex].door2Centre[0];
+                        if (Vector3.Distance(rayTarget, Game1.gameplay.camera.position) < closePrimaryDistance)
                         {
                             drawClosePrimaryRoom(technique, rooms[roomIndex].adjacentIndex2[0], 2);
                         }
@@ -1132,8 +1128,8 @@ namespace ScaryHouse
                             float startPoint = rooms[roomIndex].door2Centre[0].X - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.X = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.X = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex2[0], 2);
@@ -1148,8 +1144,8 @@ namespace ScaryHouse
                 {
                     if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors[1].doorwaySphere))
                     {
-                        Vector3 temp = rooms[roomIndex].doorCentre[1];
-                        if (Vector3.Distance(temp, Game1.gameplay.camera.position) < closePrimaryDistance)
+                        Vector3 rayTarget = rooms[roomIndex].doorCentre[1];
+                        if (Vector3.Distance(rayTarget, Game1.gameplay.camera.position) < closePrimaryDistance)
                         {
                             drawClosePrimaryRoom(technique, rooms[roomIndex].adjacentIndex[1], 3);
                         }
@@ -1160,8 +1156,8 @@ namespace ScaryHouse
                             float startPoint = rooms[roomIndex].doorCentre[1].Z - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.Z = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.Z = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex[1], 3);
@@ -1175,8 +1171,8 @@ namespace ScaryHouse
                 {
                     if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors2[1].doorwaySphere))
                     {
-                        Vector3 temp = rooms[roomIndex].door2Centre[1];
-                        if (Vector3.Distance(temp, Game1.gameplay.camera.position) < closePrimaryDistance)
+                        Vector3 rayTarget = rooms[roomIndex].door2Centre[1];
+                        if (Vector3.Distance(rayTarget, Game1.gameplay.camera.position) < closePrimaryDistance)
                         {
                             drawClosePrimaryRoom(technique, rooms[roomIndex].adjacentIndex2[1], 3);
                         }
@@ -1185,8 +1181,8 @@ namespace ScaryHouse
                             float startPoint = rooms[roomIndex].door2Centre[1].Z - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.Z = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.Z = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex2[1], 3);
@@ -1200,8 +1196,8 @@ namespace ScaryHouse
                 {
                     if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors[2].doorwaySphere))
                     {
-                        Vector3 temp = rooms[roomIndex].doorCentre[2];
-                        if (Vector3.Distance(temp, Game1.gameplay.camera.position) < closePrimaryDistance)
+                        Vector3 rayTarget = rooms[roomIndex].doorCentre[2];
+                        if (Vector3.Distance(rayTarget, Game1.gameplay.camera.position) < closePrimaryDistance)
                         {
                             drawClosePrimaryRoom(technique, rooms[roomIndex].adjacentIndex[2], 0);
                         }
@@ -1210,8 +1206,8 @@ namespace ScaryHouse
                             float startPoint = rooms[roomIndex].doorCentre[2].X - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.X = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.X = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex[2], 0);
@@ -1225,8 +1221,8 @@ namespace ScaryHouse
                 {
                     if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors2[2].doorwaySphere))
                     {
-                        Vector3 temp = rooms[roomIndex].door2Centre[2];
-                        if (Vector3.Distance(temp, Game1.gameplay.camera.position) < closePrimaryDistance)
+                        Vector3 rayTarget = rooms[roomIndex].door2Centre[2];
+                        if (Vector3.Distance(rayTarget, Game1.gameplay.camera.position) < closePrimaryDistance)
                         {
                             drawClosePrimaryRoom(technique, rooms[roomIndex].adjacentIndex2[2], 0);
                         }
@@ -1235,8 +1231,8 @@ namespace ScaryHouse
                             float startPoint = rooms[roomIndex].door2Centre[2].X - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.X = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.X = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex2[2], 0);
@@ -1250,8 +1246,8 @@ namespace ScaryHouse
                 {
                     if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors[3].doorwaySphere))
                     {
-                        Vector3 temp = rooms[roomIndex].doorCentre[3];
-                        if (Vector3.Distance(temp, Game1.gameplay.camera.position) < closePrimaryDistance)
+                        Vector3 rayTarget = rooms[roomIndex].doorCentre[3];
+                        if (Vector3.Distance(rayTarget, Game1.gameplay.camera.position) < closePrimaryDistance)
                         {
                             drawClosePrimaryRoom(technique, rooms[roomIndex].adjacentIndex[3], 1);
                         }
@@ -1260,8 +1256,8 @@ namespace ScaryHouse
                             float startPoint = rooms[roomIndex].doorCentre[3].Z - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.Z = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.Z = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex[3], 1);
@@ -1275,8 +1271,8 @@ namespace ScaryHouse
                 {
                     if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors2[3].doorwaySphere))
                     {
-                        Vector3 temp = rooms[roomIndex].door2Centre[3];
-                        if (Vector3.Distance(temp, Game1.gameplay.camera.position) < closePrimaryDistance)
+                        Vector3 rayTarget = rooms[roomIndex].door2Centre[3];
+                        if (Vector3.Distance(rayTarget, Game1.gameplay.camera.position) < closePrimaryDistance)
                         {
                             drawClosePrimaryRoom(technique, rooms[roomIndex].adjacentIndex2[3], 1);
                         }
@@ -1285,8 +1281,8 @@ namespace ScaryHouse
                             float startPoint = rooms[roomIndex].door2Centre[3].Z - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.Z = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.Z = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex2[3], 1);
@@ -1331,12 +1327,12 @@ namespace ScaryHouse
                     {
                         if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors[0].doorwaySphere))
                         {
-                            Vector3 temp = rooms[roomIndex].doorCentre[0];
+                            Vector3 rayTarget = rooms[roomIndex].doorCentre[0];
                             float startPoint = rooms[roomIndex].doorCentre[0].X - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.X = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.X = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex[0], 2);
@@ -1349,12 +1345,12 @@ namespace ScaryHouse
                     {
                         if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors2[0].doorwaySphere))
                         {
-                            Vector3 temp = rooms[roomIndex].door2Centre[0];
+                            Vector3 rayTarget = rooms[roomIndex].door2Centre[0];
                             float startPoint = rooms[roomIndex].door2Centre[0].X - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.X = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.X = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex2[0], 2);
@@ -1370,12 +1366,12 @@ namespace ScaryHouse
                     {
                         if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors[1].doorwaySphere))
                         {
-                            Vector3 temp = rooms[roomIndex].doorCentre[1];
+                            Vector3 rayTarget = rooms[roomIndex].doorCentre[1];
                             float startPoint = rooms[roomIndex].doorCentre[1].Z - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.Z = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.Z = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex[1], 3);
@@ -1388,12 +1384,12 @@ namespace ScaryHouse
                     {
                         if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors2[1].doorwaySphere))
                         {
-                            Vector3 temp = rooms[roomIndex].door2Centre[1];
+                            Vector3 rayTarget = rooms[roomIndex].door2Centre[1];
                             float startPoint = rooms[roomIndex].door2Centre[1].Z - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.Z = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.Z = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex2[1], 3);
@@ -1409,12 +1405,12 @@ namespace ScaryHouse
                     {
                         if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors[2].doorwaySphere))
                         {
-                            Vector3 temp = rooms[roomIndex].doorCentre[2];
+                            Vector3 rayTarget = rooms[roomIndex].doorCentre[2];
                             float startPoint = rooms[roomIndex].doorCentre[2].X - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.X = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.X = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex[2], 0);
@@ -1427,12 +1423,12 @@ namespace ScaryHouse
                     {
                         if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors2[2].doorwaySphere))
                         {
-                            Vector3 temp = rooms[roomIndex].door2Centre[2];
+                            Vector3 rayTarget = rooms[roomIndex].door2Centre[2];
                             float startPoint = rooms[roomIndex].door2Centre[2].X - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.X = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.X = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex2[2], 0);
@@ -1448,12 +1444,12 @@ namespace ScaryHouse
                     {
                         if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors[3].doorwaySphere))
                         {
-                            Vector3 temp = rooms[roomIndex].doorCentre[3];
+                            Vector3 rayTarget = rooms[roomIndex].doorCentre[3];
                             float startPoint = rooms[roomIndex].doorCentre[3].Z - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.Z = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.Z = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex[3], 1);
@@ -1466,12 +1462,12 @@ namespace ScaryHouse
                     {
                         if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors2[3].doorwaySphere))
                         {
-                            Vector3 temp = rooms[roomIndex].door2Centre[3];
+                            Vector3 rayTarget = rooms[roomIndex].door2Centre[3];
                             float startPoint = rooms[roomIndex].door2Centre[3].Z - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.Z = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.Z = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex2[3], 1);
