@@ -108,30 +108,30 @@ namespace ScaryHouse
             for (int c = 0; c < 2000; c++)
             {
                 //find node in the open list with the lowest f.
-                int f = 0;
+                int lowestIndex = 0;
 
                 if (open.Count > 0)
                 {
-                    int f1 = open[f].f;
+                    int lowestF = open[lowestIndex].f;
 
                     if (open.Count > 1)
                     {
-                        for (int g = 1; g < open.Count; g++)
+                        for (int i = 1; i < open.Count; i++)
                         {
                             // The strict < keeps the earliest-added node among equal f values, so
                             // ties go in insertion order.
-                            if (open[g].f < f1)
+                            if (open[i].f < lowestF)
                             {
-                                f1 = open[g].f;
-                                f = g;
+                                lowestF = open[i].f;
+                                lowestIndex = i;
                             }
                         }
                     }
                 
                     //add it to the closed list
-                    closed.Add(open[f]);
+                    closed.Add(open[lowestIndex]);
                     //remove it from the open list
-                    open.RemoveAt(f);
+                    open.RemoveAt(lowestIndex);
 
                     //if it is the goal, find the path.
                     if (closed.Last().index == goal)
@@ -229,28 +229,28 @@ namespace ScaryHouse
                 }
 
                 //find node in the open list with the lowest f.
-                int f = 0;
+                int lowestIndex = 0;
 
                 if (open.Count > 0)
                 {
-                    int f1 = open[f].f;
+                    int lowestF = open[lowestIndex].f;
 
                     if (open.Count > 1)
                     {
-                        for (int g = 1; g < open.Count; g++)
+                        for (int i = 1; i < open.Count; i++)
                         {
-                            if (open[g].f < f1)
+                            if (open[i].f < lowestF)
                             {
-                                f1 = open[g].f;
-                                f = g;
+                                lowestF = open[i].f;
+                                lowestIndex = i;
                             }
                         }
                     }
 
                     //add it to the closed list
-                    closed.Add(open[f]);
+                    closed.Add(open[lowestIndex]);
                     //remove it from the open list
-                    open.RemoveAt(f);
+                    open.RemoveAt(lowestIndex);
 
                     //if it is the goal, find the path.
                     if (closed.Last().index == goal)
@@ -326,28 +326,28 @@ namespace ScaryHouse
             for (int c = 0; c < 2000; c++)
             {
                 //find node in the open list with the lowest f.
-                int f = 0;
+                int lowestIndex = 0;
 
                 if (open.Count > 0)
                 {
-                    int f1 = open[f].f;
+                    int lowestF = open[lowestIndex].f;
 
                     if (open.Count > 1)
                     {
-                        for (int g = 1; g < open.Count; g++)
+                        for (int i = 1; i < open.Count; i++)
                         {
-                            if (open[g].f < f1)
+                            if (open[i].f < lowestF)
                             {
-                                f1 = open[g].f;
-                                f = g;
+                                lowestF = open[i].f;
+                                lowestIndex = i;
                             }
                         }
                     }
 
                     //add it to the closed list
-                    closed.Add(open[f]);
+                    closed.Add(open[lowestIndex]);
                     //remove it from the open list
-                    open.RemoveAt(f);
+                    open.RemoveAt(lowestIndex);
 
                     //if it is the goal, find the path.
                     if (closed.Last().index == goal)
@@ -440,28 +440,28 @@ namespace ScaryHouse
                 }
 
                 //find node in the open list with the lowest f.
-                int f = 0;
+                int lowestIndex = 0;
 
                 if (open.Count > 0)
                 {
-                    int f1 = open[f].f;
+                    int lowestF = open[lowestIndex].f;
 
                     if (open.Count > 1)
                     {
-                        for (int g = 1; g < open.Count; g++)
+                        for (int i = 1; i < open.Count; i++)
                         {
-                            if (open[g].f < f1)
+                            if (open[i].f < lowestF)
                             {
-                                f1 = open[g].f;
-                                f = g;
+                                lowestF = open[i].f;
+                                lowestIndex = i;
                             }
                         }
                     }
 
                     //add it to the closed list
-                    closed.Add(open[f]);
+                    closed.Add(open[lowestIndex]);
                     //remove it from the open list
-                    open.RemoveAt(f);
+                    open.RemoveAt(lowestIndex);
 
                     //if it is the goal, find the path.
                     if (closed.Last().index == goal)
