@@ -81,7 +81,7 @@ namespace ScaryHouse
             // The fine collision grid has four cells per side for every cell of the start grid, so
             // each coarse cell becomes a 4x4 block. With 100 world units per coarse cell, a fine
             // cell is 25 units.
-            mainCollisionGrid = new byte[startCollisionGrid.GetLength(0) * 4, startCollisionGrid.GetLength(1) * 4, floors];
+            mainCollisionGrid = new byte[startCollisionGrid.GetLength(0) * Constants.collisionGridZoom, startCollisionGrid.GetLength(1) * Constants.collisionGridZoom, floors];
             // The two wings split the width left over after the main hall. For example, a house 40
             // cells wide with a main hall 20 cells wide gives wings of (40 - 20) / 2 = 10 cells.
             int colWidth = (dimensions.X - Constants.mainHallDimensions.X) / 2;
@@ -94,8 +94,8 @@ namespace ScaryHouse
             // houseBounds is in world units, at 100 units per grid cell. The wings and main hall
             // bounds stay in grid cells until fillCollisionGridMainHall scales mainHallBounds.
             houseBounds = new Rectangle(0, 0,
-                (westWingBounds.Width + mainHallBounds.Width + eastWingBounds.Width) * 100,
-                westWingBounds.Height * 100);
+                (westWingBounds.Width + mainHallBounds.Width + eastWingBounds.Width) * Constants.PFGridScale,
+                westWingBounds.Height * Constants.PFGridScale);
 
             Room.setStaticParameters();
             rooms.Clear();
@@ -151,11 +151,11 @@ namespace ScaryHouse
             // boundingRect is in world units, so dividing by 100 gives start-grid cells. posZ is
             // the last cell row inside the first-floor main hall, and posZ + 1 is the row just
             // below it.
-            int posZ = rooms[mainHall1FIndex].boundingRect.Bottom / 100 - 1;
+            int posZ = rooms[mainHall1FIndex].boundingRect.Bottom / Constants.PFGridScale - 1;
             // The first and last columns of the hall are skipped, so only the inner span of that
             // row is rewritten.
-            for (int posX = rooms[mainHall1FIndex].boundingRect.X / 100 + 1;
-                posX < rooms[mainHall1FIndex].boundingRect.Right / 100 - 1; posX++)
+            for (int posX = rooms[mainHall1FIndex].boundingRect.X / Constants.PFGridScale + 1;
+                posX < rooms[mainHall1FIndex].boundingRect.Right / Constants.PFGridScale - 1; posX++)
             {
                 // On the first floor, this opens the hall's last inner row and blocks the row
                 // below it for pathfinding.
@@ -166,8 +166,8 @@ namespace ScaryHouse
                 startCollisionGrid[posX, posZ + 1, 0] = 1;
                 // Only the middle of the row is opened on the ground floor. Columns up to four
                 // cells from the left end and up to five from the right end are left as they were.
-                if (posX > rooms[mainHall1FIndex].boundingRect.X / 100 + 3 &&
-                    posX < rooms[mainHall1FIndex].boundingRect.Right / 100 - 4)
+                if (posX > rooms[mainHall1FIndex].boundingRect.X / Constants.PFGridScale + 3 &&
+                    posX < rooms[mainHall1FIndex].boundingRect.Right / Constants.PFGridScale - 4)
                 {
                     startCollisionGrid[posX, posZ, 0] = 0;
                 }
@@ -208,13 +208,13 @@ namespace ScaryHouse
                 if (mainHallGFDoors[i] > 0)
                 {
                     setMainHallDoorStartGrid((int)mainHallGFDoors[i], i, 0);
-                    mainHallGFDoors[i] *= 100;
+                    mainHallGFDoors[i] *= Constants.PFGridScale;
                     mainHallGFDoors[i] += 50;
                 }
                 if (mainHall1FDoors[i] > 0)
                 {
                     setMainHallDoorStartGrid((int)mainHall1FDoors[i], i, 1);
-                    mainHall1FDoors[i] *= 100;
+                    mainHall1FDoors[i] *= Constants.PFGridScale;
                     mainHall1FDoors[i] += 50;
                 }
             }
@@ -226,10 +226,10 @@ namespace ScaryHouse
             // first-floor hall centre at 150 + 300 = 450, which matches the currentFloor * 300 +
             // 150 used when drawing.
             rooms.Add(new Room(0, rooms.Count(),
-                new Vector3(mainHallBounds.Width * 100, 300, mainHallBounds.Height * 100),
-                new Vector3((mainHallBounds.X + mainHallBounds.Width * 0.5f) * 100,
+                new Vector3(mainHallBounds.Width * Constants.PFGridScale, Constants.roomHeightStandard, mainHallBounds.Height * Constants.PFGridScale),
+                new Vector3((mainHallBounds.X + mainHallBounds.Width * 0.5f) * Constants.PFGridScale,
                     150, 
-                    (mainHallBounds.Y + mainHallBounds.Height * 0.5f) * 100),
+                    (mainHallBounds.Y + mainHallBounds.Height * 0.5f) * Constants.PFGridScale),
                 mainHallGFDoors));
             rooms[rooms.Count() - 1].type = Room.Type.mainHallGF;
             // These indices are kept so drawing and path tidying can find both halls without
@@ -241,12 +241,12 @@ namespace ScaryHouse
             #region Create Main Hall First Floor
 
             rooms.Add(new Room(1, rooms.Count(),
-                new Vector3(mainHallBounds.Width * 100,
-                    300,
-                    mainHallBounds.Height * 100),
-                new Vector3((mainHallBounds.X + mainHallBounds.Width * 0.5f) * 100,
+                new Vector3(mainHallBounds.Width * Constants.PFGridScale,
+                    Constants.roomHeightStandard,
+                    mainHallBounds.Height * Constants.PFGridScale),
+                new Vector3((mainHallBounds.X + mainHallBounds.Width * 0.5f) * Constants.PFGridScale,
                     450,
-                    (mainHallBounds.Y + mainHallBounds.Height * 0.5f) * 100),
+                    (mainHallBounds.Y + mainHallBounds.Height * 0.5f) * Constants.PFGridScale),
                 mainHall1FDoors));
             rooms[rooms.Count() - 1].type = Room.Type.mainHall1F;
             mainHall1FIndex = rooms.Count() - 1;
@@ -262,8 +262,6 @@ namespace ScaryHouse
             #region Check that doors are far away from main hall corners
             // Doors stay at least 3 cells away from each corner and from the middle of the wall.
             int offset = 3;
-            byte mainHallWallConnectTo = (byte)(wallOfMainHall == 0 ? 2 :
-                (wallOfMainHall == 1 ? 3 : wallOfMainHall == 2 ? 0 : 1));
             #endregion
             // The wall position is tried at random up to 50 times. If every try fails to connect,
             // the slot in the door array keeps 0, which the rest of the code reads as "no door".
@@ -474,10 +472,10 @@ namespace ScaryHouse
             #region Multiply by 100 and set width/height as opposed to right/bottom
             // After this, mainHallBounds is in world units. It must not run twice for one layout,
             // or the bounds would be scaled by 100 again.
-            mainHallBounds.X *= 100;
-            mainHallBounds.Y *= 100;
-            mainHallBounds.Width *= 100;
-            mainHallBounds.Height *= 100;
+            mainHallBounds.X *= Constants.PFGridScale;
+            mainHallBounds.Y *= Constants.PFGridScale;
+            mainHallBounds.Width *= Constants.PFGridScale;
+            mainHallBounds.Height *= Constants.PFGridScale;
             #endregion
         }
 
@@ -1015,11 +1013,10 @@ namespace ScaryHouse
         /// Draws every room whose bounding box meets the view frustum. The shadow pass uses the
         /// torch frustum instead of the camera frustum.
         /// </summary>
-        public void draw2(string technique)
+        public void drawRoomsInFrustum(string technique)
         {
             Game1.graphics.GraphicsDevice.DepthStencilState = bufferEnabled;
             Game1.graphics.GraphicsDevice.SamplerStates[0] = SamplerState.LinearWrap;
-            int count = 0;
             for (int i = 0; i < rooms.Count(); i++)
             {
                 // First check is if the rooms bounding box is within the camera's view frustrum.
@@ -1027,7 +1024,6 @@ namespace ScaryHouse
                     (technique == "ShadowMap" ? Game1.gameplay.camera.torchFrustrum : Game1.gameplay.camera.cameraFrustrum))
                 {
                     rooms[i].draw(technique);
-                    count++;
                 }
                 else if (rooms[i].type == Room.Type.mainHallGF &&
                     rooms[Game1.gameplay.camera.roomIndex].type == Room.Type.mainHall1F)
@@ -1091,8 +1087,8 @@ namespace ScaryHouse
                 {
                     if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors[0].doorwaySphere))
                     {
-                        Vector3 temp = rooms[roomIndex].doorCentre[0];
-                        if (Vector3.Distance(temp, Game1.gameplay.camera.position) < closePrimaryDistance)
+                        Vector3 rayTarget = rooms[roomIndex].doorCentre[0];
+                        if (Vector3.Distance(rayTarget, Game1.gameplay.camera.position) < closePrimaryDistance)
                         {
                             // The last argument is the wall the neighbour is seen through. Wall 0
                             // of this room is wall 2 of the room beyond it.
@@ -1107,8 +1103,8 @@ namespace ScaryHouse
                             float startPoint = rooms[roomIndex].doorCentre[0].X - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.X = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.X = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex[0], 2);
@@ -1122,8 +1118,8 @@ namespace ScaryHouse
                 {
                     if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors2[0].doorwaySphere))
                     {
-                        Vector3 temp = rooms[roomIndex].door2Centre[0];
-                        if (Vector3.Distance(temp, Game1.gameplay.camera.position) < closePrimaryDistance)
+                        Vector3 rayTarget = rooms[roomIndex].door2Centre[0];
+                        if (Vector3.Distance(rayTarget, Game1.gameplay.camera.position) < closePrimaryDistance)
                         {
                             drawClosePrimaryRoom(technique, rooms[roomIndex].adjacentIndex2[0], 2);
                         }
@@ -1132,8 +1128,8 @@ namespace ScaryHouse
                             float startPoint = rooms[roomIndex].door2Centre[0].X - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.X = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.X = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex2[0], 2);
@@ -1148,8 +1144,8 @@ namespace ScaryHouse
                 {
                     if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors[1].doorwaySphere))
                     {
-                        Vector3 temp = rooms[roomIndex].doorCentre[1];
-                        if (Vector3.Distance(temp, Game1.gameplay.camera.position) < closePrimaryDistance)
+                        Vector3 rayTarget = rooms[roomIndex].doorCentre[1];
+                        if (Vector3.Distance(rayTarget, Game1.gameplay.camera.position) < closePrimaryDistance)
                         {
                             drawClosePrimaryRoom(technique, rooms[roomIndex].adjacentIndex[1], 3);
                         }
@@ -1160,8 +1156,8 @@ namespace ScaryHouse
                             float startPoint = rooms[roomIndex].doorCentre[1].Z - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.Z = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.Z = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex[1], 3);
@@ -1175,8 +1171,8 @@ namespace ScaryHouse
                 {
                     if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors2[1].doorwaySphere))
                     {
-                        Vector3 temp = rooms[roomIndex].door2Centre[1];
-                        if (Vector3.Distance(temp, Game1.gameplay.camera.position) < closePrimaryDistance)
+                        Vector3 rayTarget = rooms[roomIndex].door2Centre[1];
+                        if (Vector3.Distance(rayTarget, Game1.gameplay.camera.position) < closePrimaryDistance)
                         {
                             drawClosePrimaryRoom(technique, rooms[roomIndex].adjacentIndex2[1], 3);
                         }
@@ -1185,8 +1181,8 @@ namespace ScaryHouse
                             float startPoint = rooms[roomIndex].door2Centre[1].Z - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.Z = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.Z = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex2[1], 3);
@@ -1200,8 +1196,8 @@ namespace ScaryHouse
                 {
                     if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors[2].doorwaySphere))
                     {
-                        Vector3 temp = rooms[roomIndex].doorCentre[2];
-                        if (Vector3.Distance(temp, Game1.gameplay.camera.position) < closePrimaryDistance)
+                        Vector3 rayTarget = rooms[roomIndex].doorCentre[2];
+                        if (Vector3.Distance(rayTarget, Game1.gameplay.camera.position) < closePrimaryDistance)
                         {
                             drawClosePrimaryRoom(technique, rooms[roomIndex].adjacentIndex[2], 0);
                         }
@@ -1210,8 +1206,8 @@ namespace ScaryHouse
                             float startPoint = rooms[roomIndex].doorCentre[2].X - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.X = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.X = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex[2], 0);
@@ -1225,8 +1221,8 @@ namespace ScaryHouse
                 {
                     if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors2[2].doorwaySphere))
                     {
-                        Vector3 temp = rooms[roomIndex].door2Centre[2];
-                        if (Vector3.Distance(temp, Game1.gameplay.camera.position) < closePrimaryDistance)
+                        Vector3 rayTarget = rooms[roomIndex].door2Centre[2];
+                        if (Vector3.Distance(rayTarget, Game1.gameplay.camera.position) < closePrimaryDistance)
                         {
                             drawClosePrimaryRoom(technique, rooms[roomIndex].adjacentIndex2[2], 0);
                         }
@@ -1235,8 +1231,8 @@ namespace ScaryHouse
                             float startPoint = rooms[roomIndex].door2Centre[2].X - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.X = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.X = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex2[2], 0);
@@ -1250,8 +1246,8 @@ namespace ScaryHouse
                 {
                     if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors[3].doorwaySphere))
                     {
-                        Vector3 temp = rooms[roomIndex].doorCentre[3];
-                        if (Vector3.Distance(temp, Game1.gameplay.camera.position) < closePrimaryDistance)
+                        Vector3 rayTarget = rooms[roomIndex].doorCentre[3];
+                        if (Vector3.Distance(rayTarget, Game1.gameplay.camera.position) < closePrimaryDistance)
                         {
                             drawClosePrimaryRoom(technique, rooms[roomIndex].adjacentIndex[3], 1);
                         }
@@ -1260,8 +1256,8 @@ namespace ScaryHouse
                             float startPoint = rooms[roomIndex].doorCentre[3].Z - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.Z = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.Z = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex[3], 1);
@@ -1275,8 +1271,8 @@ namespace ScaryHouse
                 {
                     if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors2[3].doorwaySphere))
                     {
-                        Vector3 temp = rooms[roomIndex].door2Centre[3];
-                        if (Vector3.Distance(temp, Game1.gameplay.camera.position) < closePrimaryDistance)
+                        Vector3 rayTarget = rooms[roomIndex].door2Centre[3];
+                        if (Vector3.Distance(rayTarget, Game1.gameplay.camera.position) < closePrimaryDistance)
                         {
                             drawClosePrimaryRoom(technique, rooms[roomIndex].adjacentIndex2[3], 1);
                         }
@@ -1285,8 +1281,8 @@ namespace ScaryHouse
                             float startPoint = rooms[roomIndex].door2Centre[3].Z - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.Z = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.Z = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex2[3], 1);
@@ -1331,12 +1327,12 @@ namespace ScaryHouse
                     {
                         if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors[0].doorwaySphere))
                         {
-                            Vector3 temp = rooms[roomIndex].doorCentre[0];
+                            Vector3 rayTarget = rooms[roomIndex].doorCentre[0];
                             float startPoint = rooms[roomIndex].doorCentre[0].X - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.X = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.X = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex[0], 2);
@@ -1349,12 +1345,12 @@ namespace ScaryHouse
                     {
                         if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors2[0].doorwaySphere))
                         {
-                            Vector3 temp = rooms[roomIndex].door2Centre[0];
+                            Vector3 rayTarget = rooms[roomIndex].door2Centre[0];
                             float startPoint = rooms[roomIndex].door2Centre[0].X - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.X = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.X = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex2[0], 2);
@@ -1370,12 +1366,12 @@ namespace ScaryHouse
                     {
                         if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors[1].doorwaySphere))
                         {
-                            Vector3 temp = rooms[roomIndex].doorCentre[1];
+                            Vector3 rayTarget = rooms[roomIndex].doorCentre[1];
                             float startPoint = rooms[roomIndex].doorCentre[1].Z - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.Z = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.Z = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex[1], 3);
@@ -1388,12 +1384,12 @@ namespace ScaryHouse
                     {
                         if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors2[1].doorwaySphere))
                         {
-                            Vector3 temp = rooms[roomIndex].door2Centre[1];
+                            Vector3 rayTarget = rooms[roomIndex].door2Centre[1];
                             float startPoint = rooms[roomIndex].door2Centre[1].Z - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.Z = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.Z = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex2[1], 3);
@@ -1409,12 +1405,12 @@ namespace ScaryHouse
                     {
                         if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors[2].doorwaySphere))
                         {
-                            Vector3 temp = rooms[roomIndex].doorCentre[2];
+                            Vector3 rayTarget = rooms[roomIndex].doorCentre[2];
                             float startPoint = rooms[roomIndex].doorCentre[2].X - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.X = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.X = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex[2], 0);
@@ -1427,12 +1423,12 @@ namespace ScaryHouse
                     {
                         if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors2[2].doorwaySphere))
                         {
-                            Vector3 temp = rooms[roomIndex].door2Centre[2];
+                            Vector3 rayTarget = rooms[roomIndex].door2Centre[2];
                             float startPoint = rooms[roomIndex].door2Centre[2].X - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.X = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.X = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex2[2], 0);
@@ -1448,12 +1444,12 @@ namespace ScaryHouse
                     {
                         if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors[3].doorwaySphere))
                         {
-                            Vector3 temp = rooms[roomIndex].doorCentre[3];
+                            Vector3 rayTarget = rooms[roomIndex].doorCentre[3];
                             float startPoint = rooms[roomIndex].doorCentre[3].Z - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.Z = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.Z = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex[3], 1);
@@ -1466,12 +1462,12 @@ namespace ScaryHouse
                     {
                         if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors2[3].doorwaySphere))
                         {
-                            Vector3 temp = rooms[roomIndex].door2Centre[3];
+                            Vector3 rayTarget = rooms[roomIndex].door2Centre[3];
                             float startPoint = rooms[roomIndex].door2Centre[3].Z - 50;
                             for (int i = 0; i < playerSight.Length; i++)
                             {
-                                temp.Z = startPoint + i * (100 / playerSight.Length);
-                                playerSight[i].Direction = temp - standardisedPlayerPosition;
+                                rayTarget.Z = startPoint + i * (100 / playerSight.Length);
+                                playerSight[i].Direction = rayTarget - standardisedPlayerPosition;
                                 playerSight[i].Direction.Normalize();
                             }
                             drawAdjacentRoom(technique, rooms[roomIndex].adjacentIndex2[3], 1);
