@@ -16,8 +16,8 @@ namespace ScaryHouse
 
         public void updateControllerSensitivity()
         {
-            xSensitivity = ScaryHouse.Game1.xSensitivity / 100f;
-            ySensitivity = ScaryHouse.Game1.ySensitivity / 100f;
+            xSensitivity = Game1.xSensitivity / 100f;
+            ySensitivity = Game1.ySensitivity / 100f;
         }
 
         // Camera possible states.
@@ -356,7 +356,7 @@ namespace ScaryHouse
 
         private void updateLookAt()
         {
-            //Determine pitch
+            //Determine yaw
             if (Game1.controllingPlayers.current[0].ThumbSticks.Right.X != 0)
             {
                 targetRotation.Y += Game1.controllingPlayers.current[0].ThumbSticks.Right.X * xSensitivity;
@@ -374,10 +374,10 @@ namespace ScaryHouse
                     torchRotation.Y += MathHelper.TwoPi;
                 }
             }
-            //Determine yaw
+            //Determine pitch
             if (Game1.controllingPlayers.current[0].ThumbSticks.Right.Y != 0)
             {
-                if (ScaryHouse.Game1.invertY)
+                if (Game1.invertY)
                 {
                     targetRotation.X += Game1.controllingPlayers.current[0].ThumbSticks.Right.Y * ySensitivity;
                 }
@@ -1030,8 +1030,7 @@ namespace ScaryHouse
             Vector2 vect = new Vector2(attentionPosition.X, attentionPosition.Z) - new Vector2(position.X, position.Z);
             vect.Normalize();
             // Same yaw convention as setTargetRotation: 0 looks along -Z.
-            float angle = (float)Math.Atan2(vect.X, -vect.Y);
-            targetRotation.Y = angle;
+            targetRotation.Y = (float)Math.Atan2(vect.X, -vect.Y);
             // Unwraps current yaw so the lerp toward the noise takes the short way.
             if (Math.Abs(rotation.Y - targetRotation.Y) > Math.PI)
             {
@@ -1628,8 +1627,8 @@ namespace ScaryHouse
         {
             enemyWasInSight = enemyInSight;
 
-            if (Game1.gameplay.enemy.state == ScaryHouse.Enemy.State.regularBehaviour ||
-                Game1.gameplay.enemy.state == ScaryHouse.Enemy.State.playerCaught)
+            if (Game1.gameplay.enemy.state == Enemy.State.regularBehaviour ||
+                Game1.gameplay.enemy.state == Enemy.State.playerCaught)
             {
                 enemyInSight = canSeeEnemy();
                 // The scare plays only on the frame the enemy first comes into sight.
@@ -1846,7 +1845,7 @@ namespace ScaryHouse
         {
             // Stamina 1000 is full; the breath pace is its fraction, e.g. 500 gives 0.5 and a
             // breath about every 600 ms.
-            breathPace = (float)stamina / 1000f;
+            breathPace = stamina / 1000f;
             if (breathPace < 1)
             {
                 if (breathTimer <= 0)
@@ -2644,7 +2643,7 @@ namespace ScaryHouse
             }
             if (roomChoice == Game1.gameplay.house.mainHall1FIndex)
             {
-                Vector3 goalPosition = new Vector3((float)Game1.gameplay.house.mainHall1FStairsFull.Center.X, Game1.gameplay.house.rooms[roomChoice].centre.Y, (float)Game1.gameplay.house.mainHall1FStairsFull.Center.Y);
+                Vector3 goalPosition = new Vector3(Game1.gameplay.house.mainHall1FStairsFull.Center.X, Game1.gameplay.house.rooms[roomChoice].centre.Y, Game1.gameplay.house.mainHall1FStairsFull.Center.Y);
                 startNewPathFind(goalPosition, Game1.gameplay.house.rooms[roomChoice].floor);
             }
             else
