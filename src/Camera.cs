@@ -101,12 +101,12 @@ namespace ScaryHouse
         public Matrix torchProjection;
         public BoundingFrustum torchFrustrum;
         public bool torchOn = false;
-        public float torchPower = 1.5f;
+        public float torchPower = Constants.maxTorchPower;
 
 
         // Stamina
         private bool recovering = false;
-        public float stamina = 1000;
+        public float stamina = Constants.playerMaxStamina;
 
         //Player thrown
         int playerThrownState = 0;
@@ -150,11 +150,11 @@ namespace ScaryHouse
             view = Matrix.CreateLookAt(position, targetView, up);
             // Near plane 0.2 and far plane 2500; the torch uses a near plane of 50 and a square
             // aspect ratio.
-            projection = Matrix.CreatePerspectiveFieldOfView(fieldOfView, Game1.graphics.GraphicsDevice.Viewport.AspectRatio, 0.2f, 2500.0f);
+            projection = Matrix.CreatePerspectiveFieldOfView(fieldOfView, Game1.graphics.GraphicsDevice.Viewport.AspectRatio, 0.2f, Constants.viewDepth);
             cameraFrustrum = new BoundingFrustum(view * projection);
 
             torchView = Matrix.CreateLookAt(position, targetView, up);
-            torchProjection = Matrix.CreatePerspectiveFieldOfView(fieldOfView, 1, 50.0f, 2500.0f);
+            torchProjection = Matrix.CreatePerspectiveFieldOfView(fieldOfView, 1, 50.0f, Constants.viewDepth);
             torchFrustrum = new BoundingFrustum(torchView * torchProjection);
 
             height = position.Y;
@@ -167,9 +167,9 @@ namespace ScaryHouse
         // Camera stuff
         public void reset()
         {
-            projection = Matrix.CreatePerspectiveFieldOfView(fieldOfView, Game1.graphics.GraphicsDevice.Viewport.AspectRatio, 0.2f, 2500.0f);
+            projection = Matrix.CreatePerspectiveFieldOfView(fieldOfView, Game1.graphics.GraphicsDevice.Viewport.AspectRatio, 0.2f, Constants.viewDepth);
             torchOn = true;
-            torchPower = 1.5f;
+            torchPower = Constants.maxTorchPower;
 
             // Respawn is a quarter of the hall's depth toward -Z from the ground-floor main hall's
             // centre.
@@ -303,17 +303,17 @@ namespace ScaryHouse
                     {
                         // Running on stairs is capped at the walking speed of 0.1667 units per ms,
                         // and walking on stairs at half that.
-                        targetPosition += direction * 0.1667f * gt.ElapsedGameTime.Milliseconds;
+                        targetPosition += direction * Constants.playerWalkingSpeed * gt.ElapsedGameTime.Milliseconds;
                     }
                     else if (injured)
                     {
                         // While injured, movement alternates: full speed on the left step and
                         // scaled by injuryLevel on the other, producing a limp.
-                        targetPosition += direction * 0.6666f * (leftStep ? 1 : injuryLevel) * gt.ElapsedGameTime.Milliseconds;
+                        targetPosition += direction * Constants.playerRunningSpeed * (leftStep ? 1 : injuryLevel) * gt.ElapsedGameTime.Milliseconds;
                     }
                     else
                     {
-                        targetPosition +=  direction * 0.6666f * gt.ElapsedGameTime.Milliseconds;
+                        targetPosition +=  direction * Constants.playerRunningSpeed * gt.ElapsedGameTime.Milliseconds;
                     }
                     collisionDetection();
                     movementState = MovementState.run;
@@ -323,11 +323,11 @@ namespace ScaryHouse
                 {
                     if (injured)
                     {
-                        targetPosition += direction * 0.0833f * (leftStep ? 1 : injuryLevel) * gt.ElapsedGameTime.Milliseconds;
+                        targetPosition += direction * Constants.playerCrouchingSpeed * (leftStep ? 1 : injuryLevel) * gt.ElapsedGameTime.Milliseconds;
                     }
                     else
                     {
-                        targetPosition += direction * 0.0833f * gt.ElapsedGameTime.Milliseconds;
+                        targetPosition += direction * Constants.playerCrouchingSpeed * gt.ElapsedGameTime.Milliseconds;
                     }
                     collisionDetection();
                     movementState = MovementState.crouchMove;
@@ -340,11 +340,11 @@ namespace ScaryHouse
                     }
                     else if (injured)
                     {
-                        targetPosition += direction * 0.1667f * (leftStep ? 1 : injuryLevel) * gt.ElapsedGameTime.Milliseconds;
+                        targetPosition += direction * Constants.playerWalkingSpeed * (leftStep ? 1 : injuryLevel) * gt.ElapsedGameTime.Milliseconds;
                     }
                     else
                     {
-                        targetPosition += direction * 0.1667f * gt.ElapsedGameTime.Milliseconds;
+                        targetPosition += direction * Constants.playerWalkingSpeed * gt.ElapsedGameTime.Milliseconds;
                     }
                     collisionDetection();
                     movementState = MovementState.walk;
@@ -420,7 +420,7 @@ namespace ScaryHouse
             if (Game1.controllingPlayers.buttonPressed(0, Buttons.Y))
             {
                 torchOn = !torchOn;
-                torchPower = torchOn ? 1.5f : 0f;
+                torchPower = torchOn ? Constants.maxTorchPower : 0f;
                 SoundEffects.torchOnOff.Play();
             }
         }
@@ -500,7 +500,7 @@ namespace ScaryHouse
                 int stepHeight = Game1.gameplay.house.mainHallGFStairs.Height / 9;
                 int steps = (Math.Abs(boundingRect.Center.Y - Game1.gameplay.house.mainHallGFStairs.Y) / stepHeight) + 1;
                 float prevHeight = height;
-                height = (crouched ? 75 : 150) + (steps * targetHeightOffset);
+                height = (crouched ? Constants.playerCrouchingHeight : Constants.playerHeadHeight) + (steps * targetHeightOffset);
                 // A footstep plays once per step change; parity of the step sets which foot leads.
                 if (prevHeight != height)
                 {
@@ -520,7 +520,7 @@ namespace ScaryHouse
                     // right flight counts up, so both rise toward their shared end.
                     int steps = 5 - (Math.Abs(boundingRect.Center.X - Game1.gameplay.house.mainHall1FStairsLeft.X) / stepHeight);
                     float prevHeight = height;
-                    height = 200 + (crouched ? 75 : 150) + (steps * targetHeightOffset);
+                    height = 200 + (crouched ? Constants.playerCrouchingHeight : Constants.playerHeadHeight) + (steps * targetHeightOffset);
                     if (prevHeight != height)
                     {
                         SoundEffects.playFootStep();
@@ -535,7 +535,7 @@ namespace ScaryHouse
                     int stepHeight = Game1.gameplay.house.mainHall1FStairsRight.Width / 5;
                     int steps = (Math.Abs(boundingRect.Center.X - Game1.gameplay.house.mainHall1FStairsRight.X) / stepHeight) + 1;
                     float prevHeight = height;
-                    height = 200 + (crouched ? 75 : 150) + (steps * targetHeightOffset);
+                    height = 200 + (crouched ? Constants.playerCrouchingHeight : Constants.playerHeadHeight) + (steps * targetHeightOffset);
                     if (prevHeight != height)
                     {
                         SoundEffects.playFootStep();
@@ -546,14 +546,14 @@ namespace ScaryHouse
                 }
                 else
                 {
-                    height = 200 + (crouched ? 75 : 150);
+                    height = 200 + (crouched ? Constants.playerCrouchingHeight : Constants.playerHeadHeight);
                     updateMovementFeel(gt);
                 }
             }
             else
             {
                 // Floors are 300 units apart; eye height is 150 standing and 75 crouched.
-                height = currentFloor * 300 + (crouched ? 75 : 150);
+                height = currentFloor * 300 + (crouched ? Constants.playerCrouchingHeight : Constants.playerHeadHeight);
                 updateMovementFeel(gt);
             }
 
@@ -785,13 +785,13 @@ namespace ScaryHouse
             {
                 // Only the first door within 150 units and inside the view cone is offered per
                 // frame.
-                if (Vector3.Distance(position, Game1.gameplay.house.rooms[roomIndex].doors[i].getPosition) < 150.0f && inSight(Game1.gameplay.house.rooms[roomIndex].doors[i].getPosition))
+                if (Vector3.Distance(position, Game1.gameplay.house.rooms[roomIndex].doors[i].getPosition) < Constants.playerReach && inSight(Game1.gameplay.house.rooms[roomIndex].doors[i].getPosition))
                 {
                     Game1.gameplay.house.rooms[roomIndex].doors[i].playerInteraction();
                     targetRoomIndex = Game1.gameplay.house.rooms[roomIndex].adjacentIndex[i];
                     break;
                 }
-                else if (Vector3.Distance(position, Game1.gameplay.house.rooms[roomIndex].doors2[i].getPosition) < 150.0f && inSight(Game1.gameplay.house.rooms[roomIndex].doors2[i].getPosition))
+                else if (Vector3.Distance(position, Game1.gameplay.house.rooms[roomIndex].doors2[i].getPosition) < Constants.playerReach && inSight(Game1.gameplay.house.rooms[roomIndex].doors2[i].getPosition))
                 {
                     Game1.gameplay.house.rooms[roomIndex].doors2[i].playerInteraction();
                     targetRoomIndex = Game1.gameplay.house.rooms[roomIndex].adjacentIndex2[i];
@@ -804,7 +804,7 @@ namespace ScaryHouse
             {
                 for (int i = 0; i < Game1.gameplay.house.exit.Length; i++)
                 {
-                    if (Vector3.Distance(position, Game1.gameplay.house.exit[i].getPosition) < 150.0f && inSight(Game1.gameplay.house.exit[i].getPosition))
+                    if (Vector3.Distance(position, Game1.gameplay.house.exit[i].getPosition) < Constants.playerReach && inSight(Game1.gameplay.house.exit[i].getPosition))
                     {
                         Game1.gameplay.house.exit[i].playerInteraction();
                         break;
@@ -816,7 +816,7 @@ namespace ScaryHouse
             for (int i = 0; i < Game1.gameplay.keys.keys.Length; i++)
             {
                 if (Game1.gameplay.keys.keys[i].state == Key.State.hiddenInSight && 
-                    Vector3.Distance(position, Game1.gameplay.keys.keys[i].position) < 150.0f &&
+                    Vector3.Distance(position, Game1.gameplay.keys.keys[i].position) < Constants.playerReach &&
                     inSight(Game1.gameplay.keys.keys[i].position))
                 {
                     Game1.gameplay.keys.keys[i].interaction();
@@ -837,7 +837,7 @@ namespace ScaryHouse
             for (int i = 0; i < Game1.gameplay.house.rooms[roomIndex].roomDecorModel.Count(); i++)
             {
                 if (Game1.gameplay.house.rooms[roomIndex].roomDecorModel[i].searchable &&
-                    Vector3.Distance(position, Game1.gameplay.house.rooms[roomIndex].roomDecorModel[i].boundingSphere.Center) < 200.0f &&
+                    Vector3.Distance(position, Game1.gameplay.house.rooms[roomIndex].roomDecorModel[i].boundingSphere.Center) < Constants.playerSearchReach &&
                     inSight(Game1.gameplay.house.rooms[roomIndex].roomDecorModel[i].position))
                 {
                     if (closestObject >= 0)
@@ -884,7 +884,7 @@ namespace ScaryHouse
                 int targetRoom = Game1.gameplay.house.rooms[roomIndex].adjacentIndex[2];
                 for (int i = 0; i < Game1.gameplay.house.rooms[targetRoom].doors.Length; i++)
                 {
-                    if (Vector3.Distance(position, Game1.gameplay.house.rooms[targetRoom].doors[i].getPosition) < 150.0f && inSight(Game1.gameplay.house.rooms[targetRoom].doors[i].getPosition))
+                    if (Vector3.Distance(position, Game1.gameplay.house.rooms[targetRoom].doors[i].getPosition) < Constants.playerReach && inSight(Game1.gameplay.house.rooms[targetRoom].doors[i].getPosition))
                     {
                         Game1.gameplay.house.rooms[targetRoom].doors[i].playerInteraction();
                     }
@@ -894,7 +894,7 @@ namespace ScaryHouse
                     int targetRoom2 = Game1.gameplay.house.rooms[roomIndex].adjacentIndex2[2];
                     for (int i = 0; i < Game1.gameplay.house.rooms[targetRoom2].doors.Length; i++)
                     {
-                        if (Vector3.Distance(position, Game1.gameplay.house.rooms[targetRoom2].doors[i].getPosition) < 150.0f && inSight(Game1.gameplay.house.rooms[targetRoom2].doors[i].getPosition))
+                        if (Vector3.Distance(position, Game1.gameplay.house.rooms[targetRoom2].doors[i].getPosition) < Constants.playerReach && inSight(Game1.gameplay.house.rooms[targetRoom2].doors[i].getPosition))
                         {
                             Game1.gameplay.house.rooms[targetRoom2].doors[i].playerInteraction();
                         }
@@ -908,7 +908,7 @@ namespace ScaryHouse
 
                 for (int i = 0; i < Game1.gameplay.house.rooms[targetRoom].doors.Length; i++)
                 {
-                    if (Vector3.Distance(position, Game1.gameplay.house.rooms[targetRoom].doors[i].getPosition) < 150.0f && inSight(Game1.gameplay.house.rooms[targetRoom].doors[i].getPosition))
+                    if (Vector3.Distance(position, Game1.gameplay.house.rooms[targetRoom].doors[i].getPosition) < Constants.playerReach && inSight(Game1.gameplay.house.rooms[targetRoom].doors[i].getPosition))
                     {
                         Game1.gameplay.house.rooms[targetRoom].doors[i].playerInteraction();
                     }
@@ -919,7 +919,7 @@ namespace ScaryHouse
 
                     for (int i = 0; i < Game1.gameplay.house.rooms[targetRoom2].doors.Length; i++)
                     {
-                        if (Vector3.Distance(position, Game1.gameplay.house.rooms[targetRoom2].doors[i].getPosition) < 150.0f && inSight(Game1.gameplay.house.rooms[targetRoom2].doors[i].getPosition))
+                        if (Vector3.Distance(position, Game1.gameplay.house.rooms[targetRoom2].doors[i].getPosition) < Constants.playerReach && inSight(Game1.gameplay.house.rooms[targetRoom2].doors[i].getPosition))
                         {
                             Game1.gameplay.house.rooms[targetRoom2].doors[i].playerInteraction();
                         }
@@ -1089,11 +1089,11 @@ namespace ScaryHouse
             {
                 case 1:
                     injuryLevel = 0.5f;
-                    stamina = 975;
+                    stamina = Constants.playerMedStamina;
                     break;
                 case 2:
                     injuryLevel = 0.25f;
-                    stamina = 750;
+                    stamina = Constants.playerLowStamina;
                     break;
             }
             // Enemy stage 5 sets injuryLevel to 3, which makes the off-foot step faster than the
@@ -1205,7 +1205,7 @@ namespace ScaryHouse
                     break;
                 case 1:
                     //Start drop to ground
-                    updateHeightFalling(200);
+                    updateHeightFalling(Constants.playerThrowHeight);
 
                     //Recalculate Rotation and Torch
                     updateThrownLookAt(0.01f);
@@ -1240,7 +1240,7 @@ namespace ScaryHouse
                     break;
                 case 2:
                     //Initial Bounce
-                    updateHeightFalling(20);
+                    updateHeightFalling(Constants.playerLayingHeight);
 
                     //Recalculate Rotation and Torch
                     updateThrownLookAt((5f / 100f));
@@ -1286,7 +1286,7 @@ namespace ScaryHouse
                     break;
                 case 3:
                     //Fall to ground
-                    updateHeightFalling(20);
+                    updateHeightFalling(Constants.playerLayingHeight);
 
                     //Recalculate Rotation and Torch
                     updateThrownLookAt((5f / 100f));
@@ -1408,7 +1408,7 @@ namespace ScaryHouse
             if (Game1.controllingPlayers.buttonPressed(0, Buttons.Y))
             {
                 torchOn = !torchOn;
-                torchPower = torchOn ? 1.5f : 0f;
+                torchPower = torchOn ? Constants.maxTorchPower : 0f;
                 SoundEffects.torchOnOff.Play();
             }
         }
@@ -1477,13 +1477,13 @@ namespace ScaryHouse
             if (!torchOn)
             {
                 torchOn = true;
-                torchPower = 1.5f;
+                torchPower = Constants.maxTorchPower;
             }
             crouched = false;
 
             // The get-up starts lying at height 20, moved 150 units sideways and rolled 90 degrees
             // to the same side.
-            position.Y = 20;
+            position.Y = Constants.playerLayingHeight;
 
             fallLeft = Game1.random.Next(0, 2) == 0;
             if (fallLeft)
@@ -1567,7 +1567,7 @@ namespace ScaryHouse
                     }
                     break;
                 case 3:
-                    updateHeightFalling(75);
+                    updateHeightFalling(Constants.playerCrouchingHeight);
 
                     //Recalculate Rotation and Torch
                     updateThrownLookAt((5f / 200f));
@@ -1600,7 +1600,7 @@ namespace ScaryHouse
                     }
                     break;
                 case 4:
-                    updateHeightFalling(150);
+                    updateHeightFalling(Constants.playerHeadHeight);
 
                     //Recalculate Rotation and Torch
                     updateThrownLookAt((5f / 200f));
@@ -1819,19 +1819,19 @@ namespace ScaryHouse
                 switch(injuryStage)
                 {
                     case 0:
-                        if (stamina < 1000)
+                        if (stamina < Constants.playerMaxStamina)
                         {
                             stamina += (movementState == MovementState.stationary) ? 1.5f : .75f;
                         }
                         break;
                     case 1:
-                        if (stamina < 975)
+                        if (stamina < Constants.playerMedStamina)
                         {
                             stamina += (movementState == MovementState.stationary) ? 1.35f : .675f;
                         }
                         break;
                     case 2:
-                        if (stamina < 750)
+                        if (stamina < Constants.playerLowStamina)
                         {
                             stamina += (movementState == MovementState.stationary) ? 1f : .5f;
                         }
@@ -1845,7 +1845,7 @@ namespace ScaryHouse
         {
             // Stamina 1000 is full; the breath pace is its fraction, e.g. 500 gives 0.5 and a
             // breath about every 600 ms.
-            breathPace = stamina / 1000f;
+            breathPace = stamina / Constants.playerMaxStamina;
             if (breathPace < 1)
             {
                 if (breathTimer <= 0)
@@ -1900,11 +1900,11 @@ namespace ScaryHouse
                 case 1:
                     //trigger when enemy sits down
                     fOV = MathHelper.Lerp(fOV, MathHelper.PiOver4 / 2, 0.05f);
-                    projection = Matrix.CreatePerspectiveFieldOfView(fOV, Game1.graphics.GraphicsDevice.Viewport.AspectRatio, 0.2f, 2500.0f);
+                    projection = Matrix.CreatePerspectiveFieldOfView(fOV, Game1.graphics.GraphicsDevice.Viewport.AspectRatio, 0.2f, Constants.viewDepth);
                     // Holds position 200 units along the enemy's Backward axis, at standing eye
                     // height of 150 above the floor.
                     targetPosition = Game1.gameplay.enemy.position + Vector3.Transform(Vector3.Backward * 100 * 2, Matrix.CreateRotationY(Game1.gameplay.enemy.rotation.Y));
-                    targetPosition.Y = currentFloor * 300 + 150;
+                    targetPosition.Y = currentFloor * 300 + Constants.playerHeadHeight;
                     position = Vector3.Lerp(position, targetPosition, .1f);
                     updateHeightCameraToEnemy(gt);
                     updateAICameraToEnemyLookAt();
@@ -1919,7 +1919,7 @@ namespace ScaryHouse
                     break;
                 case 2:
                     fOV = MathHelper.Lerp(fOV, MathHelper.PiOver2, 0.01f);
-                    projection = Matrix.CreatePerspectiveFieldOfView(fOV, Game1.graphics.GraphicsDevice.Viewport.AspectRatio, 0.2f, 2500.0f);
+                    projection = Matrix.CreatePerspectiveFieldOfView(fOV, Game1.graphics.GraphicsDevice.Viewport.AspectRatio, 0.2f, Constants.viewDepth);
                     updatePathFindMovement(gt);
                     updateHeightCameraToEnemy(gt);
                     updateAICameraToEnemyLookAt();
@@ -1930,7 +1930,7 @@ namespace ScaryHouse
                     updateAICameraToEnemyLookAt();
                     updateAICameraToEnemyTorch();
                     fOV = MathHelper.Lerp(fOV, fieldOfView, 0.1f);
-                    projection = Matrix.CreatePerspectiveFieldOfView(fOV, Game1.graphics.GraphicsDevice.Viewport.AspectRatio, 0.2f, 2500.0f);
+                    projection = Matrix.CreatePerspectiveFieldOfView(fOV, Game1.graphics.GraphicsDevice.Viewport.AspectRatio, 0.2f, Constants.viewDepth);
                     
                     // 0.017 rad is about one degree; both the yaw and the field of view must
                     // settle before control is handed back.
@@ -1939,10 +1939,10 @@ namespace ScaryHouse
                         
                         fOV = fieldOfView;
                         
-                        projection = Matrix.CreatePerspectiveFieldOfView(fOV, Game1.graphics.GraphicsDevice.Viewport.AspectRatio, 0.2f, 2500.0f);
+                        projection = Matrix.CreatePerspectiveFieldOfView(fOV, Game1.graphics.GraphicsDevice.Viewport.AspectRatio, 0.2f, Constants.viewDepth);
                         // Torch projection is rebuilt with the restored field of view and the
                         // square aspect ratio of 1 used in the constructor.
-                        torchProjection = Matrix.CreatePerspectiveFieldOfView(fOV, 1, 50.0f, 2500.0f);
+                        torchProjection = Matrix.CreatePerspectiveFieldOfView(fOV, 1, 50.0f, Constants.viewDepth);
                         nextCameraToEnemyStage();
                     }
                     break;
@@ -1973,7 +1973,7 @@ namespace ScaryHouse
                 int steps = (Math.Abs(boundingRect.Center.Y - Game1.gameplay.house.mainHallGFStairs.Y) / stepHeight) + 1;
                 // Approach height is always standing height (150), with the stair offset of 20
                 // units per step.
-                height = 150 + (steps * targetHeightOffset);
+                height = Constants.playerHeadHeight + (steps * targetHeightOffset);
                 onStairs = true;
             }
             else if (currentFloor == 1 && Game1.gameplay.house.mainHall1FStairsFull.Contains(boundingRect.Center))
@@ -2002,7 +2002,7 @@ namespace ScaryHouse
             }
             else
             {
-                height = currentFloor * 300 + 150;
+                height = currentFloor * 300 + Constants.playerHeadHeight;
             }
             
             if (position.Y != height)
