@@ -54,11 +54,11 @@ namespace ScaryHouse
             up = Up;
 
             view = Matrix.CreateLookAt(position, targetView, up);
-            projection = Matrix.CreatePerspectiveFieldOfView(MathHelper.PiOver4, Game1.graphics.GraphicsDevice.Viewport.AspectRatio, .2f, 2500.0f);
+            projection = Matrix.CreatePerspectiveFieldOfView(MathHelper.PiOver4, Game1.graphics.GraphicsDevice.Viewport.AspectRatio, .2f, Constants.viewDepth);
             torchView = Matrix.CreateLookAt(position, targetView, up);
             // A square 90-degree frustum for the torch's shadow map, independent of the screen's
             // aspect ratio.
-            torchProjection = Matrix.CreatePerspectiveFieldOfView(MathHelper.PiOver2, 1.0f, 50.0f, 2500.0f);
+            torchProjection = Matrix.CreatePerspectiveFieldOfView(MathHelper.PiOver2, 1.0f, 50.0f, Constants.viewDepth);
         }
 
         //set up initial binding stuff
