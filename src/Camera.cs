@@ -160,8 +160,8 @@ namespace ScaryHouse
             height = position.Y;
 
             // The player box is 50 units square; collision cells are 25 units square.
-            boundingRect = new Rectangle((int)position.X, (int)position.Z, 50,50);
-            collisionRect = new Rectangle((int)position.X, (int)position.Z, 25,25);
+            boundingRect = new Rectangle((int)position.X, (int)position.Z, Constants.playerSize, Constants.playerSize);
+            collisionRect = new Rectangle((int)position.X, (int)position.Z, Constants.collisionGridBlockSize, Constants.collisionGridBlockSize);
         }
 
         // Camera stuff
@@ -447,8 +447,8 @@ namespace ScaryHouse
                     {
                         if (Game1.gameplay.house.mainCollisionGrid[start_x + i, start_z + ii, currentFloor] > 0)
                         {
-                            collisionRect.X = (start_x + i) * 25;
-                            collisionRect.Y = (start_z + ii) * 25;
+                            collisionRect.X = (start_x + i) * Constants.collisionGridBlockSize;
+                            collisionRect.Y = (start_z + ii) * Constants.collisionGridBlockSize;
 
                             //When a collision occurs
                             if (collisionRect.Intersects(boundingRect))
@@ -1433,8 +1433,8 @@ namespace ScaryHouse
                         // Only the X/Z cell and current floor are tested; height is ignored.
                         if (Game1.gameplay.house.mainCollisionGrid[start_x + i, start_z + ii, currentFloor] > 0) //Height currently not used
                         {
-                            collisionRect.X = (start_x + i) * 25;
-                            collisionRect.Y = (start_z + ii) * 25;
+                            collisionRect.X = (start_x + i) * Constants.collisionGridBlockSize;
+                            collisionRect.Y = (start_z + ii) * Constants.collisionGridBlockSize;
 
                             //When a collision occurs
                             if (collisionRect.Intersects(boundingRect))
