@@ -7,7 +7,7 @@ using Xunit;
 
 namespace ScaryHouse.Tests
 {
-    // The enemy's animation (issue 6): the Enemy Models assets built by stubs/Pipeline's
+    // The enemy's animation: the Enemy Models assets built by stubs/Pipeline's
     // AnimationProcessor from src/Content/Enemy Models/mutant.dae, loaded as Enemy.loadContent loads
     // them, and a clip played through AnimationPlayer as Enemy.changeAnimation plays it.
     public class AnimationTests

@@ -10,7 +10,7 @@ namespace ScaryHouse.Tests
     public class ContentTests
     {
         // One asset of each kind through the game's ContentManager (root "Content"), checked for
-        // what the code relies on (CONTENT.md, "Where a blank placeholder is not enough").
+        // what the code relies on.
         [Fact]
         public void PlaceholdersLoadWithWhatTheCodeReliesOn()
         {

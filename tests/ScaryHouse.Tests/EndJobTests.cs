@@ -11,7 +11,7 @@ using static ScaryHouse.Tests.GameScript;
 
 namespace ScaryHouse.Tests
 {
-    // The jobs that end a round (JOBS.md J8-J11), each through the real Game1 and the pad, in the
+    // The jobs that end a round, each through the real Game1 and the pad, in the
     // trial's house (seed 0): the enemy starts in bedroom 33 on the first floor, beside the
     // dressing room 34; the front door is in the ground-floor main hall 42.
     public class EndJobTests

@@ -82,7 +82,7 @@ namespace ScaryHouse.Tests
         public static void Run(Action<HeadlessGame> once) => Run((g, t) => { once(g); return false; });
     }
 
-    // SDL's virtual game controller (PLATFORM.md): GamePad.GetState(PlayerIndex.One) reports it like a
+    // SDL's virtual game controller: GamePad.GetState(PlayerIndex.One) reports it like a
     // real pad. Attach it from inside the game loop, once the game has initialized.
     public static class VirtualPad
     {

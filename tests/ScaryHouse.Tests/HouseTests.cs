@@ -11,7 +11,7 @@ using Xunit;
 
 namespace ScaryHouse.Tests
 {
-    // House generation (JOBS.md J3): House.create as Gameplay.newGameSetUp calls it, 60x60.
+    // House generation: House.create as Gameplay.newGameSetUp calls it, 60x60.
     public class HouseTests
     {
         // The content Game1.loadStartUpContent loads that house generation reads: furniture

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace ScaryHouse.Tests
 {
-    // MyFirstLibrary (issues 3 and 4): input, screen size, intersection depth, the menus, and the
+    // MyFirstLibrary: input, screen size, intersection depth, the menus, and the
     // chosen music level reaching Music.
     public class MyFirstLibraryTests
     {

@@ -10,7 +10,7 @@ using static ScaryHouse.Tests.GameScript;
 
 namespace ScaryHouse.Tests
 {
-    // The round's jobs (JOBS.md J3-J7, and J8's stage-5 cinematic), each through the real Game1 and
+    // The round's jobs (and the stage-5 cinematic), each through the real Game1 and
     // the pad. Where the enemy is not the job, it is put in its own stasis state with a long timer,
     // so it neither moves nor comes back during the test.
     public class RoundJobTests

@@ -12,7 +12,7 @@ using static ScaryHouse.Tests.GameScript;
 
 namespace ScaryHouse.Tests
 {
-    // The jobs reached from the title (JOBS.md J1, J2, J12-J17), each through the real Game1 and the pad.
+    // The jobs reached from the title, each through the real Game1 and the pad.
     public class TitleJobTests
     {
         [Fact]
