@@ -65,7 +65,7 @@ namespace ScaryHouse.Tests
         }
 
         [Fact]
-        public void J8_TheEnemyHearsARunComesThroughTheDoorChasesCatchesAndThrows() => Child.Run(() => {
+        public void TheEnemyHearsARunComesThroughTheDoorChasesCatchesAndThrows() => Child.Run(() => {
             var cameraStates = new List<string>();
             bool chased = false, cameIn = false, opened = false;
             Door door = null;
@@ -107,7 +107,7 @@ namespace ScaryHouse.Tests
         });
 
         [Fact]
-        public void J9_StartPausesWithTheHelpOverlayAndAFaceButtonResumes() => Child.Run(() => {
+        public void StartPausesWithTheHelpOverlayAndAFaceButtonResumes() => Child.Run(() => {
             string before = null;
             Vector3 at = Vector3.Zero;
             IEnumerable<object> Script()
@@ -138,7 +138,7 @@ namespace ScaryHouse.Tests
         });
 
         [Fact]
-        public void J10_HoldingXAtTheFrontDoorWithKey0EscapesAndSavesTheEscapeAndTheCard() => Child.Run(() => {
+        public void HoldingXAtTheFrontDoorWithKey0EscapesAndSavesTheEscapeAndTheCard() => Child.Run(() => {
             string root = SaveRoot();
             bool escaped = false;
             IEnumerable<object> Script()
@@ -164,7 +164,7 @@ namespace ScaryHouse.Tests
         });
 
         [Fact]
-        public void J11_CaughtInTrialTheBloodSplatterScreenKillsAndSavesTheDeath() => Child.Run(() => {
+        public void CaughtInTrialTheBloodSplatterScreenKillsAndSavesTheDeath() => Child.Run(() => {
             string root = SaveRoot();
             Color[] early = null, late = null;
             Color[] Screen()

@@ -59,7 +59,7 @@ namespace ScaryHouse.Tests
         }
 
         [Fact]
-        public void J3_NewRoundWakesInTheMainHallThenHelpThenTheFirstGoal() => Child.Run(() => {
+        public void NewRoundWakesInTheMainHallThenHelpThenTheFirstGoal() => Child.Run(() => {
             var states = new List<string>();
             byte helpShown = 0, goalShown = 0;
             Vector3 wokeAt = Vector3.Zero;
@@ -94,7 +94,7 @@ namespace ScaryHouse.Tests
         });
 
         [Fact]
-        public void J4_ExploreMovesLooksRunsCrouchesClimbsAndSwitchesTheTorch() => Child.Run(() => {
+        public void ExploreMovesLooksRunsCrouchesClimbsAndSwitchesTheTorch() => Child.Run(() => {
             string root = Directory.CreateTempSubdirectory("scaryhouse").FullName;
             // Control settings as set on the title: invert Y, X sensitivity 5, Y sensitivity 3.
             File.WriteAllBytes(Path.Combine(Directory.CreateDirectory(Path.Combine(root, "Game of Horror")).FullName, "controlSettings.sav"), new byte[] { 1, 5, 3 });
@@ -197,7 +197,7 @@ namespace ScaryHouse.Tests
         }
 
         [Fact]
-        public void J5_DoorsOpenSlamCloseRattleWhenLockedAndHoldAgainstTheEnemy() => Child.Run(() => {
+        public void DoorsOpenSlamCloseRattleWhenLockedAndHoldAgainstTheEnemy() => Child.Run(() => {
             var seen = new List<Door.State>();
             bool rattled = false, lockedStayedShut = false; Door door = null; float held = 0;
             int frames = 0;
@@ -259,7 +259,7 @@ namespace ScaryHouse.Tests
         });
 
         [Fact]
-        public void J6_SearchingTheHallFindsTheFirstKeyWhichOpensItsDoorsAndSetsTheGoal() => Child.Run(() => {
+        public void SearchingTheHallFindsTheFirstKeyWhichOpensItsDoorsAndSetsTheGoal() => Child.Run(() => {
             Key key = null; Door door = null;
             bool lockedBefore = false, openedBefore = false; string[] goal = null; string stateAfter = null;
             IEnumerable<object> Script()
@@ -304,7 +304,7 @@ namespace ScaryHouse.Tests
         });
 
         [Fact]
-        public void J8_TheFifthKeyStartsTheFlightToTheEnemyInEveryRound() => Child.Run(() => {
+        public void TheFifthKeyStartsTheFlightToTheEnemyInEveryRound() => Child.Run(() => {
             var rounds = new List<(int frames, Music.State music)>();
             IEnumerable<object> FifthKey()
             {
@@ -356,7 +356,7 @@ namespace ScaryHouse.Tests
         }
 
         [Fact]
-        public void J7_ACardFoundInASearchCountsWhenTheRoundEnds() => Child.Run(() => {
+        public void ACardFoundInASearchCountsWhenTheRoundEnds() => Child.Run(() => {
             int card = -1; bool countedEarly = true; Key key0 = null;
             IEnumerable<object> Script()
             {

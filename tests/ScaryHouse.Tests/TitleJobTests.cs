@@ -16,7 +16,7 @@ namespace ScaryHouse.Tests
     public class TitleJobTests
     {
         [Fact]
-        public void J1_StartShowsTheLogoThenLoadsThenTheTitle() => Child.Run(() => {
+        public void StartShowsTheLogoThenLoadsThenTheTitle() => Child.Run(() => {
             var states = new List<Game1.GameState>();
             IEnumerable<object> Script()
             {
@@ -47,7 +47,7 @@ namespace ScaryHouse.Tests
         }
 
         [Fact]
-        public void J2_StartPicksTheDeviceAndLoadsTheSavesInTurn() => Child.Run(() => {
+        public void StartPicksTheDeviceAndLoadsTheSavesInTurn() => Child.Run(() => {
             string root = SaveRoot();
             File.WriteAllBytes(Path.Combine(Container(root), "options.sav"), new byte[] { 30, 70, 90 });
             WriteProgress(root);
@@ -79,7 +79,7 @@ namespace ScaryHouse.Tests
             new object[] { Until(file, () => !Game1.accessingStorage && File.Exists(Path.Combine(root, "Game of Horror", file))) };
 
         [Fact]
-        public void J12_AudioAndDisplayChangesTakeEffectAndAreSaved() => Child.Run(() => {
+        public void AudioAndDisplayChangesTakeEffectAndAreSaved() => Child.Run(() => {
             string root = SaveRoot();
             Microsoft.Xna.Framework.Rectangle bounds = default;
             IEnumerable<object> Script()
@@ -103,7 +103,7 @@ namespace ScaryHouse.Tests
         });
 
         [Fact]
-        public void J13_ControlSettingsReachTheCameraAndAreSaved() => Child.Run(() => {
+        public void ControlSettingsReachTheCameraAndAreSaved() => Child.Run(() => {
             string root = SaveRoot();
             IEnumerable<object> Script()
             {
@@ -131,7 +131,7 @@ namespace ScaryHouse.Tests
         }
 
         [Fact]
-        public void J14_TheCaseBoardShowsTheLoadedDeathsEscapesAndCards() => Child.Run(() => {
+        public void TheCaseBoardShowsTheLoadedDeathsEscapesAndCards() => Child.Run(() => {
             string root = SaveRoot();
             WriteProgress(root);
             Color[] clipping = null, zeroClipping = null;
@@ -163,7 +163,7 @@ namespace ScaryHouse.Tests
         });
 
         [Fact]
-        public void J15_ExtrasShowTheCatalogueCreditsAndTellFriends() => Child.Run(() => {
+        public void ExtrasShowTheCatalogueCreditsAndTellFriends() => Child.Run(() => {
             var console = new StringWriter();
             Console.SetOut(console);
             var states = new List<string>();
@@ -196,7 +196,7 @@ namespace ScaryHouse.Tests
         });
 
         [Fact]
-        public void J16_BuyingInTrialNeedsASignedInProfile() => Child.Run(() => {
+        public void BuyingInTrialNeedsASignedInProfile() => Child.Run(() => {
             var console = new StringWriter();
             Console.SetOut(console);
             IEnumerable<object> Script()
@@ -213,7 +213,7 @@ namespace ScaryHouse.Tests
         });
 
         [Fact]
-        public void J17_ExitWaitsForTheSaveShowingTheAdvertThenEnds() => Child.Run(() => {
+        public void ExitWaitsForTheSaveShowingTheAdvertThenEnds() => Child.Run(() => {
             Color advert = default;
             bool waited = false;
             IEnumerable<object> Script()
