@@ -1,6 +1,6 @@
 // Stands in for MonoGame's effect compiler (mgfxc), which can't run here: writes a parsed .glfx
-// effect (EffectGlfx.cs) as MGFX version 10 for the OpenGL profile, the data MonoGame's Effect reads
-// (layout: shared notes MGFX.md). Every non-texture parameter gets a constant buffer of its own,
+// effect (EffectGlfx.cs) as MGFX version 10 for the OpenGL profile, the data MonoGame's Effect reads.
+// Every non-texture parameter gets a constant buffer of its own,
 // named after it, which the runtime uploads to the GLSL `uniform vec4 NAME[registers]`.
 using System.IO;
 using System.Linq;
