@@ -250,8 +250,8 @@ namespace ScaryHouse
                         Game1.displayDisc();
                         Game1.accessingStorage = true;
 
-                        Thread save = new Thread(new ThreadStart(Game1.storage.DoLoadGameOptions));
-                        save.Start();
+                        Thread load = new Thread(new ThreadStart(Game1.storage.DoLoadGameOptions));
+                        load.Start();
 
                         currentState = State.loadControllerSettings;
                     }
@@ -263,8 +263,8 @@ namespace ScaryHouse
                         Game1.displayDisc();
                         Game1.accessingStorage = true;
 
-                        Thread save = new Thread(new ThreadStart(Game1.storage.DoLoadControllerSettings));
-                        save.Start();
+                        Thread load = new Thread(new ThreadStart(Game1.storage.DoLoadControllerSettings));
+                        load.Start();
 
                         currentState = State.loadProgress;
                     }
@@ -293,8 +293,8 @@ namespace ScaryHouse
                         Game1.displayDisc();
                         Game1.accessingStorage = true;
 
-                        Thread load = new Thread(new ThreadStart(Game1.storage.DoSaveProgress));
-                        load.Start();
+                        Thread save = new Thread(new ThreadStart(Game1.storage.DoSaveProgress));
+                        save.Start();
 
                         // Goes through transition to the title like the other return paths, so the
                         // title waits for the fader while the save runs in the background.
@@ -598,7 +598,7 @@ namespace ScaryHouse
                 // example, with musicVolume 0.6 it starts at 0.6.
                 vol = 1f;
                 if (vol >= Game1.musicVolume)
-                    MediaPlayer.Volume = (float)Game1.musicVolume;
+                    MediaPlayer.Volume = Game1.musicVolume;
                 else
                     MediaPlayer.Volume = vol;
 
@@ -628,7 +628,7 @@ namespace ScaryHouse
                     // overshot.
                     if (vol >= Game1.musicVolume)
                     {
-                        MediaPlayer.Volume = (float)Game1.musicVolume;
+                        MediaPlayer.Volume = Game1.musicVolume;
                         state = State.playing;
                     }
                     else
