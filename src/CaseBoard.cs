@@ -27,7 +27,7 @@ namespace ScaryHouse
             position = Position;
             // XNA multiplies row vectors, so the board turns a quarter turn about Y in place
             // before being moved to its position.
-            world = Matrix.CreateRotationY(-MathHelper.Pi / 2) * Matrix.CreateTranslation(new Vector3(position.X + 0, position.Y + 0, position.Z));
+            world = Matrix.CreateRotationY(-MathHelper.Pi / 2) * Matrix.CreateTranslation(position);
         }
 
         private static Model loadModel(ContentManager Content, string assetName)
