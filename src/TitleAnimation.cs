@@ -28,7 +28,7 @@ namespace ScaryHouse
             room = new SimpleRoom(Content,new Vector3(1000,300,1000),Vector3.Zero);
             // Starts at the room centre looking a quarter of the depth toward -Z; for the
             // 1000-deep room at the origin the target is z = -250.
-            camera = new TitleCamera(room.centre,new Vector3(room.centre.X, room.centre.Y, room.centre.Z - room.dimensions.Z*0.25f - 0), Vector3.Up);
+            camera = new TitleCamera(room.centre,new Vector3(room.centre.X, room.centre.Y, room.centre.Z - room.dimensions.Z*0.25f), Vector3.Up);
             // The board sits 20 units in from the north wall: -500 + 20 = -480 for this room.
             Vector3 statDisplayPos = new Vector3(room.centre.X, room.centre.Y, room.centre.Z - room.dimensions.Z * 0.5f + 20);
             caseBoard = new CaseBoard(Content,statDisplayPos ,MathHelper.PiOver2);
