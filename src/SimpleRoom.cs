@@ -112,7 +112,7 @@ namespace ScaryHouse
                 wallIndex == 2? Vector3.Forward:Vector3.Right;
 
             // Half-width of the wall: north and south span X, east and west span Z.
-            float depthDimension = (wallIndex == 0 || wallIndex == 2) ? dimensions.X*0.5f : dimensions.Z*0.5f;
+            float halfWidth = (wallIndex == 0 || wallIndex == 2) ? dimensions.X*0.5f : dimensions.Z*0.5f;
             // Both ends are 1 lower than centre ± half height: -151 to 149 for this room, so the
             // tops meet the ceiling.
             float bottom = centre.Y - dimensions.Y*0.5f - 1;
@@ -120,20 +120,20 @@ namespace ScaryHouse
             // The template faces +Z at z = 2. After each wall's rotation and move, this puts it 2
             // units inside the room edge; the north wall lands at z -498.
             float z = 2;
-            float maxU =0;
-            // Horizontal coordinates run from maxU to maxV, one repeat per room height, about 3.33
+            float minU =0;
+            // Horizontal coordinates run from minU to maxU, one repeat per room height, about 3.33
             // times here; vertical runs 0 to 1.
-            float maxV = depthDimension*2/dimensions.Y;
+            float maxU = halfWidth*2/dimensions.Y;
 
             // A new array on each call, so each stored wall keeps its own vertices.
             tempWallVertices = new VertexPositionNormalTexture[6];
-            tempWallVertices[0] = new VertexPositionNormalTexture(new Vector3(-depthDimension, bottom, z), normal,new Vector2(maxU,1));
-            tempWallVertices[1] = new VertexPositionNormalTexture(new Vector3(-depthDimension, top, z), normal, new Vector2(maxU, 0));
-            tempWallVertices[2] = new VertexPositionNormalTexture(new Vector3(depthDimension, bottom, z), normal, new Vector2(maxV,1));
+            tempWallVertices[0] = new VertexPositionNormalTexture(new Vector3(-halfWidth, bottom, z), normal,new Vector2(minU,1));
+            tempWallVertices[1] = new VertexPositionNormalTexture(new Vector3(-halfWidth, top, z), normal, new Vector2(minU, 0));
+            tempWallVertices[2] = new VertexPositionNormalTexture(new Vector3(halfWidth, bottom, z), normal, new Vector2(maxU,1));
 
-            tempWallVertices[3] = new VertexPositionNormalTexture(new Vector3(depthDimension, bottom, z), normal, new Vector2(maxV,1));
-            tempWallVertices[4] = new VertexPositionNormalTexture(new Vector3(-depthDimension, top, z), normal, new Vector2(maxU,0));
-            tempWallVertices[5] = new VertexPositionNormalTexture(new Vector3(depthDimension, top, z), normal, new Vector2(maxV,0));
+            tempWallVertices[3] = new VertexPositionNormalTexture(new Vector3(halfWidth, bottom, z), normal, new Vector2(maxU,1));
+            tempWallVertices[4] = new VertexPositionNormalTexture(new Vector3(-halfWidth, top, z), normal, new Vector2(minU,0));
+            tempWallVertices[5] = new VertexPositionNormalTexture(new Vector3(halfWidth, top, z), normal, new Vector2(maxU,0));
 
             // Every index from 0 to 3 overwrites this. Rotation precedes translation, so each wall
             // turns about the origin and then moves to its side. The Y offset is 0 because bottom
