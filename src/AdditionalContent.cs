@@ -210,37 +210,35 @@ namespace ScaryHouse
         /// <param name="article2Position"></param>
         private void setArticlesVertices(float rotation, Point Dimensions, Vector3 article1Position, Vector3 article2Position)
         {
-            Vector2 direction = new Vector2((float)Math.Cos(rotation), -(float)Math.Sin(rotation));
-            direction.Normalize();
-            Vector3 direction3 = Vector3.Backward;
+            Vector3 normal = Vector3.Backward;
 
             //cool shit plane
             float width = Dimensions.X * 0.5f;
             float yBottom = -Dimensions.Y * 0.5f;
             float yTop = Dimensions.Y * 0.5f;
-            float position = 2;
+            float z = 2;
 
             // Six vertices per quad: triangles (bottom-left, top-left, bottom-right) and
             // (bottom-right, top-left, top-right).
             vertices = new VertexPositionNormalTexture[6 * 2];
 
             // V is divided by source.Height, so the top half spans V 0 to 256/512 = 0.5.
-            vertices[0] = new VertexPositionNormalTexture(new Vector3(-width, yBottom, position), direction3, new Vector2((float)sourceTop.X, (float)sourceTop.Bottom / (float)source.Height));
-            vertices[1] = new VertexPositionNormalTexture(new Vector3(-width, yTop, position), direction3, new Vector2((float)sourceTop.X, (float)sourceTop.Y));
-            vertices[2] = new VertexPositionNormalTexture(new Vector3(width, yBottom, position), direction3, new Vector2((float)sourceTop.Right / (float)source.Width, (float)sourceTop.Bottom / (float)source.Height));
+            vertices[0] = new VertexPositionNormalTexture(new Vector3(-width, yBottom, z), normal, new Vector2(sourceTop.X, (float)sourceTop.Bottom / source.Height));
+            vertices[1] = new VertexPositionNormalTexture(new Vector3(-width, yTop, z), normal, new Vector2(sourceTop.X, sourceTop.Y));
+            vertices[2] = new VertexPositionNormalTexture(new Vector3(width, yBottom, z), normal, new Vector2((float)sourceTop.Right / source.Width, (float)sourceTop.Bottom / source.Height));
 
-            vertices[3] = new VertexPositionNormalTexture(new Vector3(width, yBottom, position), direction3, new Vector2((float)sourceTop.Right / (float)source.Width, (float)sourceTop.Bottom / (float)source.Height));
-            vertices[4] = new VertexPositionNormalTexture(new Vector3(-width, yTop, position), direction3, new Vector2((float)sourceTop.X, (float)sourceTop.Y));
-            vertices[5] = new VertexPositionNormalTexture(new Vector3(width, yTop, position), direction3, new Vector2((float)sourceTop.Right / (float)source.Width, (float)sourceTop.Y));
+            vertices[3] = new VertexPositionNormalTexture(new Vector3(width, yBottom, z), normal, new Vector2((float)sourceTop.Right / source.Width, (float)sourceTop.Bottom / source.Height));
+            vertices[4] = new VertexPositionNormalTexture(new Vector3(-width, yTop, z), normal, new Vector2(sourceTop.X, sourceTop.Y));
+            vertices[5] = new VertexPositionNormalTexture(new Vector3(width, yTop, z), normal, new Vector2((float)sourceTop.Right / source.Width, sourceTop.Y));
 
             // The lower half spans V 256/512 = 0.5 to 512/512 = 1.
-            vertices[6] = new VertexPositionNormalTexture(new Vector3(-width, yBottom, position), direction3, new Vector2((float)sourceBottom.X, (float)sourceBottom.Bottom / (float)source.Height));
-            vertices[7] = new VertexPositionNormalTexture(new Vector3(-width, yTop, position), direction3, new Vector2((float)sourceBottom.X, (float)sourceBottom.Y / (float)source.Height));
-            vertices[8] = new VertexPositionNormalTexture(new Vector3(width, yBottom, position), direction3, new Vector2((float)sourceBottom.Right / (float)source.Width, (float)sourceBottom.Bottom / (float)source.Height));
+            vertices[6] = new VertexPositionNormalTexture(new Vector3(-width, yBottom, z), normal, new Vector2(sourceBottom.X, (float)sourceBottom.Bottom / source.Height));
+            vertices[7] = new VertexPositionNormalTexture(new Vector3(-width, yTop, z), normal, new Vector2(sourceBottom.X, (float)sourceBottom.Y / source.Height));
+            vertices[8] = new VertexPositionNormalTexture(new Vector3(width, yBottom, z), normal, new Vector2((float)sourceBottom.Right / source.Width, (float)sourceBottom.Bottom / source.Height));
 
-            vertices[9] = new VertexPositionNormalTexture(new Vector3(width, yBottom, position), direction3, new Vector2((float)sourceBottom.Right / (float)source.Width, (float)sourceBottom.Bottom / (float)source.Height));
-            vertices[10] = new VertexPositionNormalTexture(new Vector3(-width, yTop, position), direction3, new Vector2((float)sourceBottom.X, (float)sourceBottom.Y / (float)source.Height));
-            vertices[11] = new VertexPositionNormalTexture(new Vector3(width, yTop, position), direction3, new Vector2((float)sourceBottom.Right / (float)source.Width, (float)sourceBottom.Y / (float)source.Height));
+            vertices[9] = new VertexPositionNormalTexture(new Vector3(width, yBottom, z), normal, new Vector2((float)sourceBottom.Right / source.Width, (float)sourceBottom.Bottom / source.Height));
+            vertices[10] = new VertexPositionNormalTexture(new Vector3(-width, yTop, z), normal, new Vector2(sourceBottom.X, (float)sourceBottom.Y / source.Height));
+            vertices[11] = new VertexPositionNormalTexture(new Vector3(width, yTop, z), normal, new Vector2((float)sourceBottom.Right / source.Width, (float)sourceBottom.Y / source.Height));
 
             // Each quad is rotated about Y at its local origin, then moved. Local z = 2 shifts it
             // 2 units along +Z before placement.
