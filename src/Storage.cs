@@ -134,13 +134,13 @@ namespace ScaryHouse
                     container.DeleteFile(filename);
 
                 using Stream stream = container.CreateFile(filename);
-                BinaryWriter br = new BinaryWriter(stream);
+                BinaryWriter bw = new BinaryWriter(stream);
 
                 // BinaryWriter writes each value at the width of its declared type; the loader
                 // reads single bytes, so these members must stay byte-sized.
-                br.Write(Game1.title.audioVisualOptions.setMusicVol);
-                br.Write(Game1.title.audioVisualOptions.setFxVol);
-                br.Write(ScreenSize.getScreenScale);
+                bw.Write(Game1.title.audioVisualOptions.setMusicVol);
+                bw.Write(Game1.title.audioVisualOptions.setFxVol);
+                bw.Write(ScreenSize.getScreenScale);
 
                 stream.Close();
                 container.Dispose();
@@ -209,11 +209,11 @@ namespace ScaryHouse
                     container.DeleteFile(filename);
 
                 using Stream stream = container.CreateFile(filename);
-                BinaryWriter br = new BinaryWriter(stream);
+                BinaryWriter bw = new BinaryWriter(stream);
 
-                br.Write(Game1.invertY);
-                br.Write(Game1.xSensitivity);
-                br.Write(Game1.ySensitivity);
+                bw.Write(Game1.invertY);
+                bw.Write(Game1.xSensitivity);
+                bw.Write(Game1.ySensitivity);
 
                 stream.Close();
                 container.Dispose();
@@ -278,9 +278,9 @@ namespace ScaryHouse
                     container.DeleteFile(filename);
 
                 using Stream stream = container.CreateFile(filename);
-                BinaryWriter br = new BinaryWriter(stream);
+                BinaryWriter bw = new BinaryWriter(stream);
 
-                Game1.titleAnimation.additionalContent.save(br);
+                Game1.titleAnimation.additionalContent.save(bw);
 
                 stream.Close();
                 container.Dispose();
