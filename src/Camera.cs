@@ -1653,14 +1653,14 @@ namespace ScaryHouse
                     distortTimer = Game1.random.Next(32, 320);
 
                     //Toggle screech and intensity
-                    if (SoundEffects.shreik.State == SoundState.Playing)
+                    if (SoundEffects.shriek.State == SoundState.Playing)
                     {
-                        SoundEffects.shreik.Pause();
+                        SoundEffects.shriek.Pause();
                         Game1.changeIntensity(0);
                     }
                     else
                     {
-                        SoundEffects.shreik.Play();
+                        SoundEffects.shriek.Play();
                         Game1.changeIntensity(1);
                         Game1.glitchEffect.Parameters["RandomOffsetY1"].SetValue((float)Game1.random.NextDouble() / 100);
                         Game1.glitchEffect.Parameters["RandomOffsetX"].SetValue((float)Game1.random.NextDouble() / 20);
@@ -1669,9 +1669,9 @@ namespace ScaryHouse
             }
             else
             {
-                if (SoundEffects.shreik.State == SoundState.Playing)
+                if (SoundEffects.shriek.State == SoundState.Playing)
                 {
-                    SoundEffects.shreik.Pause();
+                    SoundEffects.shriek.Pause();
                     Game1.changeIntensity(0);
                 }
             }

@@ -658,9 +658,9 @@ namespace ScaryHouse
         private void setupPause()
             {
             //If the enemy is active, pause the sound.
-            if (SoundEffects.shreik.State == SoundState.Playing)
+            if (SoundEffects.shriek.State == SoundState.Playing)
                 {
-                SoundEffects.shreik.Pause();
+                SoundEffects.shriek.Pause();
                 Game1.changeIntensity(0);
                 }
 

@@ -75,7 +75,7 @@ namespace ScaryHouse
         private static SoundEffectInstance[] doorBang;
         private static SoundEffectInstance[] doorAttempt;
         public static SoundEffectInstance distort;
-        public static SoundEffectInstance shreik;
+        public static SoundEffectInstance shriek;
         private static SoundEffectInstance cToEnemySuspense;
         public static SoundEffectInstance heartBeat;
 
@@ -231,8 +231,8 @@ namespace ScaryHouse
             sadEnd = Content.Load<SoundEffect>("SoundEffects/sadEnd").CreateInstance();
             distort = Content.Load<SoundEffect>("SoundEffects/distort1").CreateInstance();
             distort.IsLooped = true;
-            shreik = Content.Load<SoundEffect>("SoundEffects/shrieking").CreateInstance();
-            shreik.IsLooped = true;
+            shriek = Content.Load<SoundEffect>("SoundEffects/shrieking").CreateInstance();
+            shriek.IsLooped = true;
             heartBeat = Content.Load<SoundEffect>("SoundEffects/heartBeat").CreateInstance();
             cToEnemySuspense = Content.Load<SoundEffect>("SoundEffects/cToESuspense").CreateInstance();
             cToEnemySuspense.IsLooped = true;
