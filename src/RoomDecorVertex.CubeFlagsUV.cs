@@ -1,3 +1,6 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
 namespace ScaryHouse
 {
     public partial class RoomDecorVertex
@@ -12,7 +15,7 @@ namespace ScaryHouse
         /// maxUV. Normals are the box's axis directions passed through TransformNormal, which
         /// applies matrix without its translation.
         /// </summary>
-        private void addInCompleteCube(Microsoft.Xna.Framework.Vector3 dimensions, bool doubleSided, bool frontSide, bool backside, bool topSide, bool rightSide, bool bottomSide, bool leftSide, Microsoft.Xna.Framework.Matrix matrix, Microsoft.Xna.Framework.Vector2 minUV, Microsoft.Xna.Framework.Vector2 maxUV)
+        private void addInCompleteCube(Vector3 dimensions, bool doubleSided, bool frontSide, bool backside, bool topSide, bool rightSide, bool bottomSide, bool leftSide, Matrix matrix, Vector2 minUV, Vector2 maxUV)
         {
             
             // Converts the pixel rectangle to 0..1 texture coordinates. Vector2 is a struct, so
@@ -40,31 +43,31 @@ namespace ScaryHouse
                 // clockwise from outside, and the other five faces repeat it so they all share one
                 // winding for culling. The face's left edge gets minUV.X and its bottom edge gets
                 // maxUV.Y, because V grows downward in the texture, so the image stands upright.
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, bottomPoint, halfZ), matrix),
-                 Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Backward, matrix),
-                   new Microsoft.Xna.Framework.Vector2(minUV.X, maxUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, bottomPoint, halfZ), matrix),
+                 Vector3.TransformNormal(Vector3.Backward, matrix),
+                   new Vector2(minUV.X, maxUV.Y)));
 
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, upPoint, halfZ), matrix),
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Backward, matrix),
-                     new Microsoft.Xna.Framework.Vector2(minUV.X, minUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, upPoint, halfZ), matrix),
+                    Vector3.TransformNormal(Vector3.Backward, matrix),
+                     new Vector2(minUV.X, minUV.Y)));
 
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, bottomPoint, halfZ), matrix), 
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Backward, matrix),
-                     new Microsoft.Xna.Framework.Vector2(maxUV.X, maxUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, bottomPoint, halfZ), matrix), 
+                    Vector3.TransformNormal(Vector3.Backward, matrix),
+                     new Vector2(maxUV.X, maxUV.Y)));
 
                 // The second triangle repeats the bottom-right and top-left corners of the first,
                 // because each triangle is stored whole rather than sharing corners.
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, bottomPoint, halfZ), matrix),
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Backward, matrix),
-                    new Microsoft.Xna.Framework.Vector2(maxUV.X, maxUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, bottomPoint, halfZ), matrix),
+                    Vector3.TransformNormal(Vector3.Backward, matrix),
+                    new Vector2(maxUV.X, maxUV.Y)));
 
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, upPoint, halfZ), matrix),
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Backward, matrix),
-                    new Microsoft.Xna.Framework.Vector2(minUV.X, minUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, upPoint, halfZ), matrix),
+                    Vector3.TransformNormal(Vector3.Backward, matrix),
+                    new Vector2(minUV.X, minUV.Y)));
 
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, upPoint, halfZ), matrix),
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Backward, matrix),
-                     new Microsoft.Xna.Framework.Vector2(maxUV.X, minUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, upPoint, halfZ), matrix),
+                    Vector3.TransformNormal(Vector3.Backward, matrix),
+                     new Vector2(maxUV.X, minUV.Y)));
 
                 // This inner copy is for viewing from inside or behind. It keeps the same
                 // positions but reverses the normal and swaps the left and right corners. The swap
@@ -73,29 +76,29 @@ namespace ScaryHouse
                 if (doubleSided) {
                     // Corners on rightPoint now take minUV.X, so from behind the texture reads the
                     // same way round instead of mirrored.
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, bottomPoint, halfZ), matrix), 
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Forward, matrix),
-                      new Microsoft.Xna.Framework.Vector2(minUV.X, maxUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, bottomPoint, halfZ), matrix), 
+                        Vector3.TransformNormal(Vector3.Forward, matrix),
+                      new Vector2(minUV.X, maxUV.Y)));
 
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, upPoint, halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Forward, matrix),
-                         new Microsoft.Xna.Framework.Vector2(minUV.X, minUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, upPoint, halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Forward, matrix),
+                         new Vector2(minUV.X, minUV.Y)));
 
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, bottomPoint, halfZ), matrix), 
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Forward, matrix),
-                        new Microsoft.Xna.Framework.Vector2(maxUV.X, maxUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, bottomPoint, halfZ), matrix), 
+                        Vector3.TransformNormal(Vector3.Forward, matrix),
+                        new Vector2(maxUV.X, maxUV.Y)));
 
-                        vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, bottomPoint, halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Forward, matrix),
-                        new Microsoft.Xna.Framework.Vector2(maxUV.X, maxUV.Y)));
+                        vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, bottomPoint, halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Forward, matrix),
+                        new Vector2(maxUV.X, maxUV.Y)));
 
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, upPoint, halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Forward, matrix), 
-                        new Microsoft.Xna.Framework.Vector2(minUV.X, minUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, upPoint, halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Forward, matrix), 
+                        new Vector2(minUV.X, minUV.Y)));
 
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, upPoint, halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Forward, matrix),
-                        new Microsoft.Xna.Framework.Vector2(maxUV.X, minUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, upPoint, halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Forward, matrix),
+                        new Vector2(maxUV.X, minUV.Y)));
 
                 }
             }
@@ -103,115 +106,115 @@ namespace ScaryHouse
             // rightPoint is on the viewer's left, so it starts the sequence and takes minUV.X.
             if (backside)
             {
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, bottomPoint, -halfZ), matrix),
-                     Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Forward, matrix), 
-                     new Microsoft.Xna.Framework.Vector2(minUV.X, maxUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, bottomPoint, -halfZ), matrix),
+                     Vector3.TransformNormal(Vector3.Forward, matrix), 
+                     new Vector2(minUV.X, maxUV.Y)));
 
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, upPoint, -halfZ), matrix),
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Forward, matrix), 
-                    new Microsoft.Xna.Framework.Vector2(minUV.X, minUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, upPoint, -halfZ), matrix),
+                    Vector3.TransformNormal(Vector3.Forward, matrix), 
+                    new Vector2(minUV.X, minUV.Y)));
 
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, bottomPoint, -halfZ), matrix),
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Forward, matrix),
-                     new Microsoft.Xna.Framework.Vector2(maxUV.X, maxUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, bottomPoint, -halfZ), matrix),
+                    Vector3.TransformNormal(Vector3.Forward, matrix),
+                     new Vector2(maxUV.X, maxUV.Y)));
 
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, bottomPoint, -halfZ), matrix),
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Forward, matrix),
-                    new Microsoft.Xna.Framework.Vector2(maxUV.X, maxUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, bottomPoint, -halfZ), matrix),
+                    Vector3.TransformNormal(Vector3.Forward, matrix),
+                    new Vector2(maxUV.X, maxUV.Y)));
 
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, upPoint, -halfZ), matrix),
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Forward, matrix),
-                    new Microsoft.Xna.Framework.Vector2(minUV.X, minUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, upPoint, -halfZ), matrix),
+                    Vector3.TransformNormal(Vector3.Forward, matrix),
+                    new Vector2(minUV.X, minUV.Y)));
 
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, upPoint, -halfZ), matrix),
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Forward, matrix),
-                     new Microsoft.Xna.Framework.Vector2(maxUV.X, minUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, upPoint, -halfZ), matrix),
+                    Vector3.TransformNormal(Vector3.Forward, matrix),
+                     new Vector2(maxUV.X, minUV.Y)));
 
                 // Inner copy of the back face, facing +Z, with the same left-right swap as the
                 // front face's copy.
                 if (doubleSided)
                 {
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, bottomPoint, -halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Backward, matrix),
-                      new Microsoft.Xna.Framework.Vector2(minUV.X, maxUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, bottomPoint, -halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Backward, matrix),
+                      new Vector2(minUV.X, maxUV.Y)));
 
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, upPoint, -halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Backward, matrix),
-                         new Microsoft.Xna.Framework.Vector2(minUV.X, minUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, upPoint, -halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Backward, matrix),
+                         new Vector2(minUV.X, minUV.Y)));
 
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, bottomPoint, -halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Backward, matrix),
-                        new Microsoft.Xna.Framework.Vector2(maxUV.X, maxUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, bottomPoint, -halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Backward, matrix),
+                        new Vector2(maxUV.X, maxUV.Y)));
 
-                        vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, bottomPoint, -halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Backward, matrix),
-                        new Microsoft.Xna.Framework.Vector2(maxUV.X, maxUV.Y)));
+                        vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, bottomPoint, -halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Backward, matrix),
+                        new Vector2(maxUV.X, maxUV.Y)));
 
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, upPoint, -halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Backward, matrix),
-                        new Microsoft.Xna.Framework.Vector2(minUV.X, minUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, upPoint, -halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Backward, matrix),
+                        new Vector2(minUV.X, minUV.Y)));
 
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, upPoint, -halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Backward, matrix),
-                        new Microsoft.Xna.Framework.Vector2(maxUV.X, minUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, upPoint, -halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Backward, matrix),
+                        new Vector2(maxUV.X, minUV.Y)));
                 }
             }
             // Top face at upPoint, normal Up. Seen from above, the +Z edge is nearest the viewer,
             // so it takes maxUV.Y and the -Z edge takes minUV.Y.
             if (topSide)
             {
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, upPoint, halfZ), matrix),
-                     Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Up, matrix), 
-                     new Microsoft.Xna.Framework.Vector2(minUV.X, maxUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, upPoint, halfZ), matrix),
+                     Vector3.TransformNormal(Vector3.Up, matrix), 
+                     new Vector2(minUV.X, maxUV.Y)));
 
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, upPoint, -halfZ), matrix),
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Up, matrix), 
-                    new Microsoft.Xna.Framework.Vector2(minUV.X, minUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, upPoint, -halfZ), matrix),
+                    Vector3.TransformNormal(Vector3.Up, matrix), 
+                    new Vector2(minUV.X, minUV.Y)));
 
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, upPoint, halfZ), matrix), 
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Up, matrix),
-                     new Microsoft.Xna.Framework.Vector2(maxUV.X, maxUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, upPoint, halfZ), matrix), 
+                    Vector3.TransformNormal(Vector3.Up, matrix),
+                     new Vector2(maxUV.X, maxUV.Y)));
 
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, upPoint, halfZ), matrix),
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Up, matrix),
-                    new Microsoft.Xna.Framework.Vector2(maxUV.X, maxUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, upPoint, halfZ), matrix),
+                    Vector3.TransformNormal(Vector3.Up, matrix),
+                    new Vector2(maxUV.X, maxUV.Y)));
 
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, upPoint, -halfZ), matrix),
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Up, matrix),
-                    new Microsoft.Xna.Framework.Vector2(minUV.X, minUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, upPoint, -halfZ), matrix),
+                    Vector3.TransformNormal(Vector3.Up, matrix),
+                    new Vector2(minUV.X, minUV.Y)));
 
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, upPoint, -halfZ), matrix),
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Up, matrix),
-                     new Microsoft.Xna.Framework.Vector2(maxUV.X, minUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, upPoint, -halfZ), matrix),
+                    Vector3.TransformNormal(Vector3.Up, matrix),
+                     new Vector2(maxUV.X, minUV.Y)));
 
                 // Inner copy of the top, lit with a Down normal. Here the Z edges are swapped
                 // instead of X, which flips the winding while X still runs from minUV.X to
                 // maxUV.X.
                 if (doubleSided)
                 {
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, upPoint, -halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Down, matrix),
-                      new Microsoft.Xna.Framework.Vector2(minUV.X, maxUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, upPoint, -halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Down, matrix),
+                      new Vector2(minUV.X, maxUV.Y)));
 
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, upPoint, halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Down, matrix),
-                         new Microsoft.Xna.Framework.Vector2(minUV.X, minUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, upPoint, halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Down, matrix),
+                         new Vector2(minUV.X, minUV.Y)));
 
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, upPoint, -halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Down, matrix),
-                        new Microsoft.Xna.Framework.Vector2(maxUV.X, maxUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, upPoint, -halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Down, matrix),
+                        new Vector2(maxUV.X, maxUV.Y)));
 
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, upPoint, -halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Down, matrix),
-                        new Microsoft.Xna.Framework.Vector2(maxUV.X, maxUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, upPoint, -halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Down, matrix),
+                        new Vector2(maxUV.X, maxUV.Y)));
 
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, upPoint, halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Down, matrix),
-                        new Microsoft.Xna.Framework.Vector2(minUV.X, minUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, upPoint, halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Down, matrix),
+                        new Vector2(minUV.X, minUV.Y)));
 
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, upPoint, halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Down, matrix),
-                        new Microsoft.Xna.Framework.Vector2(maxUV.X, minUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, upPoint, halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Down, matrix),
+                        new Vector2(maxUV.X, minUV.Y)));
 
                 }
             }
@@ -219,172 +222,172 @@ namespace ScaryHouse
             // so it takes minUV.X.
             if (rightSide)
             {
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, bottomPoint, halfZ), matrix),
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Right, matrix),
-                     new Microsoft.Xna.Framework.Vector2(minUV.X, maxUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, bottomPoint, halfZ), matrix),
+                    Vector3.TransformNormal(Vector3.Right, matrix),
+                     new Vector2(minUV.X, maxUV.Y)));
 
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, upPoint, halfZ), matrix),
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Right, matrix),
-                    new Microsoft.Xna.Framework.Vector2(minUV.X, minUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, upPoint, halfZ), matrix),
+                    Vector3.TransformNormal(Vector3.Right, matrix),
+                    new Vector2(minUV.X, minUV.Y)));
 
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, bottomPoint, -halfZ), matrix),
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Right, matrix),
-                    new Microsoft.Xna.Framework.Vector2(maxUV.X, maxUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, bottomPoint, -halfZ), matrix),
+                    Vector3.TransformNormal(Vector3.Right, matrix),
+                    new Vector2(maxUV.X, maxUV.Y)));
 
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, bottomPoint, -halfZ), matrix),
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Right, matrix),
-                    new Microsoft.Xna.Framework.Vector2(maxUV.X, maxUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, bottomPoint, -halfZ), matrix),
+                    Vector3.TransformNormal(Vector3.Right, matrix),
+                    new Vector2(maxUV.X, maxUV.Y)));
 
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, upPoint, halfZ), matrix), 
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Right, matrix),
-                    new Microsoft.Xna.Framework.Vector2(minUV.X, minUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, upPoint, halfZ), matrix), 
+                    Vector3.TransformNormal(Vector3.Right, matrix),
+                    new Vector2(minUV.X, minUV.Y)));
 
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, upPoint, -halfZ), matrix),   
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Right, matrix),
-                    new Microsoft.Xna.Framework.Vector2(maxUV.X, minUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, upPoint, -halfZ), matrix),   
+                    Vector3.TransformNormal(Vector3.Right, matrix),
+                    new Vector2(maxUV.X, minUV.Y)));
 
 
                 // Inner copy of the right face, normal Left. The Z edges are swapped so the face
                 // reads unmirrored and stays clockwise from the -X side.
                 if (doubleSided)
                 {
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, bottomPoint, -halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Left, matrix),
-                      new Microsoft.Xna.Framework.Vector2(minUV.X, maxUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, bottomPoint, -halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Left, matrix),
+                      new Vector2(minUV.X, maxUV.Y)));
 
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, upPoint, -halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Left, matrix),
-                         new Microsoft.Xna.Framework.Vector2(minUV.X, minUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, upPoint, -halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Left, matrix),
+                         new Vector2(minUV.X, minUV.Y)));
 
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, bottomPoint, halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Left, matrix),
-                        new Microsoft.Xna.Framework.Vector2(maxUV.X, maxUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, bottomPoint, halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Left, matrix),
+                        new Vector2(maxUV.X, maxUV.Y)));
 
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, bottomPoint, halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Left, matrix),
-                        new Microsoft.Xna.Framework.Vector2(maxUV.X, maxUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, bottomPoint, halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Left, matrix),
+                        new Vector2(maxUV.X, maxUV.Y)));
 
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, upPoint, -halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Left, matrix),
-                        new Microsoft.Xna.Framework.Vector2(minUV.X, minUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, upPoint, -halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Left, matrix),
+                        new Vector2(minUV.X, minUV.Y)));
 
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, upPoint, halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Left, matrix),
-                        new Microsoft.Xna.Framework.Vector2(maxUV.X, minUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, upPoint, halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Left, matrix),
+                        new Vector2(maxUV.X, minUV.Y)));
                 }
             }
             // Bottom face at bottomPoint, normal Down. Seen from below, the -Z edge is nearest the
             // viewer and takes maxUV.Y.
             if (bottomSide)
             {
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, bottomPoint, -halfZ), matrix),
-                     Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Down, matrix),
-                     new Microsoft.Xna.Framework.Vector2(minUV.X, maxUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, bottomPoint, -halfZ), matrix),
+                     Vector3.TransformNormal(Vector3.Down, matrix),
+                     new Vector2(minUV.X, maxUV.Y)));
 
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, bottomPoint, halfZ), matrix),
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Down, matrix),
-                    new Microsoft.Xna.Framework.Vector2(minUV.X, minUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, bottomPoint, halfZ), matrix),
+                    Vector3.TransformNormal(Vector3.Down, matrix),
+                    new Vector2(minUV.X, minUV.Y)));
 
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, bottomPoint, -halfZ), matrix),
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Down, matrix),
-                    new Microsoft.Xna.Framework.Vector2(maxUV.X, maxUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, bottomPoint, -halfZ), matrix),
+                    Vector3.TransformNormal(Vector3.Down, matrix),
+                    new Vector2(maxUV.X, maxUV.Y)));
 
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, bottomPoint, -halfZ), matrix),
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Down, matrix),
-                    new Microsoft.Xna.Framework.Vector2(maxUV.X, maxUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, bottomPoint, -halfZ), matrix),
+                    Vector3.TransformNormal(Vector3.Down, matrix),
+                    new Vector2(maxUV.X, maxUV.Y)));
 
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, bottomPoint, halfZ), matrix),
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Down, matrix),
-                    new Microsoft.Xna.Framework.Vector2(minUV.X, minUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, bottomPoint, halfZ), matrix),
+                    Vector3.TransformNormal(Vector3.Down, matrix),
+                    new Vector2(minUV.X, minUV.Y)));
 
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, bottomPoint, halfZ), matrix),
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Down, matrix),
-                     new Microsoft.Xna.Framework.Vector2(maxUV.X, minUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, bottomPoint, halfZ), matrix),
+                    Vector3.TransformNormal(Vector3.Down, matrix),
+                     new Vector2(maxUV.X, minUV.Y)));
 
                 // Inner copy of the bottom, normal Up, with the Z edges swapped as in the top's
                 // copy.
                 if (doubleSided)
                 {
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, bottomPoint, halfZ), matrix), 
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Up, matrix),
-                      new Microsoft.Xna.Framework.Vector2(minUV.X, maxUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, bottomPoint, halfZ), matrix), 
+                        Vector3.TransformNormal(Vector3.Up, matrix),
+                      new Vector2(minUV.X, maxUV.Y)));
 
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, bottomPoint, -halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Up, matrix),
-                         new Microsoft.Xna.Framework.Vector2(minUV.X, minUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, bottomPoint, -halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Up, matrix),
+                         new Vector2(minUV.X, minUV.Y)));
 
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, bottomPoint, halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Up, matrix),
-                        new Microsoft.Xna.Framework.Vector2(maxUV.X, maxUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, bottomPoint, halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Up, matrix),
+                        new Vector2(maxUV.X, maxUV.Y)));
 
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, bottomPoint, halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Up, matrix),
-                        new Microsoft.Xna.Framework.Vector2(maxUV.X, maxUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, bottomPoint, halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Up, matrix),
+                        new Vector2(maxUV.X, maxUV.Y)));
 
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, bottomPoint, -halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Up, matrix),
-                        new Microsoft.Xna.Framework.Vector2(minUV.X, minUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, bottomPoint, -halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Up, matrix),
+                        new Vector2(minUV.X, minUV.Y)));
 
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(rightPoint, bottomPoint, -halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Up, matrix),
-                        new Microsoft.Xna.Framework.Vector2(maxUV.X, minUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(rightPoint, bottomPoint, -halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Up, matrix),
+                        new Vector2(maxUV.X, minUV.Y)));
                 }
             }
             // Left face on -X, normal Left. Seen from -X, the -Z edge is on the viewer's left and
             // takes minUV.X.
             if (leftSide)
             {
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, bottomPoint, -halfZ), matrix),
-                     Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Left, matrix),
-                     new Microsoft.Xna.Framework.Vector2(minUV.X, maxUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, bottomPoint, -halfZ), matrix),
+                     Vector3.TransformNormal(Vector3.Left, matrix),
+                     new Vector2(minUV.X, maxUV.Y)));
 
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, upPoint, -halfZ), matrix),
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Left, matrix),
-                    new Microsoft.Xna.Framework.Vector2(minUV.X, minUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, upPoint, -halfZ), matrix),
+                    Vector3.TransformNormal(Vector3.Left, matrix),
+                    new Vector2(minUV.X, minUV.Y)));
 
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, bottomPoint, halfZ), matrix),
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Left, matrix),
-                    new Microsoft.Xna.Framework.Vector2(maxUV.X, maxUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, bottomPoint, halfZ), matrix),
+                    Vector3.TransformNormal(Vector3.Left, matrix),
+                    new Vector2(maxUV.X, maxUV.Y)));
 
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, bottomPoint, halfZ), matrix),
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Left, matrix),
-                    new Microsoft.Xna.Framework.Vector2(maxUV.X, maxUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, bottomPoint, halfZ), matrix),
+                    Vector3.TransformNormal(Vector3.Left, matrix),
+                    new Vector2(maxUV.X, maxUV.Y)));
 
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, upPoint, -halfZ), matrix),
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Left, matrix),
-                    new Microsoft.Xna.Framework.Vector2(minUV.X, minUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, upPoint, -halfZ), matrix),
+                    Vector3.TransformNormal(Vector3.Left, matrix),
+                    new Vector2(minUV.X, minUV.Y)));
 
-                vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, upPoint, halfZ), matrix),
-                    Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Left, matrix),
-                     new Microsoft.Xna.Framework.Vector2(maxUV.X, minUV.Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, upPoint, halfZ), matrix),
+                    Vector3.TransformNormal(Vector3.Left, matrix),
+                     new Vector2(maxUV.X, minUV.Y)));
 
                 // Inner copy of the left face, normal Right, with the Z edges swapped so it stays
                 // clockwise from the +X side.
                 if (doubleSided)
                 {
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, bottomPoint, halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Right, matrix),
-                      new Microsoft.Xna.Framework.Vector2(minUV.X, maxUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, bottomPoint, halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Right, matrix),
+                      new Vector2(minUV.X, maxUV.Y)));
 
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, upPoint, halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Right, matrix),
-                         new Microsoft.Xna.Framework.Vector2(minUV.X, minUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, upPoint, halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Right, matrix),
+                         new Vector2(minUV.X, minUV.Y)));
 
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, bottomPoint, -halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Right, matrix),
-                        new Microsoft.Xna.Framework.Vector2(maxUV.X, maxUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, bottomPoint, -halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Right, matrix),
+                        new Vector2(maxUV.X, maxUV.Y)));
 
-                        vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, bottomPoint, -halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Right, matrix),
-                        new Microsoft.Xna.Framework.Vector2(maxUV.X, maxUV.Y)));
+                        vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, bottomPoint, -halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Right, matrix),
+                        new Vector2(maxUV.X, maxUV.Y)));
 
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, upPoint, halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Right, matrix),
-                        new Microsoft.Xna.Framework.Vector2(minUV.X, minUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, upPoint, halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Right, matrix),
+                        new Vector2(minUV.X, minUV.Y)));
 
-                    vertexDataList.Add(new Microsoft.Xna.Framework.Graphics.VertexPositionNormalTexture(Microsoft.Xna.Framework.Vector3.Transform(new Microsoft.Xna.Framework.Vector3(leftPoint, upPoint, -halfZ), matrix),
-                        Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Right, matrix),
-                        new Microsoft.Xna.Framework.Vector2(maxUV.X, minUV.Y)));
+                    vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(leftPoint, upPoint, -halfZ), matrix),
+                        Vector3.TransformNormal(Vector3.Right, matrix),
+                        new Vector2(maxUV.X, minUV.Y)));
                 }
             }
         }
