@@ -34,16 +34,15 @@ namespace ScaryHouse
             }
             // 0-Backward, 1-Forward, 2-Top, 3-Right, 4-Bottom, 5-Left; side n uses minUV[n] & maxUV[n]
             
-            float top = dimensions.Y / 2;
-            float BottomOn = -(dimensions.Y / 2 );
+            float yMax = dimensions.Y / 2;
+            float yMin = -(dimensions.Y / 2 );
 
-            // X sets the back and forward extent, and Z sets the right and left extent. So side 0
-            // (Backward) sits at +Z with normal (0,0,1), and side 3 (Right) sits at +X.
-            float back = -(dimensions.X / 2);
-            float forwardBL = (dimensions.X / 2);
+            // Side 0 (Backward) sits at +Z with normal (0,0,1), and side 3 (Right) sits at +X.
+            float xMin = -(dimensions.X / 2);
+            float xMax = (dimensions.X / 2);
 
-            float right = (dimensions.Z / 2);
-            float left = -(dimensions.Z / 2);
+            float zMax = (dimensions.Z / 2);
+            float zMin = -(dimensions.Z / 2);
 
             if (sides[0])
             {
@@ -53,62 +52,62 @@ namespace ScaryHouse
                 // from outside. setQuadUVs relies on this same slot order. Positions go through
                 // Vector3.Transform, while normals go through TransformNormal, which leaves out
                 // the translation.
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(back, BottomOn, right), matrix), Vector3.TransformNormal(Vector3.Backward, matrix), new Vector2(minUV[0].X, maxUV[0].Y)));
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(back, top, right), matrix), Vector3.TransformNormal(Vector3.Backward, matrix), new Vector2(minUV[0].X, minUV[0].Y)));
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(forwardBL, BottomOn, right), matrix), Vector3.TransformNormal(Vector3.Backward, matrix), new Vector2(maxUV[0].X, maxUV[0].Y)));
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(forwardBL, BottomOn, right), matrix), Vector3.TransformNormal(Vector3.Backward, matrix), new Vector2(maxUV[0].X, maxUV[0].Y)));
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(back, top, right), matrix), Vector3.TransformNormal(Vector3.Backward, matrix), new Vector2(minUV[0].X, minUV[0].Y)));
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(forwardBL, top, right), matrix), Vector3.TransformNormal(Vector3.Backward, matrix), new Vector2(maxUV[0].X, minUV[0].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMin, yMin, zMax), matrix), Vector3.TransformNormal(Vector3.Backward, matrix), new Vector2(minUV[0].X, maxUV[0].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMin, yMax, zMax), matrix), Vector3.TransformNormal(Vector3.Backward, matrix), new Vector2(minUV[0].X, minUV[0].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMax, yMin, zMax), matrix), Vector3.TransformNormal(Vector3.Backward, matrix), new Vector2(maxUV[0].X, maxUV[0].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMax, yMin, zMax), matrix), Vector3.TransformNormal(Vector3.Backward, matrix), new Vector2(maxUV[0].X, maxUV[0].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMin, yMax, zMax), matrix), Vector3.TransformNormal(Vector3.Backward, matrix), new Vector2(minUV[0].X, minUV[0].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMax, yMax, zMax), matrix), Vector3.TransformNormal(Vector3.Backward, matrix), new Vector2(maxUV[0].X, minUV[0].Y)));
             }
 
             if (sides[1])
             {
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(forwardBL, BottomOn, left), matrix), Vector3.TransformNormal(Vector3.Forward, matrix), new Vector2(minUV[1].X, maxUV[1].Y)));
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(forwardBL, top, left), matrix), Vector3.TransformNormal(Vector3.Forward, matrix), new Vector2(minUV[1].X, minUV[1].Y)));
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(back, BottomOn, left), matrix), Vector3.TransformNormal(Vector3.Forward, matrix), new Vector2(maxUV[1].X, maxUV[1].Y)));
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(back, BottomOn, left), matrix), Vector3.TransformNormal(Vector3.Forward, matrix), new Vector2(maxUV[1].X, maxUV[1].Y)));
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(forwardBL, top, left), matrix), Vector3.TransformNormal(Vector3.Forward, matrix), new Vector2(minUV[1].X, minUV[1].Y)));
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(back, top, left), matrix), Vector3.TransformNormal(Vector3.Forward, matrix), new Vector2(maxUV[1].X, minUV[1].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMax, yMin, zMin), matrix), Vector3.TransformNormal(Vector3.Forward, matrix), new Vector2(minUV[1].X, maxUV[1].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMax, yMax, zMin), matrix), Vector3.TransformNormal(Vector3.Forward, matrix), new Vector2(minUV[1].X, minUV[1].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMin, yMin, zMin), matrix), Vector3.TransformNormal(Vector3.Forward, matrix), new Vector2(maxUV[1].X, maxUV[1].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMin, yMin, zMin), matrix), Vector3.TransformNormal(Vector3.Forward, matrix), new Vector2(maxUV[1].X, maxUV[1].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMax, yMax, zMin), matrix), Vector3.TransformNormal(Vector3.Forward, matrix), new Vector2(minUV[1].X, minUV[1].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMin, yMax, zMin), matrix), Vector3.TransformNormal(Vector3.Forward, matrix), new Vector2(maxUV[1].X, minUV[1].Y)));
             }
 
             if (sides[2])
             {
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(back, top, right), matrix), Vector3.TransformNormal(Vector3.Up, matrix), new Vector2(minUV[2].X, maxUV[2].Y)));
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(back, top, left), matrix), Vector3.TransformNormal(Vector3.Up, matrix), new Vector2(minUV[2].X, minUV[2].Y)));
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(forwardBL, top, right), matrix), Vector3.TransformNormal(Vector3.Up, matrix), new Vector2(maxUV[2].X, maxUV[2].Y)));
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(forwardBL, top, right), matrix), Vector3.TransformNormal(Vector3.Up, matrix), new Vector2(maxUV[2].X, maxUV[2].Y)));
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(back, top, left), matrix), Vector3.TransformNormal(Vector3.Up, matrix), new Vector2(minUV[2].X, minUV[2].Y)));
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(forwardBL, top, left), matrix), Vector3.TransformNormal(Vector3.Up, matrix), new Vector2(maxUV[2].X, minUV[2].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMin, yMax, zMax), matrix), Vector3.TransformNormal(Vector3.Up, matrix), new Vector2(minUV[2].X, maxUV[2].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMin, yMax, zMin), matrix), Vector3.TransformNormal(Vector3.Up, matrix), new Vector2(minUV[2].X, minUV[2].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMax, yMax, zMax), matrix), Vector3.TransformNormal(Vector3.Up, matrix), new Vector2(maxUV[2].X, maxUV[2].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMax, yMax, zMax), matrix), Vector3.TransformNormal(Vector3.Up, matrix), new Vector2(maxUV[2].X, maxUV[2].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMin, yMax, zMin), matrix), Vector3.TransformNormal(Vector3.Up, matrix), new Vector2(minUV[2].X, minUV[2].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMax, yMax, zMin), matrix), Vector3.TransformNormal(Vector3.Up, matrix), new Vector2(maxUV[2].X, minUV[2].Y)));
             }
 
             if (sides[3])
             {
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(forwardBL, BottomOn, right), matrix), Vector3.TransformNormal(Vector3.Right, matrix), new Vector2(minUV[3].X, maxUV[3].Y)));
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(forwardBL, top, right), matrix), Vector3.TransformNormal(Vector3.Right, matrix), new Vector2(minUV[3].X, minUV[3].Y)));
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(forwardBL, BottomOn, left), matrix), Vector3.TransformNormal(Vector3.Right, matrix), new Vector2(maxUV[3].X, maxUV[3].Y)));
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(forwardBL, BottomOn, left), matrix), Vector3.TransformNormal(Vector3.Right, matrix), new Vector2(maxUV[3].X, maxUV[3].Y)));
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(forwardBL, top, right), matrix), Vector3.TransformNormal(Vector3.Right, matrix), new Vector2(minUV[3].X, minUV[3].Y)));
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(forwardBL, top, left), matrix), Vector3.TransformNormal(Vector3.Right, matrix), new Vector2(maxUV[3].X, minUV[3].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMax, yMin, zMax), matrix), Vector3.TransformNormal(Vector3.Right, matrix), new Vector2(minUV[3].X, maxUV[3].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMax, yMax, zMax), matrix), Vector3.TransformNormal(Vector3.Right, matrix), new Vector2(minUV[3].X, minUV[3].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMax, yMin, zMin), matrix), Vector3.TransformNormal(Vector3.Right, matrix), new Vector2(maxUV[3].X, maxUV[3].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMax, yMin, zMin), matrix), Vector3.TransformNormal(Vector3.Right, matrix), new Vector2(maxUV[3].X, maxUV[3].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMax, yMax, zMax), matrix), Vector3.TransformNormal(Vector3.Right, matrix), new Vector2(minUV[3].X, minUV[3].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMax, yMax, zMin), matrix), Vector3.TransformNormal(Vector3.Right, matrix), new Vector2(maxUV[3].X, minUV[3].Y)));
             }
 
             if (sides[4])
             {
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(back, BottomOn, left), matrix), Vector3.TransformNormal(Vector3.Down, matrix), new Vector2(minUV[4].X, maxUV[4].Y)));
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(back, BottomOn, right), matrix), Vector3.TransformNormal(Vector3.Down, matrix), new Vector2(minUV[4].X, minUV[4].Y)));
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(forwardBL, BottomOn, left), matrix), Vector3.TransformNormal(Vector3.Down, matrix), new Vector2(maxUV[4].X, maxUV[4].Y)));
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(forwardBL, BottomOn, left), matrix), Vector3.TransformNormal(Vector3.Down, matrix), new Vector2(maxUV[4].X, maxUV[4].Y)));
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(back, BottomOn, right), matrix), Vector3.TransformNormal(Vector3.Down, matrix), new Vector2(minUV[4].X, minUV[4].Y)));
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(forwardBL, BottomOn, right), matrix), Vector3.TransformNormal(Vector3.Down, matrix), new Vector2(maxUV[4].X, minUV[4].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMin, yMin, zMin), matrix), Vector3.TransformNormal(Vector3.Down, matrix), new Vector2(minUV[4].X, maxUV[4].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMin, yMin, zMax), matrix), Vector3.TransformNormal(Vector3.Down, matrix), new Vector2(minUV[4].X, minUV[4].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMax, yMin, zMin), matrix), Vector3.TransformNormal(Vector3.Down, matrix), new Vector2(maxUV[4].X, maxUV[4].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMax, yMin, zMin), matrix), Vector3.TransformNormal(Vector3.Down, matrix), new Vector2(maxUV[4].X, maxUV[4].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMin, yMin, zMax), matrix), Vector3.TransformNormal(Vector3.Down, matrix), new Vector2(minUV[4].X, minUV[4].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMax, yMin, zMax), matrix), Vector3.TransformNormal(Vector3.Down, matrix), new Vector2(maxUV[4].X, minUV[4].Y)));
             }
 
             if (sides[5])
             {
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(back, BottomOn, left), matrix), Vector3.TransformNormal(Vector3.Left, matrix), new Vector2(minUV[5].X, maxUV[5].Y)));
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(back, top, left), matrix), Vector3.TransformNormal(Vector3.Left, matrix), new Vector2(minUV[5].X, minUV[5].Y)));
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(back, BottomOn, right), matrix), Vector3.TransformNormal(Vector3.Left, matrix), new Vector2(maxUV[5].X, maxUV[5].Y)));
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(back, BottomOn, right), matrix), Vector3.TransformNormal(Vector3.Left, matrix), new Vector2(maxUV[5].X, maxUV[5].Y)));
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(back, top, left), matrix), Vector3.TransformNormal(Vector3.Left, matrix), new Vector2(minUV[5].X, minUV[5].Y)));
-                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(back, top, right), matrix), Vector3.TransformNormal(Vector3.Left, matrix), new Vector2(maxUV[5].X, minUV[5].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMin, yMin, zMin), matrix), Vector3.TransformNormal(Vector3.Left, matrix), new Vector2(minUV[5].X, maxUV[5].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMin, yMax, zMin), matrix), Vector3.TransformNormal(Vector3.Left, matrix), new Vector2(minUV[5].X, minUV[5].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMin, yMin, zMax), matrix), Vector3.TransformNormal(Vector3.Left, matrix), new Vector2(maxUV[5].X, maxUV[5].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMin, yMin, zMax), matrix), Vector3.TransformNormal(Vector3.Left, matrix), new Vector2(maxUV[5].X, maxUV[5].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMin, yMax, zMin), matrix), Vector3.TransformNormal(Vector3.Left, matrix), new Vector2(minUV[5].X, minUV[5].Y)));
+                vertexDataList.Add(new VertexPositionNormalTexture(Vector3.Transform(new Vector3(xMin, yMax, zMax), matrix), Vector3.TransformNormal(Vector3.Left, matrix), new Vector2(maxUV[5].X, minUV[5].Y)));
             }
         }
         #endregion
@@ -279,7 +278,7 @@ namespace ScaryHouse
             float bottom = -(length / 2);
             // theta is the angle of one sector; with 8 sections it is pi/4, which is 45 degrees.
             // With 0 or fewer sections the loop adds nothing.
-            float theta = (float)(Math.PI * 2) / sections;
+            float theta = MathHelper.TwoPi / sections;
             // One template sector is built facing +Z and spans -theta/2 to +theta/2 about Y. The
             // top edge sits at radiusTop and the bottom edge at radiusBottom. Unequal radii give a
             // taper, and a radius of zero brings that end to a point.
@@ -327,7 +326,7 @@ namespace ScaryHouse
         {
             float top = length / 2;
             float bottom = -(length / 2);
-            float theta = (float)(Math.PI * 2) / sections;
+            float theta = MathHelper.TwoPi / sections;
             Vector3 backLeftTop = Vector3.Transform(new Vector3(0, top, radiusTop), Matrix.CreateRotationY(-(theta / 2)));
             Vector3 backRightTop = Vector3.Transform(new Vector3(0, top, radiusTop), Matrix.CreateRotationY((theta / 2)));
             Vector3 backLeftBottom = Vector3.Transform(new Vector3(0, bottom, radiusBottom), Matrix.CreateRotationY(-(theta / 2)));
