@@ -27,7 +27,7 @@ namespace ScaryHouse
             float halfLength = length * 0.5f;
             float negHalfLength = -(length * 0.5f);
             // sections must be positive. With 8 sections each wedge spans 45 degrees.
-            float rot = MathHelper.TwoPi / (float)sections;
+            float rot = MathHelper.TwoPi / sections;
             // Wedge corners sit at plus and minus half a wedge around +Z, so section 0 is centred
             // on +Z. Each later section is rotated by i * rot before world is applied.
             Vector3 outerTopLeft = Vector3.Transform(new Vector3(0, halfLength, radiusTopOutside), Matrix.CreateRotationY(-(rot * 0.5f)));
@@ -67,7 +67,7 @@ namespace ScaryHouse
             float negHalfLength = -(length * 0.5f);
             // Wedge size comes from totalSections but only actualSections are built. For example,
             // 8 and 4 give a half tube spanning 180 degrees. No walls close the cut edges.
-            float rot = MathHelper.TwoPi / (float)totalSections;
+            float rot = MathHelper.TwoPi / totalSections;
             Vector3 outerTopLeft = Vector3.Transform(new Vector3(0, halfLength, radiusTopOutside), Matrix.CreateRotationY(-(rot * 0.5f)));
             Vector3 outerTopRight = Vector3.Transform(new Vector3(0, halfLength, radiusTopOutside), Matrix.CreateRotationY((rot * 0.5f)));
             Vector3 outerBottomLeft = Vector3.Transform(new Vector3(0, negHalfLength, radiusBottomOutside), Matrix.CreateRotationY(-(rot * 0.5f)));
