@@ -15,7 +15,7 @@ namespace ScaryHouse {
 
             int tableSegments = (int)(Dimensions.X / 100);
             float tableTopThickness = 5; //height of the top underneath of the tablecloth;
-            float tableLegSthickness = 8; //dimension of the table legs
+            float tableLegThickness = 8; //dimension of the table legs
 
             // Segment i is centred at -(segments × 50) + (i + 0.5) × 100. For 3 segments that is
             // -100, 0 and 100. With a single segment only the start branch runs.
@@ -41,22 +41,22 @@ namespace ScaryHouse {
                         new Vector2(513, 769), new Vector2(767, 1024));
 
                     //table legs
-                    addInCompleteCube(new Vector3(tableLegSthickness, Dimensions.Y - tableTopThickness * 2, tableLegSthickness),
+                    addInCompleteCube(new Vector3(tableLegThickness, Dimensions.Y - tableTopThickness * 2, tableLegThickness),
                         new bool[] { true, true, false, true, false, true },
-                        Matrix.CreateTranslation(new Vector3(-(tableSegments * 0.5f * 100) + (i + 0.5f) * 100 - (50 - tableLegSthickness * 1), (Dimensions.Y - tableTopThickness * 2) * 0.5f, Dimensions.Z * 0.5f - (tableLegSthickness * 1f))) * world, new Vector2(513, 769), new Vector2(768, 1024));
+                        Matrix.CreateTranslation(new Vector3(-(tableSegments * 0.5f * 100) + (i + 0.5f) * 100 - (50 - tableLegThickness * 1), (Dimensions.Y - tableTopThickness * 2) * 0.5f, Dimensions.Z * 0.5f - (tableLegThickness * 1f))) * world, new Vector2(513, 769), new Vector2(768, 1024));
                     // Legs are Y - 2 × thickness tall and centred at half that, so they run from
                     // the floor to the underside of the lower layer. They sit 8 in from the
                     // segment end and from ±Z/2, so leg spacing follows Dimensions.Z while the top
                     // stays 100 deep.
-                    addInCompleteCube(new Vector3(tableLegSthickness, Dimensions.Y - tableTopThickness * 2, tableLegSthickness),
+                    addInCompleteCube(new Vector3(tableLegThickness, Dimensions.Y - tableTopThickness * 2, tableLegThickness),
                         new bool[] { true, true, false, true, false, true },
-                        Matrix.CreateTranslation(new Vector3(-(tableSegments * 0.5f * 100) + (i + 0.5f) * 100 - (50 - tableLegSthickness * 1), (Dimensions.Y - tableTopThickness * 2) * 0.5f, -(Dimensions.Z * 0.5f) + tableLegSthickness * 1)) * world, new Vector2(513, 769), new Vector2(768, 1024));
+                        Matrix.CreateTranslation(new Vector3(-(tableSegments * 0.5f * 100) + (i + 0.5f) * 100 - (50 - tableLegThickness * 1), (Dimensions.Y - tableTopThickness * 2) * 0.5f, -(Dimensions.Z * 0.5f) + tableLegThickness * 1)) * world, new Vector2(513, 769), new Vector2(768, 1024));
 
                     //chair at the head of the table
                     if (Game1.random.Next(0, 3) != 0) {
                         // Next(0, 3) != 0 gives two chances in three. Next(-40, 41) / 100 gives
                         // -0.40 to 0.40 radians of jitter on the chair's facing.
-                        randomRotation = (float)(Game1.random.Next(-40, 41)) / 100;
+                        randomRotation = Game1.random.Next(-40, 41) / 100f;
                         // The head chair sits at the -X end, pushed 0 to 9 units inward.
                         addDiningChair(Matrix.CreateRotationY(-MathHelper.PiOver2 + randomRotation) * Matrix.CreateTranslation(new Vector3(-(tableSegments * 0.5f * 100) + Game1.random.Next(0, 10), 0, 0)) * world, 1.0f);
                     }
@@ -77,17 +77,17 @@ namespace ScaryHouse {
                         new Vector2(513, 769), new Vector2(767, 1024));
 
                     //table legs
-                    addInCompleteCube(new Vector3(tableLegSthickness, Dimensions.Y - tableTopThickness * 2, tableLegSthickness),
+                    addInCompleteCube(new Vector3(tableLegThickness, Dimensions.Y - tableTopThickness * 2, tableLegThickness),
                         new bool[] { true, true, false, true, false, true },
-                        Matrix.CreateTranslation(new Vector3(-(tableSegments * 0.5f * 100) + (i + 0.5f) * 100 + (50 - tableLegSthickness * 1), (Dimensions.Y - tableTopThickness * 2) * 0.5f, Dimensions.Z * 0.5f - (tableLegSthickness * 1f))) * world, new Vector2(513, 769), new Vector2(768, 1024));
-                    addInCompleteCube(new Vector3(tableLegSthickness, Dimensions.Y - tableTopThickness * 2, tableLegSthickness),
+                        Matrix.CreateTranslation(new Vector3(-(tableSegments * 0.5f * 100) + (i + 0.5f) * 100 + (50 - tableLegThickness * 1), (Dimensions.Y - tableTopThickness * 2) * 0.5f, Dimensions.Z * 0.5f - (tableLegThickness * 1f))) * world, new Vector2(513, 769), new Vector2(768, 1024));
+                    addInCompleteCube(new Vector3(tableLegThickness, Dimensions.Y - tableTopThickness * 2, tableLegThickness),
                         new bool[] { true, true, false, true, false, true },
-                        Matrix.CreateTranslation(new Vector3(-(tableSegments * 0.5f * 100) + (i + 0.5f) * 100 + (50 - tableLegSthickness * 1), (Dimensions.Y - tableTopThickness * 2) * 0.5f, -(Dimensions.Z * 0.5f) + tableLegSthickness * 1)) * world, new Vector2(513, 769), new Vector2(768, 1024));
+                        Matrix.CreateTranslation(new Vector3(-(tableSegments * 0.5f * 100) + (i + 0.5f) * 100 + (50 - tableLegThickness * 1), (Dimensions.Y - tableTopThickness * 2) * 0.5f, -(Dimensions.Z * 0.5f) + tableLegThickness * 1)) * world, new Vector2(513, 769), new Vector2(768, 1024));
 
                     // Mirror of the head chair: opposite facing, pulled 0 to 9 inward from the +X
                     // end.
                     if (Game1.random.Next(0, 3) != 0) {
-                        randomRotation = (float)(Game1.random.Next(-40, 41)) / 100;
+                        randomRotation = Game1.random.Next(-40, 41) / 100f;
                         addDiningChair(Matrix.CreateRotationY(MathHelper.PiOver2 + randomRotation) * Matrix.CreateTranslation(new Vector3(tableSegments * 0.5f * 100 - Game1.random.Next(0, 10), 0, 0)) * world, 1.0f);
                     }
 
@@ -114,14 +114,14 @@ namespace ScaryHouse {
                 if (Game1.random.Next(0, 3) != 0) {
                     // Each segment gets two independent two-in-three chances of a side chair, at z
                     // = -50 and z = +50, each pushed 0 to 9 toward the centre line.
-                    randomRotation = (float)(Game1.random.Next(-40, 41)) / 100;
+                    randomRotation = Game1.random.Next(-40, 41) / 100f;
                     addDiningChair(Matrix.CreateRotationY(MathHelper.Pi + randomRotation) * Matrix.CreateTranslation(new Vector3(-(tableSegments * 0.5f * 100) + (i + 0.5f) * 100, 0,
-                        -50 + (float)Game1.random.Next(0, 10))) * world, 1.0f);
+                        -50 + Game1.random.Next(0, 10))) * world, 1.0f);
                 }
                 if (Game1.random.Next(0, 3) != 0) {
-                    randomRotation = (float)(Game1.random.Next(-40, 41)) / 100;
+                    randomRotation = Game1.random.Next(-40, 41) / 100f;
                     addDiningChair(Matrix.CreateRotationY(randomRotation) * Matrix.CreateTranslation(new Vector3(-(tableSegments * 0.5f * 100) + (i + 0.5f) * 100, 0,
-                        50 - (float)Game1.random.Next(0, 10))) * world, 1.0f);
+                        50 - Game1.random.Next(0, 10))) * world, 1.0f);
                 }
             }
 
@@ -129,12 +129,12 @@ namespace ScaryHouse {
             if (tableSegments > 5) {
                 // Above five segments a middle leg pair is added, centred at x = -4 so the 8-wide
                 // leg ends at the origin.
-                addInCompleteCube(new Vector3(tableLegSthickness, Dimensions.Y - tableTopThickness * 2, tableLegSthickness),
+                addInCompleteCube(new Vector3(tableLegThickness, Dimensions.Y - tableTopThickness * 2, tableLegThickness),
                     new bool[] { true, true, false, true, false, true },
-                    Matrix.CreateTranslation(new Vector3(-(tableLegSthickness * 0.5f), (Dimensions.Y - tableTopThickness * 2) * 0.5f, Dimensions.Z * 0.5f - (tableLegSthickness * 1f))) * world, new Vector2(513, 769), new Vector2(768, 1024));
-                addInCompleteCube(new Vector3(tableLegSthickness, Dimensions.Y - tableTopThickness * 2, tableLegSthickness),
+                    Matrix.CreateTranslation(new Vector3(-(tableLegThickness * 0.5f), (Dimensions.Y - tableTopThickness * 2) * 0.5f, Dimensions.Z * 0.5f - (tableLegThickness * 1f))) * world, new Vector2(513, 769), new Vector2(768, 1024));
+                addInCompleteCube(new Vector3(tableLegThickness, Dimensions.Y - tableTopThickness * 2, tableLegThickness),
                     new bool[] { true, true, false, true, false, true },
-                    Matrix.CreateTranslation(new Vector3(-(tableLegSthickness * 0.5f), (Dimensions.Y - tableTopThickness * 2) * 0.5f, -(Dimensions.Z * 0.5f) + tableLegSthickness * 1)) * world, new Vector2(513, 769), new Vector2(768, 1024));
+                    Matrix.CreateTranslation(new Vector3(-(tableLegThickness * 0.5f), (Dimensions.Y - tableTopThickness * 2) * 0.5f, -(Dimensions.Z * 0.5f) + tableLegThickness * 1)) * world, new Vector2(513, 769), new Vector2(768, 1024));
 
 
                 // Candles stand on the tabletop at height Dimensions.Y, 150 in from each end. Six
@@ -157,37 +157,37 @@ namespace ScaryHouse {
                 int distFromDoorCentre = 250;
                 Vector3 stretchedCanvasDimensions;
                 Matrix world = Matrix.Identity;
-                Vector3 ro = Vector3.Zero;
+                Vector3 picturePos = Vector3.Zero;
 
                 // Each wall number adds a further -90° turn about Y, and the frame sits
                 // frameThickness in from that wall's face.
                 switch (wall) {
                     case 0:
                         //frame is on the inside face of the wall
-                        ro = new Vector3(room.centre.X, room.centre.Y + heightFromFloor, room.centre.Z - room.dimensions.Z * 0.5f + frameThickness);
+                        picturePos = new Vector3(room.centre.X, room.centre.Y + heightFromFloor, room.centre.Z - room.dimensions.Z * 0.5f + frameThickness);
 
-                        world = Matrix.CreateRotationY(0) * Matrix.CreateTranslation(ro);
+                        world = Matrix.CreateRotationY(0) * Matrix.CreateTranslation(picturePos);
 
                         break;
                     case 1:
 
-                        ro = new Vector3(room.centre.X + room.dimensions.X * 0.5f - frameThickness, room.centre.Y + heightFromFloor, room.centre.Z);
+                        picturePos = new Vector3(room.centre.X + room.dimensions.X * 0.5f - frameThickness, room.centre.Y + heightFromFloor, room.centre.Z);
 
-                        world = Matrix.CreateRotationY(MathHelper.PiOver2 * -1) * Matrix.CreateTranslation(ro);
+                        world = Matrix.CreateRotationY(MathHelper.PiOver2 * -1) * Matrix.CreateTranslation(picturePos);
 
                         break;
                     case 2:
 
-                        ro = new Vector3(room.centre.X, room.centre.Y + heightFromFloor, room.centre.Z + room.dimensions.Z * 0.5f - frameThickness);
+                        picturePos = new Vector3(room.centre.X, room.centre.Y + heightFromFloor, room.centre.Z + room.dimensions.Z * 0.5f - frameThickness);
 
-                        world = Matrix.CreateRotationY(MathHelper.Pi) * Matrix.CreateTranslation(ro);
+                        world = Matrix.CreateRotationY(MathHelper.Pi) * Matrix.CreateTranslation(picturePos);
 
                         break;
                     case 3:
 
-                        ro = new Vector3(room.centre.X - room.dimensions.X * 0.5f + frameThickness, room.centre.Y + heightFromFloor, room.centre.Z);
+                        picturePos = new Vector3(room.centre.X - room.dimensions.X * 0.5f + frameThickness, room.centre.Y + heightFromFloor, room.centre.Z);
 
-                        world = Matrix.CreateRotationY(MathHelper.PiOver2) * Matrix.CreateTranslation(ro);
+                        world = Matrix.CreateRotationY(MathHelper.PiOver2) * Matrix.CreateTranslation(picturePos);
 
                         break;
                     default:
@@ -197,18 +197,18 @@ namespace ScaryHouse {
                 // check distance of picture to each door to see if its too close
                 for (int j = 0; j < room.doorCentre.Length; j++) {
 
-                    // ro is the centre of the wall at picture height, so the full 3D distance to
-                    // every centre in both door lists is tested. One door within 250 means this
+                    // picturePos is the centre of the wall at picture height, so the full 3D distance
+                    // to every centre in both door lists is tested. One door within 250 means this
                     // wall gets no picture. door2Centre is read with the same index, so it must be
                     // at least as long as doorCentre.
-                    if (Vector3.Distance(ro, room.doorCentre[j]) < distFromDoorCentre || Vector3.Distance(ro, room.door2Centre[j]) < distFromDoorCentre) {
+                    if (Vector3.Distance(picturePos, room.doorCentre[j]) < distFromDoorCentre || Vector3.Distance(picturePos, room.door2Centre[j]) < distFromDoorCentre) {
                         return;
                     }
 
                 }
 
                 // Next excludes its upper bound, so each canvas side is 50 to 99 units.
-                stretchedCanvasDimensions = new Vector3((float)Game1.random.Next(50, 100), (float)Game1.random.Next(50, 100), 0f);
+                stretchedCanvasDimensions = new Vector3(Game1.random.Next(50, 100), Game1.random.Next(50, 100), 0f);
 
                 addFrame(stretchedCanvasDimensions, frameThickness, world);
 
