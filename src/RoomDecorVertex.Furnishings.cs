@@ -22,55 +22,55 @@ namespace ScaryHouse
             // Side panels 20 high at y = 35 span 25..45, ending at the underside of the lower
             // slab.
             addQuad(new Vector3(40, 20, 0) * scale,
-                Matrix.CreateRotationY((float)(Math.PI * 0.5)) *
+                Matrix.CreateRotationY(MathHelper.PiOver2) *
                 Matrix.CreateTranslation(new Vector3(45, 35, 0) * scale) * world,
                 new Vector2(512, 769), new Vector2(768, 1024)); // x(+)
             addQuad(new Vector3(40, 20, 0) * scale,
-                Matrix.CreateRotationY((float)(-Math.PI * 0.5)) *
+                Matrix.CreateRotationY(-MathHelper.PiOver2) *
                 Matrix.CreateTranslation(new Vector3(-45, 35, 0) * scale) * world,
                 new Vector2(512, 769), new Vector2(768, 1024)); // x(-)
             addQuad(new Vector3(90, 20, 0) * scale,
-                Matrix.CreateRotationY((float)(Math.PI)) *
+                Matrix.CreateRotationY(MathHelper.Pi) *
                 Matrix.CreateTranslation(new Vector3(0, 35, -20) * scale) * world,
                 new Vector2(512, 769), new Vector2(768, 1024)); // z(-)
 
             addInCompleteCube(new Vector3(41, 14, 3) * scale, new[] { true, false, true, true, true, true }, // tv block
-                Matrix.CreateTranslation(new Vector3(-21, 37, 21) * scale) * Matrix.CreateRotationY((float)Math.PI) * world,
+                Matrix.CreateTranslation(new Vector3(-21, 37, 21) * scale) * Matrix.CreateRotationY(MathHelper.Pi) * world,
                 new Vector2(512, 769), new Vector2(768, 1024));
             addInCompleteCube(new Vector3(37, 1, 1) * scale, new[] { true, false, true, true, true, true }, // tv support
-                Matrix.CreateTranslation(new Vector3(-21, 42, 23) * scale) * Matrix.CreateRotationY((float)Math.PI) * world,
+                Matrix.CreateTranslation(new Vector3(-21, 42, 23) * scale) * Matrix.CreateRotationY(MathHelper.Pi) * world,
                 new Vector2(512, 769), new Vector2(768, 1024));
             addInCompleteCube(new Vector3(37, 1, 1) * scale, new[] { true, false, true, true, true, true }, // tv support
-                Matrix.CreateTranslation(new Vector3(-21, 32, 23) * scale) * Matrix.CreateRotationY((float)Math.PI) * world,
+                Matrix.CreateTranslation(new Vector3(-21, 32, 23) * scale) * Matrix.CreateRotationY(MathHelper.Pi) * world,
                 new Vector2(512, 769), new Vector2(768, 1024));
             addInCompleteCube(new Vector3(1, 10, 1) * scale, new[] { true, false, true, true, true, true }, // tv support
-                Matrix.CreateTranslation(new Vector3(-39, 37, 23) * scale) * Matrix.CreateRotationY((float)Math.PI) * world,
+                Matrix.CreateTranslation(new Vector3(-39, 37, 23) * scale) * Matrix.CreateRotationY(MathHelper.Pi) * world,
                 new Vector2(512, 769), new Vector2(768, 1024));
             addInCompleteCube(new Vector3(1, 10, 1) * scale, new[] { true, false, true, true, true, true }, // tv support
-                Matrix.CreateTranslation(new Vector3(-3, 37, 23) * scale) * Matrix.CreateRotationY((float)Math.PI) * world,
+                Matrix.CreateTranslation(new Vector3(-3, 37, 23) * scale) * Matrix.CreateRotationY(MathHelper.Pi) * world,
                 new Vector2(512, 769), new Vector2(768, 1024));
 
             addIncompleteTube(4 * scale, 3.5f * scale, 4 * scale, 3.5f * scale, 1 * scale, 32, 16, true, true, // tv support
-                Matrix.CreateTranslation(new Vector3(21, 37, 20.5f) * scale) * Matrix.CreateRotationY((float)Math.PI * 0.5f) * world,
+                Matrix.CreateTranslation(new Vector3(21, 37, 20.5f) * scale) * Matrix.CreateRotationY(MathHelper.Pi * 0.5f) * world,
                 new Vector2(0, 769), new Vector2(256, 1024));
             addInCompleteCube(new Vector3(41, 14, 3) * scale, new[] { true, false, true, true, true, true }, // tv block
-                Matrix.CreateTranslation(new Vector3(21, 37, 21) * scale) * Matrix.CreateRotationY((float)Math.PI) * world,
+                Matrix.CreateTranslation(new Vector3(21, 37, 21) * scale) * Matrix.CreateRotationY(MathHelper.Pi) * world,
                 new Vector2(512, 769), new Vector2(768, 1024));
             addInCompleteCube(new Vector3(37, 1, 1) * scale, new[] { true, false, true, true, true, true }, // tv support
-                Matrix.CreateTranslation(new Vector3(21, 42, 23) * scale) * Matrix.CreateRotationY((float)Math.PI) * world,
+                Matrix.CreateTranslation(new Vector3(21, 42, 23) * scale) * Matrix.CreateRotationY(MathHelper.Pi) * world,
                 new Vector2(512, 769), new Vector2(768, 1024));
             addInCompleteCube(new Vector3(37, 1, 1) * scale, new[] { true, false, true, true, true, true }, // tv support
-                Matrix.CreateTranslation(new Vector3(21, 32, 23) * scale) * Matrix.CreateRotationY((float)Math.PI) * world,
+                Matrix.CreateTranslation(new Vector3(21, 32, 23) * scale) * Matrix.CreateRotationY(MathHelper.Pi) * world,
                 new Vector2(512, 769), new Vector2(768, 1024));
             addInCompleteCube(new Vector3(1, 10, 1) * scale, new[] { true, false, true, true, true, true }, // tv support
-                Matrix.CreateTranslation(new Vector3(39, 37, 23) * scale) * Matrix.CreateRotationY((float)Math.PI) * world,
+                Matrix.CreateTranslation(new Vector3(39, 37, 23) * scale) * Matrix.CreateRotationY(MathHelper.Pi) * world,
                 new Vector2(512, 769), new Vector2(768, 1024));
             addInCompleteCube(new Vector3(1, 10, 1) * scale, new[] { true, false, true, true, true, true }, // tv support
-                Matrix.CreateTranslation(new Vector3(3, 37, 23) * scale) * Matrix.CreateRotationY((float)Math.PI) * world,
+                Matrix.CreateTranslation(new Vector3(3, 37, 23) * scale) * Matrix.CreateRotationY(MathHelper.Pi) * world,
                 new Vector2(512, 769), new Vector2(768, 1024));
 
             addIncompleteTube(4 * scale, 3.5f * scale, 4 * scale, 3.5f * scale, 1 * scale, 32, 16, true, true, // tv support
-                Matrix.CreateTranslation(new Vector3(21, 37, -20.5f) * scale) * Matrix.CreateRotationY((float)Math.PI * 0.5f) * world,
+                Matrix.CreateTranslation(new Vector3(21, 37, -20.5f) * scale) * Matrix.CreateRotationY(MathHelper.Pi * 0.5f) * world,
                 new Vector2(0, 769), new Vector2(256, 1024));
 
             addInCompleteCube(new Vector3(5, 20, 5) * scale, new[] { true, true, true, true, true, true },// basement nearby walls
@@ -303,12 +303,11 @@ namespace ScaryHouse
                         seatDim.Z * 0.5f - backThickness * 0.5f) * scale) * Matrix.CreateTranslation(backTranslation) *
                 Matrix.CreateRotationX(backAngle) * world, new Vector2(512, 769), new Vector2(768, 1024));
 
-            // backTopHeigth and backTopHeight are two different values: this one is a quarter of
-            // the back height, 15 for 60.
-            float backTopHeigth = backTopHeight * 0.25f;
-            addInCompleteCube(new Vector3(back, backTopHeigth, backThickness), false, true, true, true, true, true, true,
+            // The top rail is a quarter of the back height, 15 for 60.
+            float topRailHeight = backTopHeight * 0.25f;
+            addInCompleteCube(new Vector3(back, topRailHeight, backThickness), false, true, true, true, true, true, true,
                 Matrix.CreateTranslation(
-                    new Vector3(0, seatDim.Y + backTopHeight - backTopHeigth * 0.5f,
+                    new Vector3(0, seatDim.Y + backTopHeight - topRailHeight * 0.5f,
                         seatDim.Z * 0.5f - backThickness * 0.5f) * scale) * Matrix.CreateTranslation(backTranslation) *
                 Matrix.CreateRotationX(backAngle) * world, new Vector2(512, 769), new Vector2(768, 1024));
 
@@ -317,7 +316,7 @@ namespace ScaryHouse
             // The three back pieces stack without gaps. Before scaling, the bottom rail is 6 high
             // (45..51), the holders are 60 - (15 + 6) = 39 high (51..90) and the top rail is 15
             // high (90..105). The back therefore spans seatDim.Y to seatDim.Y + backTopHeight.
-            float backHolderHeight = backTopHeight - (backTopHeigth + backBottomHeight);
+            float backHolderHeight = backTopHeight - (topRailHeight + backBottomHeight);
             int backHolderNumber = 4;
             for (int i = 0; i < backHolderNumber; i++)
             {
@@ -504,7 +503,7 @@ namespace ScaryHouse
                 Matrix.CreateTranslation(new Vector3(0,14,0)*scale)*world,
                 new Vector2(384, 897), new Vector2(512, 1024));
             addQuad(new Vector3(20,20,10)*scale,
-                Matrix.CreateRotationY((float)Math.PI)*Matrix.CreateTranslation(new Vector3(0,14,0)) *world,
+                Matrix.CreateRotationY(MathHelper.Pi)*Matrix.CreateTranslation(new Vector3(0,14,0)) *world,
                 new Vector2(256, 897), new Vector2(384, 1024));
             addInCompleteCube(new Vector3(22,4,12)*scale, new[]{true,true,true,true,true,true},
                 Matrix.CreateTranslation(new Vector3(0,26,0)*scale)*world,
