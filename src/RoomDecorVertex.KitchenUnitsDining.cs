@@ -24,10 +24,10 @@ namespace ScaryHouse
 
             addInCompleteCube(new Vector3(dimensions.X, dimensions.Y * baseHeight, dimensions.Z), new bool[] { true, true, false, true, false, true }, Matrix.CreateTranslation(new Vector3(0, dimensions.Y * (baseHeight * 0.5f), 0)) * world, new Vector2(0, 256f * 3.0f + 1f), new Vector2(256f, 256f * 4.0f));
             addInCompleteCube(new Vector3(dimensions.X, dimensions.Y * bodyHeight, dimensions.Z), new bool[] { true, false, false, true, false, true }, Matrix.CreateTranslation(new Vector3(0, dimensions.Y * (bodyHeight * 0.5f + baseHeight), 0)) * world, new Vector2(512f, 256f * 3.0f + 1f), new Vector2(768f, 256f * 4.0f));
-            float temp = 0.05f;
+            float worktopOverhang = 0.05f;
             // The worktop is 5% deeper and centred at -0.05 Z. It spans -0.575 Z to +0.475 Z,
             // overhanging the door side.
-            addInCompleteCube(new Vector3(dimensions.X, dimensions.Y * worktopHeight, dimensions.Z * (1.0f + temp)), new bool[] { true, true, true, true, true, true }, Matrix.CreateTranslation(new Vector3(0, dimensions.Y * (worktopHeight * 0.5f + (baseHeight + bodyHeight)), -(dimensions.Z * temp))) * world, new Vector2(512f, 256f * 3.0f + 1f), new Vector2(768f, 256f * 4.0f));
+            addInCompleteCube(new Vector3(dimensions.X, dimensions.Y * worktopHeight, dimensions.Z * (1.0f + worktopOverhang)), new bool[] { true, true, true, true, true, true }, Matrix.CreateTranslation(new Vector3(0, dimensions.Y * (worktopHeight * 0.5f + (baseHeight + bodyHeight)), -(dimensions.Z * worktopOverhang))) * world, new Vector2(512f, 256f * 3.0f + 1f), new Vector2(768f, 256f * 4.0f));
 
             // Drawers have a one in three chance. Each half of the cabinet is rolled
             // independently.
@@ -133,10 +133,10 @@ namespace ScaryHouse
             addCookerDoor(Matrix.CreateTranslation(-(dimensions.X * 0.25f), dimensions.Y * (bodyHeight * 0.85f + baseHeight), -(dimensions.Z * 0.5f)) * world, new Vector3(dimensions.X * 0.49f, dimensions.Y * (bodyHeight * 0.29f), 2f));
             addCookerDoor(Matrix.CreateTranslation(-(dimensions.X * 0.25f), dimensions.Y * (bodyHeight * 0.35f + baseHeight), -(dimensions.Z * 0.5f)) * world, new Vector3(dimensions.X * 0.49f, dimensions.Y * (bodyHeight * 0.69f), 2f));
 
-            float temp = 0.05f;
+            float worktopOverhang = 0.05f;
             // The worktop is 5% deeper and shifted forward by half of that. Its back stays flush
             // at +0.5 depth and it overhangs the front by 0.05 depth, which is 2 units at scale 1.
-            addInCompleteCube(new Vector3(dimensions.X, dimensions.Y * worktopHeight, dimensions.Z * (1 + temp)), new bool[] { true, true, true, true, true, true }, Matrix.CreateTranslation(new Vector3(0, dimensions.Y * (worktopHeight * 0.5f + (baseHeight + bodyHeight)), -(dimensions.Z * (temp * 0.5f)))) * world, new Vector2(1409f, 445f), new Vector2(1475f, 511f));
+            addInCompleteCube(new Vector3(dimensions.X, dimensions.Y * worktopHeight, dimensions.Z * (1 + worktopOverhang)), new bool[] { true, true, true, true, true, true }, Matrix.CreateTranslation(new Vector3(0, dimensions.Y * (worktopHeight * 0.5f + (baseHeight + bodyHeight)), -(dimensions.Z * (worktopOverhang * 0.5f)))) * world, new Vector2(1409f, 445f), new Vector2(1475f, 511f));
 
             float sink_baseHeight = 1f;
             float sink_depth = 0.25f;
@@ -177,16 +177,16 @@ namespace ScaryHouse
 
             // Taps
             float tap = 2f;
-            // The knobs start at the worktop's front edge, z = -(0.5 + temp) of the depth, and
-            // project tap units forward, so changing temp moves them with the worktop. The
-            // rotation turns the cylinder's axis to point along Z.
-            addCylinder(2.5f, 2.5f, tap, 10, false, true, false, Matrix.CreateRotationX(-MathHelper.PiOver2) * Matrix.CreateTranslation(new Vector3(dimensions.X * 0.1f, dimensions.Y * (worktopHeight * 0.5f + baseHeight + bodyHeight), -(dimensions.Z * (0.5f + temp) + tap * 0.5f))) * world, new Vector2(1507f, 513f), new Vector2(1535f, 525f));
-            addCylinder(2.5f, 2.5f, tap, 10, false, true, false, Matrix.CreateRotationX(-MathHelper.PiOver2) * Matrix.CreateTranslation(new Vector3(dimensions.X * 0.2f, dimensions.Y * (worktopHeight * 0.5f + baseHeight + bodyHeight), -(dimensions.Z * (0.5f + temp) + tap * 0.5f))) * world, new Vector2(1507f, 513f), new Vector2(1535f, 525f));
-            addCylinder(2.5f, 2.5f, tap, 10, false, true, false, Matrix.CreateRotationX(-MathHelper.PiOver2) * Matrix.CreateTranslation(new Vector3(dimensions.X * 0.3f, dimensions.Y * (worktopHeight * 0.5f + baseHeight + bodyHeight), -(dimensions.Z * (0.5f + temp) + tap * 0.5f))) * world, new Vector2(1507f, 513f), new Vector2(1535f, 525f));
-            addCylinder(2.5f, 2.5f, tap, 10, false, true, false, Matrix.CreateRotationX(-MathHelper.PiOver2) * Matrix.CreateTranslation(new Vector3(dimensions.X * 0.4f, dimensions.Y * (worktopHeight * 0.5f + baseHeight + bodyHeight), -(dimensions.Z * (0.5f + temp) + tap * 0.5f))) * world, new Vector2(1507f, 513f), new Vector2(1535f, 525f));
-            addCylinder(2.5f, 2.5f, tap, 10, false, true, false, Matrix.CreateRotationX(-MathHelper.PiOver2) * Matrix.CreateTranslation(new Vector3(-dimensions.X * 0.125f, dimensions.Y * (worktopHeight * 0.5f + baseHeight + bodyHeight), -(dimensions.Z * (0.5f + temp) + tap * 0.5f))) * world, new Vector2(1507f, 513f), new Vector2(1535f, 525f));
-            addCylinder(2.5f, 2.5f, tap, 10, false, true, false, Matrix.CreateRotationX(-MathHelper.PiOver2) * Matrix.CreateTranslation(new Vector3(-dimensions.X * 0.25f, dimensions.Y * (worktopHeight * 0.5f + baseHeight + bodyHeight), -(dimensions.Z * (0.5f + temp) + tap * 0.5f))) * world, new Vector2(1507f, 513f), new Vector2(1535f, 525f));
-            addCylinder(2.5f, 2.5f, tap, 10, false, true, false, Matrix.CreateRotationX(-MathHelper.PiOver2) * Matrix.CreateTranslation(new Vector3(-dimensions.X * 0.375f, dimensions.Y * (worktopHeight * 0.5f + baseHeight + bodyHeight), -(dimensions.Z * (0.5f + temp) + tap * 0.5f))) * world, new Vector2(1507f, 513f), new Vector2(1535f, 525f));
+            // The knobs start at the worktop's front edge, z = -(0.5 + worktopOverhang) of the
+            // depth, and project tap units forward, so changing worktopOverhang moves them with
+            // the worktop. The rotation turns the cylinder's axis to point along Z.
+            addCylinder(2.5f, 2.5f, tap, 10, false, true, false, Matrix.CreateRotationX(-MathHelper.PiOver2) * Matrix.CreateTranslation(new Vector3(dimensions.X * 0.1f, dimensions.Y * (worktopHeight * 0.5f + baseHeight + bodyHeight), -(dimensions.Z * (0.5f + worktopOverhang) + tap * 0.5f))) * world, new Vector2(1507f, 513f), new Vector2(1535f, 525f));
+            addCylinder(2.5f, 2.5f, tap, 10, false, true, false, Matrix.CreateRotationX(-MathHelper.PiOver2) * Matrix.CreateTranslation(new Vector3(dimensions.X * 0.2f, dimensions.Y * (worktopHeight * 0.5f + baseHeight + bodyHeight), -(dimensions.Z * (0.5f + worktopOverhang) + tap * 0.5f))) * world, new Vector2(1507f, 513f), new Vector2(1535f, 525f));
+            addCylinder(2.5f, 2.5f, tap, 10, false, true, false, Matrix.CreateRotationX(-MathHelper.PiOver2) * Matrix.CreateTranslation(new Vector3(dimensions.X * 0.3f, dimensions.Y * (worktopHeight * 0.5f + baseHeight + bodyHeight), -(dimensions.Z * (0.5f + worktopOverhang) + tap * 0.5f))) * world, new Vector2(1507f, 513f), new Vector2(1535f, 525f));
+            addCylinder(2.5f, 2.5f, tap, 10, false, true, false, Matrix.CreateRotationX(-MathHelper.PiOver2) * Matrix.CreateTranslation(new Vector3(dimensions.X * 0.4f, dimensions.Y * (worktopHeight * 0.5f + baseHeight + bodyHeight), -(dimensions.Z * (0.5f + worktopOverhang) + tap * 0.5f))) * world, new Vector2(1507f, 513f), new Vector2(1535f, 525f));
+            addCylinder(2.5f, 2.5f, tap, 10, false, true, false, Matrix.CreateRotationX(-MathHelper.PiOver2) * Matrix.CreateTranslation(new Vector3(-dimensions.X * 0.125f, dimensions.Y * (worktopHeight * 0.5f + baseHeight + bodyHeight), -(dimensions.Z * (0.5f + worktopOverhang) + tap * 0.5f))) * world, new Vector2(1507f, 513f), new Vector2(1535f, 525f));
+            addCylinder(2.5f, 2.5f, tap, 10, false, true, false, Matrix.CreateRotationX(-MathHelper.PiOver2) * Matrix.CreateTranslation(new Vector3(-dimensions.X * 0.25f, dimensions.Y * (worktopHeight * 0.5f + baseHeight + bodyHeight), -(dimensions.Z * (0.5f + worktopOverhang) + tap * 0.5f))) * world, new Vector2(1507f, 513f), new Vector2(1535f, 525f));
+            addCylinder(2.5f, 2.5f, tap, 10, false, true, false, Matrix.CreateRotationX(-MathHelper.PiOver2) * Matrix.CreateTranslation(new Vector3(-dimensions.X * 0.375f, dimensions.Y * (worktopHeight * 0.5f + baseHeight + bodyHeight), -(dimensions.Z * (0.5f + worktopOverhang) + tap * 0.5f))) * world, new Vector2(1507f, 513f), new Vector2(1535f, 525f));
         }
 
         private void addCookerDoor(Matrix world, Vector3 dimensions)
