@@ -20,24 +20,24 @@ namespace ScaryHouse
         {
             // Prefers a wall with no active door that is not an outside wall. Failing that, it
             // takes any wall with no active door, and failing that, wall 0.
-            int outsideIndex = -1;
+            int featureWall = -1;
             for (int i = 0; i < room.doors.Length; i++)
             {
                 if (!room.doors[i].active && !outsideWall[i])
                 {
-                    outsideIndex = i;
+                    featureWall = i;
                     break;
                 }
             }
 
-            if (outsideIndex == -1)
+            if (featureWall == -1)
             {
-                outsideIndex = 0;
+                featureWall = 0;
                 for (int i = 0; i < room.doors.Length; i++)
                 {
                     if (!room.doors[i].active)
                     {
-                        outsideIndex = i;
+                        featureWall = i;
                         break;
                     }
                 }
@@ -49,14 +49,14 @@ namespace ScaryHouse
 
             // On an outside wall only the console table is used, so the fireplace and its extras
             // are only ever chosen for an inner wall.
-            if (outsideWall[outsideIndex])
+            if (outsideWall[featureWall])
             {
                 world_offset = new Vector3(0f, 37.5f, -45f);
-                world_translate = getPosition(room, outsideIndex);
+                world_translate = getPosition(room, featureWall);
                 // Dropping 150 units below the centre height gives the floor level used by every
                 // floor-standing piece in this file.
                 world_translate.Y -= 150f;
-                world_rotation = getRotation(outsideIndex);
+                world_rotation = getRotation(featureWall);
 
                 // XNA multiplies row vectors, so the left matrix acts first. The offset is applied
                 // in the piece's own frame, then turned to face the wall, then moved to the wall
@@ -74,9 +74,9 @@ namespace ScaryHouse
                     case 0:
                         {
                             world_offset = new Vector3(0f, 37.5f, -45f);
-                            world_translate = getPosition(room, outsideIndex);
+                            world_translate = getPosition(room, featureWall);
                             world_translate.Y -= 150f;
-                            world_rotation = getRotation(outsideIndex);
+                            world_rotation = getRotation(featureWall);
 
                             addConsoleTable(Matrix.CreateTranslation(world_offset) * Matrix.CreateRotationY(world_rotation) * Matrix.CreateTranslation(world_translate), 1.5f);
                             room.addDecorModel(RoomDecorModel.Type.consoleTable, world_translate, world_rotation);
@@ -104,8 +104,8 @@ namespace ScaryHouse
                         }
                     case 1:
                         {
-                            world_translate = getPosition(room, outsideIndex);
-                            world_rotation = getRotation(outsideIndex);
+                            world_translate = getPosition(room, featureWall);
+                            world_rotation = getRotation(featureWall);
 
                             addFirePlace(Matrix.CreateRotationY(world_rotation) * Matrix.CreateTranslation(world_translate), 1);
                             room.addDecorModel(RoomDecorModel.Type.fireplace, world_translate, world_rotation);
@@ -135,7 +135,7 @@ namespace ScaryHouse
             }
             for (int i = 0; i < 4; i++)
             {
-                if (i != outsideIndex)
+                if (i != featureWall)
                 {
                     world_rotation = getRotation(i);
 
@@ -266,7 +266,7 @@ namespace ScaryHouse
         {
             float random_scale;
             float random_angle;
-            Vector3 random_=  Vector3.Zero;
+            Vector3 slotPos=  Vector3.Zero;
             int num;//number along centre
             float interval;//interval along centre
 
@@ -277,8 +277,8 @@ namespace ScaryHouse
 
             for(int a=0;a< num;a++)
             {
-                random_.X = -Constants.shelfD.X * 0.5f;
-                random_.X += (a+0.5f) * interval;
+                slotPos.X = -Constants.shelfD.X * 0.5f;
+                slotPos.X += (a+0.5f) * interval;
 
 
                 // Each slot is empty, a cardboard box or a group of cans, one chance in three
@@ -292,12 +292,12 @@ namespace ScaryHouse
                         random_angle = Game1.random.Next((int)(-MathHelper.Pi * 100f), (int)(MathHelper.Pi * 100f + 1)) / 100f;
                         // Raising the box by half its height plus 0.1 puts its base just above the
                         // shelf surface.
-                        addCardboardBox(new Vector3(Game1.random.Next(10, 40), random_scale, Game1.random.Next(20, 40)), Matrix.CreateRotationY(random_angle) * Matrix.CreateTranslation(new Vector3(random_.X, random_scale * 0.5f + 0.1f, 0f)) * world, scale);
+                        addCardboardBox(new Vector3(Game1.random.Next(10, 40), random_scale, Game1.random.Next(20, 40)), Matrix.CreateRotationY(random_angle) * Matrix.CreateTranslation(new Vector3(slotPos.X, random_scale * 0.5f + 0.1f, 0f)) * world, scale);
                         break;
                     case 2:
                         // Lifting the can by half its 11-unit height stands it on the shelf.
-                        Vector3 random_end = new Vector3(0f, 5.5f, 0f) * scale;
-                        addCylinder(3.7f * scale, 3.7f * scale, 11f * scale, 16, false, true, false, Matrix.CreateTranslation(new Vector3(random_.X + random_end.X, random_end.Y, random_end.Z)) * world, new Vector2(256 * 3f, 256 * 3.5f), new Vector2(256 * 3.25f, 256 * 4f), new Vector2(256 * 3.25f, 256 * 3.5f), new Vector2(256 * 3.5f, 256 * 4f));
+                        Vector3 canOffset = new Vector3(0f, 5.5f, 0f) * scale;
+                        addCylinder(3.7f * scale, 3.7f * scale, 11f * scale, 16, false, true, false, Matrix.CreateTranslation(new Vector3(slotPos.X + canOffset.X, canOffset.Y, canOffset.Z)) * world, new Vector2(256 * 3f, 256 * 3.5f), new Vector2(256 * 3.25f, 256 * 4f), new Vector2(256 * 3.25f, 256 * 3.5f), new Vector2(256 * 3.5f, 256 * 4f));
                         // Four to eight places are spaced evenly round the centre can, for example
                         // 90 degrees apart for four. Each is 8 to 16 units out and filled with
                         // even chance.
@@ -306,7 +306,7 @@ namespace ScaryHouse
                         {
                             if (Game1.random.Next(0, 2) > 0)
                             {
-                                addCylinder(3.7f * scale, 3.7f * scale, 11f * scale, 16, false, true, false, Matrix.CreateTranslation(new Vector3(0f, 0f, Game1.random.Next(8, 17)) * scale) * Matrix.CreateRotationY(b * (MathHelper.Pi * 2f / quantity)) * Matrix.CreateTranslation(new Vector3(random_.X + random_end.X, random_end.Y, random_end.Z)) * world, new Vector2(256 * 3f, 256 * 3.5f), new Vector2(256 * 3.25f, 256 * 4f), new Vector2(256 * 3.25f, 256 * 3.5f), new Vector2(256 * 3.5f, 256 * 4f));
+                                addCylinder(3.7f * scale, 3.7f * scale, 11f * scale, 16, false, true, false, Matrix.CreateTranslation(new Vector3(0f, 0f, Game1.random.Next(8, 17)) * scale) * Matrix.CreateRotationY(b * (MathHelper.Pi * 2f / quantity)) * Matrix.CreateTranslation(new Vector3(slotPos.X + canOffset.X, canOffset.Y, canOffset.Z)) * world, new Vector2(256 * 3f, 256 * 3.5f), new Vector2(256 * 3.25f, 256 * 4f), new Vector2(256 * 3.25f, 256 * 3.5f), new Vector2(256 * 3.5f, 256 * 4f));
                             }
                         }
                         break;
@@ -328,14 +328,14 @@ namespace ScaryHouse
             // about that edge, the X quarter turn makes that edge run along Z, and the translation
             // puts it on the box's top edge. Scale comes last so the unscaled dimensions used here
             // match the scaled box body.
-            Matrix random_m = Matrix.CreateRotationY(random_angle) * Matrix.CreateRotationX(MathHelper.Pi * 0.5f) * Matrix.CreateTranslation(dimensions.X * 0.5f, dimensions.Y * 0.5f, 0f) * Matrix.CreateScale(scale);
+            Matrix flapWorld = Matrix.CreateRotationY(random_angle) * Matrix.CreateRotationX(MathHelper.Pi * 0.5f) * Matrix.CreateTranslation(dimensions.X * 0.5f, dimensions.Y * 0.5f, 0f) * Matrix.CreateScale(scale);
 
-            addDoubleSidedQuad(new Vector3(0f, dimensions.Z * 0.5f, 0f), new Vector3(dimensions.X * 0.5f, dimensions.Z * 0.5f, 0f), new Vector3(0f, -dimensions.Z * 0.5f, 0f), new Vector3(dimensions.X * 0.5f, -dimensions.Z * 0.5f, 0f), random_m * world, new Vector2(256 * 3f, 256 * 3f), new Vector2(256 * 3.5f, 256 * 3.5f));
+            addDoubleSidedQuad(new Vector3(0f, dimensions.Z * 0.5f, 0f), new Vector3(dimensions.X * 0.5f, dimensions.Z * 0.5f, 0f), new Vector3(0f, -dimensions.Z * 0.5f, 0f), new Vector3(dimensions.X * 0.5f, -dimensions.Z * 0.5f, 0f), flapWorld * world, new Vector2(256 * 3f, 256 * 3f), new Vector2(256 * 3.5f, 256 * 3.5f));
 
             random_angle = Game1.random.Next(0, 314 / 2) / 100f;
-            random_m = Matrix.CreateRotationY(random_angle) * Matrix.CreateRotationX(MathHelper.Pi * 0.5f) * Matrix.CreateTranslation(-dimensions.X * 0.5f, dimensions.Y * 0.5f, 0f) * Matrix.CreateScale(scale);
+            flapWorld = Matrix.CreateRotationY(random_angle) * Matrix.CreateRotationX(MathHelper.Pi * 0.5f) * Matrix.CreateTranslation(-dimensions.X * 0.5f, dimensions.Y * 0.5f, 0f) * Matrix.CreateScale(scale);
 
-            addDoubleSidedQuad(new Vector3(0f, dimensions.Z * 0.5f, 0f), new Vector3(dimensions.X * 0.5f, dimensions.Z * 0.5f, 0f), new Vector3(0f, -dimensions.Z * 0.5f, 0f), new Vector3(dimensions.X * 0.5f, -dimensions.Z * 0.5f, 0f), random_m * world, new Vector2(256 * 3f, 256 * 3f), new Vector2(256 * 3.5f, 256 * 3.5f));
+            addDoubleSidedQuad(new Vector3(0f, dimensions.Z * 0.5f, 0f), new Vector3(dimensions.X * 0.5f, dimensions.Z * 0.5f, 0f), new Vector3(0f, -dimensions.Z * 0.5f, 0f), new Vector3(dimensions.X * 0.5f, -dimensions.Z * 0.5f, 0f), flapWorld * world, new Vector2(256 * 3f, 256 * 3f), new Vector2(256 * 3.5f, 256 * 3.5f));
         }
         void kitchen(Room room)
         {
@@ -422,9 +422,9 @@ namespace ScaryHouse
             bool fridge = false;
             bool sink = false;
 
-            // poly1 carries over from the first wall to the second. Only a plain cabinet in a
-            // middle slot clears it, so corner slots do not reset it.
-            bool poly1 = false;
+            // lastWasAppliance carries over from the first wall to the second. Only a plain cabinet
+            // in a middle slot clears it, so corner slots do not reset it.
+            bool lastWasAppliance = false;
 
             Vector3 pos = getPosition(room, wall1);
             pos.Y -= 150f;
@@ -472,9 +472,9 @@ namespace ScaryHouse
                         // two appliances never stand side by side. Sink, fridge and cooker are
                         // each placed at most once per kitchen, and a pick that is already used
                         // falls back to a cabinet.
-                        if (!poly1 && Game1.random.Next(0, 2) == 0)
+                        if (!lastWasAppliance && Game1.random.Next(0, 2) == 0)
                         {
-                            bool add_b = false;
+                            bool appliancePlaced = false;
                             switch (Game1.random.Next(0, 3))
                             {
                                 case 0:
@@ -484,7 +484,7 @@ namespace ScaryHouse
                                         // The sink gets a decor model only, and no geometry is
                                         // added for it here.
                                         room.addDecorModel(RoomDecorModel.Type.kitchenSink, pos, rot);
-                                        add_b = true;
+                                        appliancePlaced = true;
                                     }
                                     break;
                                 case 1:
@@ -497,7 +497,7 @@ namespace ScaryHouse
                                         // the wall.
                                         addStandingFridge(Matrix.CreateTranslation(0f, 0f, -Constants.cabD * 0.6f) * Matrix.CreateRotationY(rot) * Matrix.CreateTranslation(pos), 1);
                                         room.addDecorModel(RoomDecorModel.Type.fridge, pos, rot);
-                                        add_b = true;
+                                        appliancePlaced = true;
                                     }
                                     break;
                                 case 2:
@@ -506,23 +506,23 @@ namespace ScaryHouse
                                         cooker = true;
                                         addCooker(Matrix.CreateTranslation(0f, 0f, -Constants.cabD * 0.6f) * Matrix.CreateRotationY(rot) * Matrix.CreateTranslation(pos), 1);
                                         room.addDecorModel(RoomDecorModel.Type.cooker, pos, rot);
-                                        add_b = true;
+                                        appliancePlaced = true;
                                     }
                                     break;
                             }
-                            if (!add_b)
+                            if (!appliancePlaced)
                             {
                                 addKitchenCabinet(Matrix.CreateTranslation(0f, 0f, -Constants.cabD * 0.5f) * Matrix.CreateRotationY(rot) * Matrix.CreateTranslation(pos), 1);
                                 room.addDecorModel(RoomDecorModel.Type.kitchenCabinet, pos, rot);
                             }
                             else
                             {
-                                poly1 = true;
+                                lastWasAppliance = true;
                             }
                         }
                         else
                         {
-                            poly1 = false;
+                            lastWasAppliance = false;
                             addKitchenCabinet(Matrix.CreateTranslation(0f, 0f, -Constants.cabD * 0.5f) * Matrix.CreateRotationY(rot) * Matrix.CreateTranslation(pos), 1);
                             room.addDecorModel(RoomDecorModel.Type.kitchenCabinet, pos, rot);
                         }
@@ -565,9 +565,9 @@ namespace ScaryHouse
                     }
                     else
                     {
-                        if (!poly1 && Game1.random.Next(0, 2) == 0)
+                        if (!lastWasAppliance && Game1.random.Next(0, 2) == 0)
                         {
-                            bool add_b = false;
+                            bool appliancePlaced = false;
                             switch (Game1.random.Next(0, 3))
                             {
                                 case 0:
@@ -575,7 +575,7 @@ namespace ScaryHouse
                                     {
                                         sink = true;
                                         room.addDecorModel(RoomDecorModel.Type.kitchenSink, pos, rot);
-                                        add_b = true;
+                                        appliancePlaced = true;
                                     }
                                     break;
                                 case 1:
@@ -584,7 +584,7 @@ namespace ScaryHouse
                                         fridge = true;
                                         addStandingFridge(Matrix.CreateTranslation(0f, 0f, -Constants.cabD * 0.6f) * Matrix.CreateRotationY(rot) * Matrix.CreateTranslation(pos), 1);
                                         room.addDecorModel(RoomDecorModel.Type.fridge, pos, rot);
-                                        add_b = true;
+                                        appliancePlaced = true;
                                     }
                                     break;
                                 case 2:
@@ -593,23 +593,23 @@ namespace ScaryHouse
                                         cooker = true;
                                         addCooker(Matrix.CreateTranslation(0f, 0f, -Constants.cabD * 0.6f) * Matrix.CreateRotationY(rot) * Matrix.CreateTranslation(pos), 1);
                                         room.addDecorModel(RoomDecorModel.Type.cooker, pos, rot);
-                                        add_b = true;
+                                        appliancePlaced = true;
                                     }
                                     break;
                             }
-                            if (!add_b)
+                            if (!appliancePlaced)
                             {
                                 addKitchenCabinet(Matrix.CreateTranslation(0f, 0f, -Constants.cabD * 0.5f) * Matrix.CreateRotationY(rot) * Matrix.CreateTranslation(pos), 1);
                                 room.addDecorModel(RoomDecorModel.Type.kitchenCabinet, pos, rot);
                             }
                             else
                             {
-                                poly1 = true;
+                                lastWasAppliance = true;
                             }
                         }
                         else
                         {
-                            poly1 = false;
+                            lastWasAppliance = false;
                             addKitchenCabinet(Matrix.CreateTranslation(0f, 0f, -Constants.cabD * 0.5f) * Matrix.CreateRotationY(rot) * Matrix.CreateTranslation(pos), 1);
                             room.addDecorModel(RoomDecorModel.Type.kitchenCabinet, pos, rot);
                         }
