@@ -190,7 +190,7 @@ namespace ScaryHouse
             addQuad( //Dimensions
                     new Vector3(80f, 90f, 20f) * scale,
                     //World
-                    Matrix.CreateRotationY(3.1415926535897932384626433832795f) * Matrix.CreateTranslation(new Vector3(0f, -105f, 0f) * scale) * world,
+                    Matrix.CreateRotationY(MathHelper.Pi) * Matrix.CreateTranslation(new Vector3(0f, -105f, 0f) * scale) * world,
                     //Texture
                     Vector2.Zero, Vector2.Zero);
             //Flip the normals of the quad just added
