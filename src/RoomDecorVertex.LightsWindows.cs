@@ -33,20 +33,20 @@ namespace ScaryHouse
 
             //Holder
             addCylinder(1.5f * scale, 1.5f * scale, 0.5f * scale, 20, false, true, true,
-                    Matrix.CreateRotationX(SettingsModel.degreeToRadian(0)) * Matrix.CreateTranslation(new Vector3(0, -11, 0) * scale) * world,
+                    Matrix.CreateRotationX(Constants.degreeToRadian(0)) * Matrix.CreateTranslation(new Vector3(0, -11, 0) * scale) * world,
                     new Vector2(0f, 769f),
                     new Vector2(256f, 1024f));
 
             //Connector
             addCylinder(1f * scale, 1f * scale, 2.5f * scale, 20, false, false, true,
-                    Matrix.CreateRotationX(SettingsModel.degreeToRadian(0)) * Matrix.CreateTranslation(new Vector3(0, -12.5f, 0) * scale) * world,
+                    Matrix.CreateRotationX(Constants.degreeToRadian(0)) * Matrix.CreateTranslation(new Vector3(0, -12.5f, 0) * scale) * world,
                     new Vector2(1408f, 444f),
                     new Vector2(1476f, 512f));
 
 
             //Ceiling Holder
             addCylinder(4f * scale, 6.5f * scale, 8f * scale, 20, true, false, false,
-                    Matrix.CreateRotationX(SettingsModel.degreeToRadian(0)) * Matrix.CreateTranslation(new Vector3(0, -14, 0) * scale) * world,
+                    Matrix.CreateRotationX(Constants.degreeToRadian(0)) * Matrix.CreateTranslation(new Vector3(0, -14, 0) * scale) * world,
                     new Vector2(1476f, 444f),
                     new Vector2(1536f, 512f));
 
@@ -60,7 +60,7 @@ namespace ScaryHouse
 
             addInCompleteCube(new Vector3(0.25f, 0.25f, 8.4f) * scale,
                     new bool[] { false, false, true, true, true, true },
-                     Matrix.CreateRotationY(SettingsModel.degreeToRadian(90)) * Matrix.CreateTranslation(new Vector3(0, -11, 0) * scale) * world,
+                     Matrix.CreateRotationY(Constants.degreeToRadian(90)) * Matrix.CreateTranslation(new Vector3(0, -11, 0) * scale) * world,
                      new Vector2(0f, 769f),
                     new Vector2(256f, 1024f));
 
@@ -81,26 +81,26 @@ namespace ScaryHouse
             //Stand
             addInCompleteCube(new Vector3(1f, 1f, 20f) * scale,
                     new bool[] { true, false, true, true, true, true },
-                    Matrix.CreateRotationX(SettingsModel.degreeToRadian(90)) * Matrix.CreateTranslation(new Vector3(0, 10, 0) * scale) * world,
+                    Matrix.CreateRotationX(Constants.degreeToRadian(90)) * Matrix.CreateTranslation(new Vector3(0, 10, 0) * scale) * world,
                     new Vector2(0f, 769f),
                     new Vector2(256f, 1024f));
 
             //Holder
             addCylinder(1.5f * scale, 1.5f * scale, 0.5f * scale, 20, false, true, true,
-                    Matrix.CreateRotationX(SettingsModel.degreeToRadian(0)) * Matrix.CreateTranslation(new Vector3(0, 18.75f, 0) * scale) * world,
+                    Matrix.CreateRotationX(Constants.degreeToRadian(0)) * Matrix.CreateTranslation(new Vector3(0, 18.75f, 0) * scale) * world,
                     new Vector2(0f, 769f),
                     new Vector2(256f, 1024f));
 
             //Connector
             addCylinder(1f * scale, 1f * scale, 2.5f * scale, 20, false, true, false,
-                   Matrix.CreateRotationX(SettingsModel.degreeToRadian(0)) * Matrix.CreateTranslation(new Vector3(0, 20.25f, 0) * scale) * world,
+                   Matrix.CreateRotationX(Constants.degreeToRadian(0)) * Matrix.CreateTranslation(new Vector3(0, 20.25f, 0) * scale) * world,
                     new Vector2(1408f, 444f),
                     new Vector2(1476f, 512f));
 
 
             //Ceiling holder
             addCylinder(4f * scale, 6.5f * scale, 8f * scale, 20, true, false, false,
-                   Matrix.CreateRotationX(SettingsModel.degreeToRadian(0)) * Matrix.CreateTranslation(new Vector3(0, 19, 0) * scale) * world,
+                   Matrix.CreateRotationX(Constants.degreeToRadian(0)) * Matrix.CreateTranslation(new Vector3(0, 19, 0) * scale) * world,
                     new Vector2(1476f, 444f),
                     new Vector2(1536f, 512f));
 
@@ -113,7 +113,7 @@ namespace ScaryHouse
 
             addInCompleteCube(new Vector3(0.25f, 0.25f, 11.7f) * scale,
                     new bool[] { false, false, true, true, true, true },
-                     Matrix.CreateRotationY(SettingsModel.degreeToRadian(90)) * Matrix.CreateTranslation(new Vector3(0, 16.75f, 0) * scale) * world,
+                     Matrix.CreateRotationY(Constants.degreeToRadian(90)) * Matrix.CreateTranslation(new Vector3(0, 16.75f, 0) * scale) * world,
                      new Vector2(0f, 769f),
                     new Vector2(256f, 1024f));
         }
@@ -148,50 +148,50 @@ namespace ScaryHouse
             // give three diameters 60° apart. Half the length, 19.5, reaches the centreline of the
             // outer tube (radii 20 and 19).
             addCylinder(0.25f * scale, 0.25f * scale, 39f * scale, 3, false, false, false,
-                    Matrix.CreateRotationX(SettingsModel.degreeToRadian(90)) * Matrix.CreateTranslation(new Vector3(0, -30, 0) * scale) * world,
+                    Matrix.CreateRotationX(Constants.degreeToRadian(90)) * Matrix.CreateTranslation(new Vector3(0, -30, 0) * scale) * world,
                    new Vector2(512f, 769f),
                    new Vector2(768f, 1024f));
 
             addCylinder(0.25f * scale, 0.25f * scale, 39f * scale, 3, false, false, false,
-                    Matrix.CreateRotationZ(SettingsModel.degreeToRadian(60)) *Matrix.CreateRotationX(SettingsModel.degreeToRadian(90)) * Matrix.CreateTranslation(new Vector3(0, -30, 0) * scale) * world,
+                    Matrix.CreateRotationZ(Constants.degreeToRadian(60)) *Matrix.CreateRotationX(Constants.degreeToRadian(90)) * Matrix.CreateTranslation(new Vector3(0, -30, 0) * scale) * world,
                  new Vector2(512f, 769f),
                    new Vector2(768f, 1024f));
 
             addCylinder(0.25f * scale, 0.25f * scale, 39f * scale, 3, false, false, false,
-                    Matrix.CreateRotationZ(SettingsModel.degreeToRadian(-60)) * Matrix.CreateRotationX(SettingsModel.degreeToRadian(90)) * Matrix.CreateTranslation(new Vector3(0, -30, 0) * scale) * world,
+                    Matrix.CreateRotationZ(Constants.degreeToRadian(-60)) * Matrix.CreateRotationX(Constants.degreeToRadian(90)) * Matrix.CreateTranslation(new Vector3(0, -30, 0) * scale) * world,
                     new Vector2(512f, 769f),
                    new Vector2(768f, 1024f));
 
             // The middle tier's spokes are at 30, 90 and -30, halfway between the outer tier's.
             // Their half-length of 14 ends just inside the 14.5 centreline of the middle tube.
             addCylinder(0.25f * scale, 0.25f * scale, 28f * scale, 3, false, false, false,
-                    Matrix.CreateRotationZ(SettingsModel.degreeToRadian(30)) * Matrix.CreateRotationX(SettingsModel.degreeToRadian(90)) * Matrix.CreateTranslation(new Vector3(0, -35, 0) * scale) * world,
+                    Matrix.CreateRotationZ(Constants.degreeToRadian(30)) * Matrix.CreateRotationX(Constants.degreeToRadian(90)) * Matrix.CreateTranslation(new Vector3(0, -35, 0) * scale) * world,
                    new Vector2(512f, 769f),
                    new Vector2(768f, 1024f));
 
             addCylinder(0.25f * scale, 0.25f * scale, 28f * scale, 3, false, false, false,
-                    Matrix.CreateRotationZ(SettingsModel.degreeToRadian(90)) * Matrix.CreateRotationX(SettingsModel.degreeToRadian(90)) * Matrix.CreateTranslation(new Vector3(0, -35, 0) * scale) * world,
+                    Matrix.CreateRotationZ(Constants.degreeToRadian(90)) * Matrix.CreateRotationX(Constants.degreeToRadian(90)) * Matrix.CreateTranslation(new Vector3(0, -35, 0) * scale) * world,
                    new Vector2(512f, 769f),
                    new Vector2(768f, 1024f));
 
             addCylinder(0.25f * scale, 0.25f * scale, 28f * scale, 3, false, false, false,
-                    Matrix.CreateRotationZ(SettingsModel.degreeToRadian(-30)) * Matrix.CreateRotationX(SettingsModel.degreeToRadian(90)) * Matrix.CreateTranslation(new Vector3(0, -35, 0) * scale) * world,
+                    Matrix.CreateRotationZ(Constants.degreeToRadian(-30)) * Matrix.CreateRotationX(Constants.degreeToRadian(90)) * Matrix.CreateTranslation(new Vector3(0, -35, 0) * scale) * world,
                     new Vector2(512f, 769f),
                    new Vector2(768f, 1024f));
 
             // Inner tier: half-length 9 against a tube centreline of 9.5.
             addCylinder(0.25f * scale, 0.25f * scale, 18f * scale, 3, false, false, false,
-                   Matrix.CreateRotationX(SettingsModel.degreeToRadian(90)) * Matrix.CreateTranslation(new Vector3(0, -40, 0) * scale) * world,
+                   Matrix.CreateRotationX(Constants.degreeToRadian(90)) * Matrix.CreateTranslation(new Vector3(0, -40, 0) * scale) * world,
                    new Vector2(512f, 769f),
                    new Vector2(768f, 1024f));
 
             addCylinder(0.25f * scale, 0.25f * scale, 18f * scale, 3, false, false, false,
-                    Matrix.CreateRotationZ(SettingsModel.degreeToRadian(60)) *Matrix.CreateRotationX(SettingsModel.degreeToRadian(90)) * Matrix.CreateTranslation(new Vector3(0, -40, 0) * scale) * world,
+                    Matrix.CreateRotationZ(Constants.degreeToRadian(60)) *Matrix.CreateRotationX(Constants.degreeToRadian(90)) * Matrix.CreateTranslation(new Vector3(0, -40, 0) * scale) * world,
                   new Vector2(512f, 769f),
                    new Vector2(768f, 1024f));
 
             addCylinder(0.25f * scale, 0.25f * scale, 18f * scale, 3, false, false, false,
-                    Matrix.CreateRotationZ(SettingsModel.degreeToRadian(-60)) *Matrix.CreateRotationX(SettingsModel.degreeToRadian(90)) * Matrix.CreateTranslation(new Vector3(0, -40, 0) * scale) * world,
+                    Matrix.CreateRotationZ(Constants.degreeToRadian(-60)) *Matrix.CreateRotationX(Constants.degreeToRadian(90)) * Matrix.CreateTranslation(new Vector3(0, -40, 0) * scale) * world,
                    new Vector2(512f, 769f),
                    new Vector2(768f, 1024f));
 
@@ -305,8 +305,8 @@ namespace ScaryHouse
                     // is left out.
                     addInCompleteCube(new Vector3(10, 10, 2),
                     new bool[] { true, false, true, true, true, true },
-                    Matrix.CreateRotationY(SettingsModel.degreeToRadian(0)) * Matrix.CreateTranslation(new Vector3(90, 130, 2)) *
-                    Matrix.CreateRotationY(SettingsModel.degreeToRadian(roomOrder[i] * -90)) * Matrix.CreateTranslation(room.doors[roomOrder[i]].getCentre),
+                    Matrix.CreateRotationY(Constants.degreeToRadian(0)) * Matrix.CreateTranslation(new Vector3(90, 130, 2)) *
+                    Matrix.CreateRotationY(Constants.degreeToRadian(roomOrder[i] * -90)) * Matrix.CreateTranslation(room.doors[roomOrder[i]].getCentre),
                     new Vector2[6] { new Vector2(128, 384), new Vector2(0, 0), new Vector2(128, 389), new Vector2(187, 384), new Vector2(128, 443), new Vector2(128, 384) },
                     new Vector2[6] { new Vector2(192, 448), new Vector2(0, 0), new Vector2(192, 394), new Vector2(192, 448), new Vector2(192, 448), new Vector2(133, 448) });
                     
@@ -335,7 +335,7 @@ namespace ScaryHouse
                 float space = room.dimensions.X / (numOfStrips + 1);
                 for (int i = 0; i < numOfStrips; i++)
                 {
-                    createWindow(Matrix.CreateRotationY(SettingsModel.degreeToRadian(0)) *  Matrix.CreateTranslation(room.centre.X - room.dimensions.X * 0.5f + ((i + 1) * space), room.centre.Y, room.centre.Z - room.dimensions.Z * 0.5f));
+                    createWindow(Matrix.CreateRotationY(Constants.degreeToRadian(0)) *  Matrix.CreateTranslation(room.centre.X - room.dimensions.X * 0.5f + ((i + 1) * space), room.centre.Y, room.centre.Z - room.dimensions.Z * 0.5f));
                 }
             }
             if (outsideWall[1])
@@ -344,7 +344,7 @@ namespace ScaryHouse
                 float space = room.dimensions.Z / (numOfStrips + 1);
                 for (int i = 0; i < numOfStrips; i++)
                 {
-                    createWindow(Matrix.CreateRotationY(SettingsModel.degreeToRadian(-90)) * Matrix.CreateTranslation(room.centre.X + room.dimensions.X * 0.5f, room.centre.Y, room.centre.Z - room.dimensions.Z * 0.5f + ((i + 1) * space)));
+                    createWindow(Matrix.CreateRotationY(Constants.degreeToRadian(-90)) * Matrix.CreateTranslation(room.centre.X + room.dimensions.X * 0.5f, room.centre.Y, room.centre.Z - room.dimensions.Z * 0.5f + ((i + 1) * space)));
                 }
             }
             if (outsideWall[2])
@@ -353,7 +353,7 @@ namespace ScaryHouse
                 float space = room.dimensions.X / (numOfStrips + 1);
                 for (int i = 0; i < numOfStrips; i++)
                 {
-                    createWindow(Matrix.CreateRotationY(SettingsModel.degreeToRadian(180)) * Matrix.CreateTranslation(room.centre.X - room.dimensions.X * 0.5f + ((i + 1) * space), room.centre.Y, room.centre.Z + room.dimensions.Z * 0.5f));
+                    createWindow(Matrix.CreateRotationY(Constants.degreeToRadian(180)) * Matrix.CreateTranslation(room.centre.X - room.dimensions.X * 0.5f + ((i + 1) * space), room.centre.Y, room.centre.Z + room.dimensions.Z * 0.5f));
                 }
             }
             if (outsideWall[3])
@@ -362,7 +362,7 @@ namespace ScaryHouse
                 float space = room.dimensions.Z / (numOfStrips + 1);
                 for (int i = 0; i < numOfStrips; i++)
                 {
-                    createWindow(Matrix.CreateRotationY(SettingsModel.degreeToRadian(90)) * Matrix.CreateTranslation(room.centre.X - room.dimensions.X * 0.5f, room.centre.Y, room.centre.Z - room.dimensions.Z * 0.5f + ((i + 1) * space)));
+                    createWindow(Matrix.CreateRotationY(Constants.degreeToRadian(90)) * Matrix.CreateTranslation(room.centre.X - room.dimensions.X * 0.5f, room.centre.Y, room.centre.Z - room.dimensions.Z * 0.5f + ((i + 1) * space)));
                 }
             }
         }
