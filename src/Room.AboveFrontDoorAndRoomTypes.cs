@@ -253,7 +253,7 @@ namespace ScaryHouse
 			switch (doorCount)
 			{
 				case 1:
-					if (dimensions.X <= 600 && dimensions.Z <= 600)
+					if (dimensions.X <= Constants.maxWCDimensions && dimensions.Z <= Constants.maxWCDimensions)
 					{
 						type = Type.downStairsToilet;
 					}
@@ -266,7 +266,7 @@ namespace ScaryHouse
 					allocateGroundFloorUniqueRoomType();
 					break;
 				case 3:
-					if (dimensions.X >= 800 && dimensions.Z >= 800)
+					if (dimensions.X >= Constants.minLivingRoomDimensions && dimensions.Z >= Constants.minLivingRoomDimensions)
 					{
 						type = Type.livingRoom;
 						for (int i = 0; i < doors.Length; i++)
@@ -290,7 +290,7 @@ namespace ScaryHouse
 							}
 						}
 					}
-					else if (dimensions.X >= 500 && dimensions.Z >= 500)
+					else if (dimensions.X >= Constants.minOfficeDimensions && dimensions.Z >= Constants.minOfficeDimensions)
 					{
 						type = Type.office;
 						for (int i = 0; i < doors.Length; i++)
@@ -327,7 +327,7 @@ namespace ScaryHouse
 					switch (groundFloorUniqueRoomOrder[groundFloorUniqueRoomIndex])
 					{
 						case 0: // Kitchen
-							if (dimensions.X >= 500 && dimensions.Z >= 500)
+							if (dimensions.X >= Constants.minKitchenDimensions && dimensions.Z >= Constants.minKitchenDimensions)
 							{
 								groundFloorUniqueRooms[groundFloorUniqueRoomIndex] = true;
 								groundFloorUniqueRoomIndex++;
@@ -359,7 +359,7 @@ namespace ScaryHouse
 										}
 										else if (Game1.gameplay.house.rooms[adjacentIndex[i]].type != Type.mainHallGF)
 										{
-											if (!groundFloorUniqueRooms[index1] && (Game1.gameplay.house.rooms[adjacentIndex[i]].dimensions.X >= 800 || Game1.gameplay.house.rooms[adjacentIndex[i]].dimensions.Z >= 800))
+											if (!groundFloorUniqueRooms[index1] && (Game1.gameplay.house.rooms[adjacentIndex[i]].dimensions.X >= Constants.minDiningDimensions || Game1.gameplay.house.rooms[adjacentIndex[i]].dimensions.Z >= Constants.minDiningDimensions))
 											{
 												Game1.gameplay.house.rooms[adjacentIndex[i]].type = Type.diningRoom;
 												groundFloorUniqueRooms[index1] = true;
@@ -380,7 +380,7 @@ namespace ScaryHouse
 						case 1: // Dining room
 							// The dining room needs only one side of 800 or more, unlike the
 							// kitchen, which needs both sides at least 500.
-							if (dimensions.X >= 800 || dimensions.Z >= 800)
+							if (dimensions.X >= Constants.minDiningDimensions || dimensions.Z >= Constants.minDiningDimensions)
 							{
 								groundFloorUniqueRooms[groundFloorUniqueRoomIndex] = true;
 								groundFloorUniqueRoomIndex++;
@@ -411,7 +411,7 @@ namespace ScaryHouse
 		/// </summary>
 		private void allocateLivingRoomOfficeOrHallway(bool smallIsHallway = false)
 		{
-			if (dimensions.X >= 800 && dimensions.Z >= 800)
+			if (dimensions.X >= Constants.minLivingRoomDimensions && dimensions.Z >= Constants.minLivingRoomDimensions)
 			{
 				type = Type.livingRoom;
 				for (int i = 0; i < doors.Length; i++)
@@ -431,7 +431,7 @@ namespace ScaryHouse
 					}
 				}
 			}
-			else if (dimensions.X >= 500 && dimensions.Z >= 500)
+			else if (dimensions.X >= Constants.minOfficeDimensions && dimensions.Z >= Constants.minOfficeDimensions)
 			{
 				type = Type.office;
 				for (int i = 0; i < doors.Length; i++)
