@@ -34,9 +34,9 @@ namespace ScaryHouse
                 // Each case sets the face normal and the two side directions that the frame sides
                 // use, all in local space before rotation.
                 case 0:
-                    normal = new Vector3(Vector3.Backward.X, Vector3.Backward.Y, Vector3.Backward.Z);
-                    tangent = new Vector3(Vector3.Left.X, Vector3.Left.Y, Vector3.Left.Z);
-                    tangent2 = new Vector3(Vector3.Right.X, Vector3.Right.Y, Vector3.Right.Z);
+                    normal = Vector3.Backward;
+                    tangent = Vector3.Left;
+                    tangent2 = Vector3.Right;
 
                     // The edge of the wall along the x axis.
                     distOverHalfWidth = centre.X - halfWidth;
@@ -47,9 +47,9 @@ namespace ScaryHouse
 
                     break;
                 case 1:
-                    normal = new Vector3(Vector3.Left.X, Vector3.Left.Y, Vector3.Left.Z);
-                    tangent = new Vector3(Vector3.Forward.X, Vector3.Forward.Y, Vector3.Forward.Z);
-                    tangent2 = new Vector3(Vector3.Backward.X, Vector3.Backward.Y, Vector3.Backward.Z);
+                    normal = Vector3.Left;
+                    tangent = Vector3.Forward;
+                    tangent2 = Vector3.Backward;
 
                     // The edge of the wall along the z axis.
                     distOverHalfWidth = centre.Z - halfWidth;
@@ -58,9 +58,9 @@ namespace ScaryHouse
 
                     break;
                 case 2:
-                    normal = new Vector3(Vector3.Forward.X, Vector3.Forward.Y, Vector3.Forward.Z);
-                    tangent = new Vector3(Vector3.Right.X, Vector3.Right.Y, Vector3.Right.Z);
-                    tangent2 = new Vector3(Vector3.Left.X, Vector3.Left.Y, Vector3.Left.Z);
+                    normal = Vector3.Forward;
+                    tangent = Vector3.Right;
+                    tangent2 = Vector3.Left;
 
                     // The edge of the wall along the x axis.
                     distOverHalfWidth = centre.X + halfWidth;
@@ -69,9 +69,9 @@ namespace ScaryHouse
 
                     break;
                 case 3:
-                    normal = new Vector3(Vector3.Right.X, Vector3.Right.Y, Vector3.Right.Z);
-                    tangent = new Vector3(Vector3.Backward.X, Vector3.Backward.Y, Vector3.Backward.Z);
-                    tangent2 = new Vector3(Vector3.Forward.X, Vector3.Forward.Y, Vector3.Forward.Z);
+                    normal = Vector3.Right;
+                    tangent = Vector3.Backward;
+                    tangent2 = Vector3.Forward;
 
                     // The edge of the wall along the z axis.
                     distOverHalfWidth = centre.Z + halfWidth;
@@ -94,9 +94,8 @@ namespace ScaryHouse
             float lDoor2 = doorLeft2 - 50;
             float rDoor2 = doorLeft2 + 50;
 
-            // This value is used as a depth offset, not a height. The wall panels sit 2 units in,
-            // inside the 0 to 6 depth range of the frames.
-            float doorHeight = 2f;
+            // The wall panels sit 2 units in, inside the 0 to 6 depth range of the frames.
+            float depth = 2f;
 
             // Determine width of each segement
             float segmentWidth1 = Math.Abs(-halfWidth - lDoor1);
@@ -131,13 +130,13 @@ namespace ScaryHouse
             float v = (segmentWidth1 - 20f) / dimensions.Y;
 
             // Segment 1
-            tempWallVertices[0] = new VertexPositionNormalTexture(new Vector3(-halfWidth, height, doorHeight), normal, new Vector2(u, 1));
-            tempWallVertices[1] = new VertexPositionNormalTexture(new Vector3(-halfWidth, maxHeight, doorHeight), normal, new Vector2(u, 0));
-            tempWallVertices[2] = new VertexPositionNormalTexture(new Vector3(lDoorVertTop1, height, doorHeight), normal, new Vector2(v, 1));
+            tempWallVertices[0] = new VertexPositionNormalTexture(new Vector3(-halfWidth, height, depth), normal, new Vector2(u, 1));
+            tempWallVertices[1] = new VertexPositionNormalTexture(new Vector3(-halfWidth, maxHeight, depth), normal, new Vector2(u, 0));
+            tempWallVertices[2] = new VertexPositionNormalTexture(new Vector3(lDoorVertTop1, height, depth), normal, new Vector2(v, 1));
 
-            tempWallVertices[3] = new VertexPositionNormalTexture(new Vector3(lDoorVertTop1, height, doorHeight), normal, new Vector2(v, 1));
-            tempWallVertices[4] = new VertexPositionNormalTexture(new Vector3(-halfWidth, maxHeight, doorHeight), normal, new Vector2(u, 0));
-            tempWallVertices[5] = new VertexPositionNormalTexture(new Vector3(lDoorVertTop1, maxHeight, doorHeight), normal, new Vector2(v, 0));
+            tempWallVertices[3] = new VertexPositionNormalTexture(new Vector3(lDoorVertTop1, height, depth), normal, new Vector2(v, 1));
+            tempWallVertices[4] = new VertexPositionNormalTexture(new Vector3(-halfWidth, maxHeight, depth), normal, new Vector2(u, 0));
+            tempWallVertices[5] = new VertexPositionNormalTexture(new Vector3(lDoorVertTop1, maxHeight, depth), normal, new Vector2(v, 0));
 
             // Work out the u and v values
             u = v % 1;
@@ -147,192 +146,192 @@ namespace ScaryHouse
 
             // v runs from 0 at the top to 1 at the floor. This panel's bottom edge sits 220 units
             // up, so its v stops 220 / dimensions.Y short of 1.
-            tempWallVertices[6] = new VertexPositionNormalTexture(new Vector3(lDoorVertTop1, doorHigherHeight, doorHeight), normal, new Vector2(u, 1f - (220f / dimensions.Y)));
-            tempWallVertices[7] = new VertexPositionNormalTexture(new Vector3(lDoorVertTop1, maxHeight, doorHeight), normal, new Vector2(u, 0));
-            tempWallVertices[8] = new VertexPositionNormalTexture(new Vector3(rDoorVertTop1, doorHigherHeight, doorHeight), normal, new Vector2(v, 1f - (220f / dimensions.Y)));
+            tempWallVertices[6] = new VertexPositionNormalTexture(new Vector3(lDoorVertTop1, doorHigherHeight, depth), normal, new Vector2(u, 1f - (220f / dimensions.Y)));
+            tempWallVertices[7] = new VertexPositionNormalTexture(new Vector3(lDoorVertTop1, maxHeight, depth), normal, new Vector2(u, 0));
+            tempWallVertices[8] = new VertexPositionNormalTexture(new Vector3(rDoorVertTop1, doorHigherHeight, depth), normal, new Vector2(v, 1f - (220f / dimensions.Y)));
 
-            tempWallVertices[9] = new VertexPositionNormalTexture(new Vector3(rDoorVertTop1, doorHigherHeight, doorHeight), normal, new Vector2(v, 1f - (220f / dimensions.Y)));
-            tempWallVertices[10] = new VertexPositionNormalTexture(new Vector3(lDoorVertTop1, maxHeight, doorHeight), normal, new Vector2(u, 0));
-            tempWallVertices[11] = new VertexPositionNormalTexture(new Vector3(rDoorVertTop1, maxHeight, doorHeight), normal, new Vector2(v, 0));
+            tempWallVertices[9] = new VertexPositionNormalTexture(new Vector3(rDoorVertTop1, doorHigherHeight, depth), normal, new Vector2(v, 1f - (220f / dimensions.Y)));
+            tempWallVertices[10] = new VertexPositionNormalTexture(new Vector3(lDoorVertTop1, maxHeight, depth), normal, new Vector2(u, 0));
+            tempWallVertices[11] = new VertexPositionNormalTexture(new Vector3(rDoorVertTop1, maxHeight, depth), normal, new Vector2(v, 0));
 
             // work out the u and v values
             u = v % 1;
             v = u + ((segmentWidth2 - 40f) / dimensions.Y);
 
             // Segment 3
-            tempWallVertices[12] = new VertexPositionNormalTexture(new Vector3(rDoorVertTop1, height, doorHeight), normal, new Vector2(u, 1));
-            tempWallVertices[13] = new VertexPositionNormalTexture(new Vector3(rDoorVertTop1, maxHeight, doorHeight), normal, new Vector2(u, 0));
-            tempWallVertices[14] = new VertexPositionNormalTexture(new Vector3(lDoorVertTop2, height, doorHeight), normal, new Vector2(v, 1));
+            tempWallVertices[12] = new VertexPositionNormalTexture(new Vector3(rDoorVertTop1, height, depth), normal, new Vector2(u, 1));
+            tempWallVertices[13] = new VertexPositionNormalTexture(new Vector3(rDoorVertTop1, maxHeight, depth), normal, new Vector2(u, 0));
+            tempWallVertices[14] = new VertexPositionNormalTexture(new Vector3(lDoorVertTop2, height, depth), normal, new Vector2(v, 1));
 
-            tempWallVertices[15] = new VertexPositionNormalTexture(new Vector3(lDoorVertTop2, height, doorHeight), normal, new Vector2(v, 1));
-            tempWallVertices[16] = new VertexPositionNormalTexture(new Vector3(rDoorVertTop1, maxHeight, doorHeight), normal, new Vector2(u, 0));
-            tempWallVertices[17] = new VertexPositionNormalTexture(new Vector3(lDoorVertTop2, maxHeight, doorHeight), normal, new Vector2(v, 0));
+            tempWallVertices[15] = new VertexPositionNormalTexture(new Vector3(lDoorVertTop2, height, depth), normal, new Vector2(v, 1));
+            tempWallVertices[16] = new VertexPositionNormalTexture(new Vector3(rDoorVertTop1, maxHeight, depth), normal, new Vector2(u, 0));
+            tempWallVertices[17] = new VertexPositionNormalTexture(new Vector3(lDoorVertTop2, maxHeight, depth), normal, new Vector2(v, 0));
 
             // Work out the u and v values
             u = v % 1;
             v = u + (140f / dimensions.Y);
 
-            tempWallVertices[18] = new VertexPositionNormalTexture(new Vector3(lDoorVertTop2, doorHigherHeight, doorHeight), normal, new Vector2(u, 1f - (220f / dimensions.Y)));
-            tempWallVertices[19] = new VertexPositionNormalTexture(new Vector3(lDoorVertTop2, maxHeight, doorHeight), normal, new Vector2(u, 0));
-            tempWallVertices[20] = new VertexPositionNormalTexture(new Vector3(rDoorVertTop2, doorHigherHeight, doorHeight), normal, new Vector2(v, 1f - (220f / dimensions.Y)));
+            tempWallVertices[18] = new VertexPositionNormalTexture(new Vector3(lDoorVertTop2, doorHigherHeight, depth), normal, new Vector2(u, 1f - (220f / dimensions.Y)));
+            tempWallVertices[19] = new VertexPositionNormalTexture(new Vector3(lDoorVertTop2, maxHeight, depth), normal, new Vector2(u, 0));
+            tempWallVertices[20] = new VertexPositionNormalTexture(new Vector3(rDoorVertTop2, doorHigherHeight, depth), normal, new Vector2(v, 1f - (220f / dimensions.Y)));
 
-            tempWallVertices[21] = new VertexPositionNormalTexture(new Vector3(rDoorVertTop2, doorHigherHeight, doorHeight), normal, new Vector2(v, 1f - (220f / dimensions.Y)));
-            tempWallVertices[22] = new VertexPositionNormalTexture(new Vector3(lDoorVertTop2, maxHeight, doorHeight), normal, new Vector2(u, 0));
-            tempWallVertices[23] = new VertexPositionNormalTexture(new Vector3(rDoorVertTop2, maxHeight, doorHeight), normal, new Vector2(v, 0));
+            tempWallVertices[21] = new VertexPositionNormalTexture(new Vector3(rDoorVertTop2, doorHigherHeight, depth), normal, new Vector2(v, 1f - (220f / dimensions.Y)));
+            tempWallVertices[22] = new VertexPositionNormalTexture(new Vector3(lDoorVertTop2, maxHeight, depth), normal, new Vector2(u, 0));
+            tempWallVertices[23] = new VertexPositionNormalTexture(new Vector3(rDoorVertTop2, maxHeight, depth), normal, new Vector2(v, 0));
 
             // work out the u and v values
             u = v % 1;
             v = u + ((segmentWidth3 - 20f) / dimensions.Y);
 
-            tempWallVertices[24] = new VertexPositionNormalTexture(new Vector3(rDoorVertTop2, height, doorHeight), normal, new Vector2(u, 1));
-            tempWallVertices[25] = new VertexPositionNormalTexture(new Vector3(rDoorVertTop2, maxHeight, doorHeight), normal, new Vector2(u, 0));
-            tempWallVertices[26] = new VertexPositionNormalTexture(new Vector3(halfWidth, height, doorHeight), normal, new Vector2(v, 1));
+            tempWallVertices[24] = new VertexPositionNormalTexture(new Vector3(rDoorVertTop2, height, depth), normal, new Vector2(u, 1));
+            tempWallVertices[25] = new VertexPositionNormalTexture(new Vector3(rDoorVertTop2, maxHeight, depth), normal, new Vector2(u, 0));
+            tempWallVertices[26] = new VertexPositionNormalTexture(new Vector3(halfWidth, height, depth), normal, new Vector2(v, 1));
 
-            tempWallVertices[27] = new VertexPositionNormalTexture(new Vector3(halfWidth, height, doorHeight), normal, new Vector2(v, 1));
-            tempWallVertices[28] = new VertexPositionNormalTexture(new Vector3(rDoorVertTop2, maxHeight, doorHeight), normal, new Vector2(u, 0));
-            tempWallVertices[29] = new VertexPositionNormalTexture(new Vector3(halfWidth, maxHeight, doorHeight), normal, new Vector2(v, 0));
+            tempWallVertices[27] = new VertexPositionNormalTexture(new Vector3(halfWidth, height, depth), normal, new Vector2(v, 1));
+            tempWallVertices[28] = new VertexPositionNormalTexture(new Vector3(rDoorVertTop2, maxHeight, depth), normal, new Vector2(u, 0));
+            tempWallVertices[29] = new VertexPositionNormalTexture(new Vector3(halfWidth, maxHeight, depth), normal, new Vector2(v, 0));
 
             // Create door frames.
             tempDoorFrameVertices = new VertexPositionNormalTexture[96];
             // The frames span depth 0 to 6, which puts the wall plane at 2 inside the frame
             // thickness.
-            doorHeight = 0f;
+            depth = 0f;
 
             // Door frames 1
-            tempDoorFrameVertices[0] = new VertexPositionNormalTexture(new Vector3(lDoor1 - 20, height, doorHeight), tangent, new Vector2(0.12f, 1));
-            tempDoorFrameVertices[1] = new VertexPositionNormalTexture(new Vector3(lDoor1 - 20, doorHigherHeight, doorHeight), tangent, new Vector2(0.12f, 0f));
-            tempDoorFrameVertices[2] = new VertexPositionNormalTexture(new Vector3(lDoor1 - 20, height, doorHeight + 6), tangent, new Vector2(0f, 1));
+            tempDoorFrameVertices[0] = new VertexPositionNormalTexture(new Vector3(lDoor1 - 20, height, depth), tangent, new Vector2(0.12f, 1));
+            tempDoorFrameVertices[1] = new VertexPositionNormalTexture(new Vector3(lDoor1 - 20, doorHigherHeight, depth), tangent, new Vector2(0.12f, 0f));
+            tempDoorFrameVertices[2] = new VertexPositionNormalTexture(new Vector3(lDoor1 - 20, height, depth + 6), tangent, new Vector2(0f, 1));
 
-            tempDoorFrameVertices[3] = new VertexPositionNormalTexture(new Vector3(lDoor1 - 20, height, doorHeight + 6), tangent, new Vector2(0f, 1));
-            tempDoorFrameVertices[4] = new VertexPositionNormalTexture(new Vector3(lDoor1 - 20, doorHigherHeight, doorHeight), tangent, new Vector2(0.12f, 0f));
-            tempDoorFrameVertices[5] = new VertexPositionNormalTexture(new Vector3(lDoor1 - 20, doorHigherHeight, doorHeight + 6), tangent, new Vector2(0f, 0f));
+            tempDoorFrameVertices[3] = new VertexPositionNormalTexture(new Vector3(lDoor1 - 20, height, depth + 6), tangent, new Vector2(0f, 1));
+            tempDoorFrameVertices[4] = new VertexPositionNormalTexture(new Vector3(lDoor1 - 20, doorHigherHeight, depth), tangent, new Vector2(0.12f, 0f));
+            tempDoorFrameVertices[5] = new VertexPositionNormalTexture(new Vector3(lDoor1 - 20, doorHigherHeight, depth + 6), tangent, new Vector2(0f, 0f));
 
-            tempDoorFrameVertices[6] = new VertexPositionNormalTexture(new Vector3(lDoor1 - 20, height, doorHeight + 6), normal, new Vector2(0f, 1));
-            tempDoorFrameVertices[7] = new VertexPositionNormalTexture(new Vector3(lDoor1 - 20, doorHigherHeight, doorHeight + 6), normal, new Vector2(0f, 0f));
-            tempDoorFrameVertices[8] = new VertexPositionNormalTexture(new Vector3(lDoor1, height, doorHeight + 6), normal, new Vector2(0.12f, 1));
+            tempDoorFrameVertices[6] = new VertexPositionNormalTexture(new Vector3(lDoor1 - 20, height, depth + 6), normal, new Vector2(0f, 1));
+            tempDoorFrameVertices[7] = new VertexPositionNormalTexture(new Vector3(lDoor1 - 20, doorHigherHeight, depth + 6), normal, new Vector2(0f, 0f));
+            tempDoorFrameVertices[8] = new VertexPositionNormalTexture(new Vector3(lDoor1, height, depth + 6), normal, new Vector2(0.12f, 1));
 
-            tempDoorFrameVertices[9] = new VertexPositionNormalTexture(new Vector3(lDoor1, height, doorHeight + 6), normal, new Vector2(0.12f, 1));
-            tempDoorFrameVertices[10] = new VertexPositionNormalTexture(new Vector3(lDoor1 - 20, doorHigherHeight, doorHeight + 6), normal, new Vector2(0f, 0f));
-            tempDoorFrameVertices[11] = new VertexPositionNormalTexture(new Vector3(lDoor1, doorHigherHeight, doorHeight + 6), normal, new Vector2(0.12f, 0f));
+            tempDoorFrameVertices[9] = new VertexPositionNormalTexture(new Vector3(lDoor1, height, depth + 6), normal, new Vector2(0.12f, 1));
+            tempDoorFrameVertices[10] = new VertexPositionNormalTexture(new Vector3(lDoor1 - 20, doorHigherHeight, depth + 6), normal, new Vector2(0f, 0f));
+            tempDoorFrameVertices[11] = new VertexPositionNormalTexture(new Vector3(lDoor1, doorHigherHeight, depth + 6), normal, new Vector2(0.12f, 0f));
 
-            tempDoorFrameVertices[12] = new VertexPositionNormalTexture(new Vector3(lDoor1, height, doorHeight + 6), -tangent, new Vector2(0f, 1));
-            tempDoorFrameVertices[13] = new VertexPositionNormalTexture(new Vector3(lDoor1, doorHigherHeight, doorHeight + 6), -tangent, new Vector2(0f, 0f));
-            tempDoorFrameVertices[14] = new VertexPositionNormalTexture(new Vector3(lDoor1, height, doorHeight), -tangent, new Vector2(0.12f, 1));
+            tempDoorFrameVertices[12] = new VertexPositionNormalTexture(new Vector3(lDoor1, height, depth + 6), -tangent, new Vector2(0f, 1));
+            tempDoorFrameVertices[13] = new VertexPositionNormalTexture(new Vector3(lDoor1, doorHigherHeight, depth + 6), -tangent, new Vector2(0f, 0f));
+            tempDoorFrameVertices[14] = new VertexPositionNormalTexture(new Vector3(lDoor1, height, depth), -tangent, new Vector2(0.12f, 1));
 
-            tempDoorFrameVertices[15] = new VertexPositionNormalTexture(new Vector3(lDoor1, height, doorHeight), -tangent, new Vector2(0.12f, 1));
-            tempDoorFrameVertices[16] = new VertexPositionNormalTexture(new Vector3(lDoor1, doorHigherHeight, doorHeight + 6), -tangent, new Vector2(0f, 0f));
-            tempDoorFrameVertices[17] = new VertexPositionNormalTexture(new Vector3(lDoor1, doorHigherHeight, doorHeight), -tangent, new Vector2(0.12f, 0f));
+            tempDoorFrameVertices[15] = new VertexPositionNormalTexture(new Vector3(lDoor1, height, depth), -tangent, new Vector2(0.12f, 1));
+            tempDoorFrameVertices[16] = new VertexPositionNormalTexture(new Vector3(lDoor1, doorHigherHeight, depth + 6), -tangent, new Vector2(0f, 0f));
+            tempDoorFrameVertices[17] = new VertexPositionNormalTexture(new Vector3(lDoor1, doorHigherHeight, depth), -tangent, new Vector2(0.12f, 0f));
 
-            tempDoorFrameVertices[18] = new VertexPositionNormalTexture(new Vector3(lDoor1, height + 200f, doorHeight + 6), normal, new Vector2(0.12f, 0.09f));
-            tempDoorFrameVertices[19] = new VertexPositionNormalTexture(new Vector3(lDoor1, doorHigherHeight, doorHeight + 6), normal, new Vector2(0.12f, 0f));
-            tempDoorFrameVertices[20] = new VertexPositionNormalTexture(new Vector3(rDoor1, height + 200f, doorHeight + 6), normal, new Vector2(0.88f, 0.09f));
+            tempDoorFrameVertices[18] = new VertexPositionNormalTexture(new Vector3(lDoor1, height + 200f, depth + 6), normal, new Vector2(0.12f, 0.09f));
+            tempDoorFrameVertices[19] = new VertexPositionNormalTexture(new Vector3(lDoor1, doorHigherHeight, depth + 6), normal, new Vector2(0.12f, 0f));
+            tempDoorFrameVertices[20] = new VertexPositionNormalTexture(new Vector3(rDoor1, height + 200f, depth + 6), normal, new Vector2(0.88f, 0.09f));
 
-            tempDoorFrameVertices[21] = new VertexPositionNormalTexture(new Vector3(rDoor1, height + 200f, doorHeight + 6), normal, new Vector2(0.88f, 0.09f));
-            tempDoorFrameVertices[22] = new VertexPositionNormalTexture(new Vector3(lDoor1, doorHigherHeight, doorHeight + 6), normal, new Vector2(0.12f, 0f));
-            tempDoorFrameVertices[23] = new VertexPositionNormalTexture(new Vector3(rDoor1, doorHigherHeight, doorHeight + 6), normal, new Vector2(0.88f, 0f));
+            tempDoorFrameVertices[21] = new VertexPositionNormalTexture(new Vector3(rDoor1, height + 200f, depth + 6), normal, new Vector2(0.88f, 0.09f));
+            tempDoorFrameVertices[22] = new VertexPositionNormalTexture(new Vector3(lDoor1, doorHigherHeight, depth + 6), normal, new Vector2(0.12f, 0f));
+            tempDoorFrameVertices[23] = new VertexPositionNormalTexture(new Vector3(rDoor1, doorHigherHeight, depth + 6), normal, new Vector2(0.88f, 0f));
 
             // The lintel underside faces down into the opening at 200 units and covers the 6 unit
             // depth.
-            tempDoorFrameVertices[24] = new VertexPositionNormalTexture(new Vector3(lDoor1, height + 200f, doorHeight), Vector3.Down, new Vector2(0.12f, 0.077f));
-            tempDoorFrameVertices[25] = new VertexPositionNormalTexture(new Vector3(lDoor1, height + 200f, doorHeight + 6), Vector3.Down, new Vector2(0.12f, 0));
-            tempDoorFrameVertices[26] = new VertexPositionNormalTexture(new Vector3(rDoor1, height + 200f, doorHeight), Vector3.Down, new Vector2(0.88f, 0.077f));
+            tempDoorFrameVertices[24] = new VertexPositionNormalTexture(new Vector3(lDoor1, height + 200f, depth), Vector3.Down, new Vector2(0.12f, 0.077f));
+            tempDoorFrameVertices[25] = new VertexPositionNormalTexture(new Vector3(lDoor1, height + 200f, depth + 6), Vector3.Down, new Vector2(0.12f, 0));
+            tempDoorFrameVertices[26] = new VertexPositionNormalTexture(new Vector3(rDoor1, height + 200f, depth), Vector3.Down, new Vector2(0.88f, 0.077f));
 
-            tempDoorFrameVertices[27] = new VertexPositionNormalTexture(new Vector3(rDoor1, height + 200f, doorHeight), Vector3.Down, new Vector2(0.88f, 0.077f));
-            tempDoorFrameVertices[28] = new VertexPositionNormalTexture(new Vector3(lDoor1, height + 200f, doorHeight + 6), Vector3.Down, new Vector2(0.12f, 0));
-            tempDoorFrameVertices[29] = new VertexPositionNormalTexture(new Vector3(rDoor1, height + 200f, doorHeight + 6), Vector3.Down, new Vector2(0.88f, 0));
+            tempDoorFrameVertices[27] = new VertexPositionNormalTexture(new Vector3(rDoor1, height + 200f, depth), Vector3.Down, new Vector2(0.88f, 0.077f));
+            tempDoorFrameVertices[28] = new VertexPositionNormalTexture(new Vector3(lDoor1, height + 200f, depth + 6), Vector3.Down, new Vector2(0.12f, 0));
+            tempDoorFrameVertices[29] = new VertexPositionNormalTexture(new Vector3(rDoor1, height + 200f, depth + 6), Vector3.Down, new Vector2(0.88f, 0));
 
             // The inner face of the right post uses tangent and the inner face of the left post
             // uses -tangent, so both face into the opening.
-            tempDoorFrameVertices[30] = new VertexPositionNormalTexture(new Vector3(rDoor1, height, doorHeight), tangent, new Vector2(0.88f, 1));
-            tempDoorFrameVertices[31] = new VertexPositionNormalTexture(new Vector3(rDoor1, doorHigherHeight, doorHeight), tangent, new Vector2(0.88f, 0f));
-            tempDoorFrameVertices[32] = new VertexPositionNormalTexture(new Vector3(rDoor1, height, doorHeight + 6), tangent, new Vector2(1f, 1));
+            tempDoorFrameVertices[30] = new VertexPositionNormalTexture(new Vector3(rDoor1, height, depth), tangent, new Vector2(0.88f, 1));
+            tempDoorFrameVertices[31] = new VertexPositionNormalTexture(new Vector3(rDoor1, doorHigherHeight, depth), tangent, new Vector2(0.88f, 0f));
+            tempDoorFrameVertices[32] = new VertexPositionNormalTexture(new Vector3(rDoor1, height, depth + 6), tangent, new Vector2(1f, 1));
 
-            tempDoorFrameVertices[33] = new VertexPositionNormalTexture(new Vector3(rDoor1, height, doorHeight + 6), tangent, new Vector2(1f, 1));
-            tempDoorFrameVertices[34] = new VertexPositionNormalTexture(new Vector3(rDoor1, doorHigherHeight, doorHeight), tangent, new Vector2(0.88f, 0f));
-            tempDoorFrameVertices[35] = new VertexPositionNormalTexture(new Vector3(rDoor1, doorHigherHeight, doorHeight + 6), tangent, new Vector2(1f, 0f));
+            tempDoorFrameVertices[33] = new VertexPositionNormalTexture(new Vector3(rDoor1, height, depth + 6), tangent, new Vector2(1f, 1));
+            tempDoorFrameVertices[34] = new VertexPositionNormalTexture(new Vector3(rDoor1, doorHigherHeight, depth), tangent, new Vector2(0.88f, 0f));
+            tempDoorFrameVertices[35] = new VertexPositionNormalTexture(new Vector3(rDoor1, doorHigherHeight, depth + 6), tangent, new Vector2(1f, 0f));
 
-            tempDoorFrameVertices[36] = new VertexPositionNormalTexture(new Vector3(rDoor1, height, doorHeight + 6), normal, new Vector2(0.88f, 1));
-            tempDoorFrameVertices[37] = new VertexPositionNormalTexture(new Vector3(rDoor1, doorHigherHeight, doorHeight + 6), normal, new Vector2(0.88f, 0f));
-            tempDoorFrameVertices[38] = new VertexPositionNormalTexture(new Vector3(rDoor1 + 20, height, doorHeight + 6), normal, new Vector2(1f, 1));
+            tempDoorFrameVertices[36] = new VertexPositionNormalTexture(new Vector3(rDoor1, height, depth + 6), normal, new Vector2(0.88f, 1));
+            tempDoorFrameVertices[37] = new VertexPositionNormalTexture(new Vector3(rDoor1, doorHigherHeight, depth + 6), normal, new Vector2(0.88f, 0f));
+            tempDoorFrameVertices[38] = new VertexPositionNormalTexture(new Vector3(rDoor1 + 20, height, depth + 6), normal, new Vector2(1f, 1));
 
-            tempDoorFrameVertices[39] = new VertexPositionNormalTexture(new Vector3(rDoor1 + 20, height, doorHeight + 6), normal, new Vector2(1f, 1));
-            tempDoorFrameVertices[40] = new VertexPositionNormalTexture(new Vector3(rDoor1, doorHigherHeight, doorHeight + 6), normal, new Vector2(0.88f, 0f));
-            tempDoorFrameVertices[41] = new VertexPositionNormalTexture(new Vector3(rDoor1 + 20, doorHigherHeight, doorHeight + 6), normal, new Vector2(1f, 0f));
+            tempDoorFrameVertices[39] = new VertexPositionNormalTexture(new Vector3(rDoor1 + 20, height, depth + 6), normal, new Vector2(1f, 1));
+            tempDoorFrameVertices[40] = new VertexPositionNormalTexture(new Vector3(rDoor1, doorHigherHeight, depth + 6), normal, new Vector2(0.88f, 0f));
+            tempDoorFrameVertices[41] = new VertexPositionNormalTexture(new Vector3(rDoor1 + 20, doorHigherHeight, depth + 6), normal, new Vector2(1f, 0f));
 
             // The outer faces of the right posts use tangent2, which is the opposite of tangent,
             // so they face away from the opening.
-            tempDoorFrameVertices[42] = new VertexPositionNormalTexture(new Vector3(rDoor1 + 20, height, doorHeight + 6), tangent2, new Vector2(1f, 1));
-            tempDoorFrameVertices[43] = new VertexPositionNormalTexture(new Vector3(rDoor1 + 20, doorHigherHeight, doorHeight + 6), tangent2, new Vector2(1f, 0f));
-            tempDoorFrameVertices[44] = new VertexPositionNormalTexture(new Vector3(rDoor1 + 20, height, doorHeight), tangent2, new Vector2(0.88f, 1));
+            tempDoorFrameVertices[42] = new VertexPositionNormalTexture(new Vector3(rDoor1 + 20, height, depth + 6), tangent2, new Vector2(1f, 1));
+            tempDoorFrameVertices[43] = new VertexPositionNormalTexture(new Vector3(rDoor1 + 20, doorHigherHeight, depth + 6), tangent2, new Vector2(1f, 0f));
+            tempDoorFrameVertices[44] = new VertexPositionNormalTexture(new Vector3(rDoor1 + 20, height, depth), tangent2, new Vector2(0.88f, 1));
 
-            tempDoorFrameVertices[45] = new VertexPositionNormalTexture(new Vector3(rDoor1 + 20, height, doorHeight), tangent2, new Vector2(0.88f, 1));
-            tempDoorFrameVertices[46] = new VertexPositionNormalTexture(new Vector3(rDoor1 + 20, doorHigherHeight, doorHeight + 6), tangent2, new Vector2(1f, 0f));
-            tempDoorFrameVertices[47] = new VertexPositionNormalTexture(new Vector3(rDoor1 + 20, doorHigherHeight, doorHeight), tangent2, new Vector2(0.88f, 0f));
+            tempDoorFrameVertices[45] = new VertexPositionNormalTexture(new Vector3(rDoor1 + 20, height, depth), tangent2, new Vector2(0.88f, 1));
+            tempDoorFrameVertices[46] = new VertexPositionNormalTexture(new Vector3(rDoor1 + 20, doorHigherHeight, depth + 6), tangent2, new Vector2(1f, 0f));
+            tempDoorFrameVertices[47] = new VertexPositionNormalTexture(new Vector3(rDoor1 + 20, doorHigherHeight, depth), tangent2, new Vector2(0.88f, 0f));
 
             // Door frame 2
-            tempDoorFrameVertices[48] = new VertexPositionNormalTexture(new Vector3(lDoor2 - 20, height, doorHeight), tangent, new Vector2(0.12f, 1));
-            tempDoorFrameVertices[49] = new VertexPositionNormalTexture(new Vector3(lDoor2 - 20, doorHigherHeight, doorHeight), tangent, new Vector2(0.12f, 0f));
-            tempDoorFrameVertices[50] = new VertexPositionNormalTexture(new Vector3(lDoor2 - 20, height, doorHeight + 6), tangent, new Vector2(0f, 1));
+            tempDoorFrameVertices[48] = new VertexPositionNormalTexture(new Vector3(lDoor2 - 20, height, depth), tangent, new Vector2(0.12f, 1));
+            tempDoorFrameVertices[49] = new VertexPositionNormalTexture(new Vector3(lDoor2 - 20, doorHigherHeight, depth), tangent, new Vector2(0.12f, 0f));
+            tempDoorFrameVertices[50] = new VertexPositionNormalTexture(new Vector3(lDoor2 - 20, height, depth + 6), tangent, new Vector2(0f, 1));
 
-            tempDoorFrameVertices[51] = new VertexPositionNormalTexture(new Vector3(lDoor2 - 20, height, doorHeight + 6), tangent, new Vector2(0f, 1));
-            tempDoorFrameVertices[52] = new VertexPositionNormalTexture(new Vector3(lDoor2 - 20, doorHigherHeight, doorHeight), tangent, new Vector2(0.12f, 0f));
-            tempDoorFrameVertices[53] = new VertexPositionNormalTexture(new Vector3(lDoor2 - 20, doorHigherHeight, doorHeight + 6), tangent, new Vector2(0f, 0f));
+            tempDoorFrameVertices[51] = new VertexPositionNormalTexture(new Vector3(lDoor2 - 20, height, depth + 6), tangent, new Vector2(0f, 1));
+            tempDoorFrameVertices[52] = new VertexPositionNormalTexture(new Vector3(lDoor2 - 20, doorHigherHeight, depth), tangent, new Vector2(0.12f, 0f));
+            tempDoorFrameVertices[53] = new VertexPositionNormalTexture(new Vector3(lDoor2 - 20, doorHigherHeight, depth + 6), tangent, new Vector2(0f, 0f));
 
-            tempDoorFrameVertices[54] = new VertexPositionNormalTexture(new Vector3(lDoor2 - 20, height, doorHeight + 6), normal, new Vector2(0f, 1));
-            tempDoorFrameVertices[55] = new VertexPositionNormalTexture(new Vector3(lDoor2 - 20, doorHigherHeight, doorHeight + 6), normal, new Vector2(0f, 0f));
-            tempDoorFrameVertices[56] = new VertexPositionNormalTexture(new Vector3(lDoor2, height, doorHeight + 6), normal, new Vector2(0.12f, 1));
+            tempDoorFrameVertices[54] = new VertexPositionNormalTexture(new Vector3(lDoor2 - 20, height, depth + 6), normal, new Vector2(0f, 1));
+            tempDoorFrameVertices[55] = new VertexPositionNormalTexture(new Vector3(lDoor2 - 20, doorHigherHeight, depth + 6), normal, new Vector2(0f, 0f));
+            tempDoorFrameVertices[56] = new VertexPositionNormalTexture(new Vector3(lDoor2, height, depth + 6), normal, new Vector2(0.12f, 1));
 
-            tempDoorFrameVertices[57] = new VertexPositionNormalTexture(new Vector3(lDoor2, height, doorHeight + 6), normal, new Vector2(0.12f, 1));
-            tempDoorFrameVertices[58] = new VertexPositionNormalTexture(new Vector3(lDoor2 - 20, doorHigherHeight, doorHeight + 6), normal, new Vector2(0f, 0f));
-            tempDoorFrameVertices[59] = new VertexPositionNormalTexture(new Vector3(lDoor2, doorHigherHeight, doorHeight + 6), normal, new Vector2(0.12f, 0f));
+            tempDoorFrameVertices[57] = new VertexPositionNormalTexture(new Vector3(lDoor2, height, depth + 6), normal, new Vector2(0.12f, 1));
+            tempDoorFrameVertices[58] = new VertexPositionNormalTexture(new Vector3(lDoor2 - 20, doorHigherHeight, depth + 6), normal, new Vector2(0f, 0f));
+            tempDoorFrameVertices[59] = new VertexPositionNormalTexture(new Vector3(lDoor2, doorHigherHeight, depth + 6), normal, new Vector2(0.12f, 0f));
 
-            tempDoorFrameVertices[60] = new VertexPositionNormalTexture(new Vector3(lDoor2, height, doorHeight + 6), -tangent, new Vector2(0f, 1));
-            tempDoorFrameVertices[61] = new VertexPositionNormalTexture(new Vector3(lDoor2, doorHigherHeight, doorHeight + 6), -tangent, new Vector2(0f, 0f));
-            tempDoorFrameVertices[62] = new VertexPositionNormalTexture(new Vector3(lDoor2, height, doorHeight), -tangent, new Vector2(0.12f, 1));
+            tempDoorFrameVertices[60] = new VertexPositionNormalTexture(new Vector3(lDoor2, height, depth + 6), -tangent, new Vector2(0f, 1));
+            tempDoorFrameVertices[61] = new VertexPositionNormalTexture(new Vector3(lDoor2, doorHigherHeight, depth + 6), -tangent, new Vector2(0f, 0f));
+            tempDoorFrameVertices[62] = new VertexPositionNormalTexture(new Vector3(lDoor2, height, depth), -tangent, new Vector2(0.12f, 1));
 
-            tempDoorFrameVertices[63] = new VertexPositionNormalTexture(new Vector3(lDoor2, height, doorHeight), -tangent, new Vector2(0.12f, 1));
-            tempDoorFrameVertices[64] = new VertexPositionNormalTexture(new Vector3(lDoor2, doorHigherHeight, doorHeight + 6), -tangent, new Vector2(0f, 0f));
-            tempDoorFrameVertices[65] = new VertexPositionNormalTexture(new Vector3(lDoor2, doorHigherHeight, doorHeight), -tangent, new Vector2(0.12f, 0f));
+            tempDoorFrameVertices[63] = new VertexPositionNormalTexture(new Vector3(lDoor2, height, depth), -tangent, new Vector2(0.12f, 1));
+            tempDoorFrameVertices[64] = new VertexPositionNormalTexture(new Vector3(lDoor2, doorHigherHeight, depth + 6), -tangent, new Vector2(0f, 0f));
+            tempDoorFrameVertices[65] = new VertexPositionNormalTexture(new Vector3(lDoor2, doorHigherHeight, depth), -tangent, new Vector2(0.12f, 0f));
 
-            tempDoorFrameVertices[66] = new VertexPositionNormalTexture(new Vector3(lDoor2, height + 200f, doorHeight + 6), normal, new Vector2(0.12f, 0.09f));
-            tempDoorFrameVertices[67] = new VertexPositionNormalTexture(new Vector3(lDoor2, doorHigherHeight, doorHeight + 6), normal, new Vector2(0.12f, 0f));
-            tempDoorFrameVertices[68] = new VertexPositionNormalTexture(new Vector3(rDoor2, height + 200f, doorHeight + 6), normal, new Vector2(0.88f, 0.09f));
+            tempDoorFrameVertices[66] = new VertexPositionNormalTexture(new Vector3(lDoor2, height + 200f, depth + 6), normal, new Vector2(0.12f, 0.09f));
+            tempDoorFrameVertices[67] = new VertexPositionNormalTexture(new Vector3(lDoor2, doorHigherHeight, depth + 6), normal, new Vector2(0.12f, 0f));
+            tempDoorFrameVertices[68] = new VertexPositionNormalTexture(new Vector3(rDoor2, height + 200f, depth + 6), normal, new Vector2(0.88f, 0.09f));
 
-            tempDoorFrameVertices[69] = new VertexPositionNormalTexture(new Vector3(rDoor2, height + 200f, doorHeight + 6), normal, new Vector2(0.88f, 0.09f));
-            tempDoorFrameVertices[70] = new VertexPositionNormalTexture(new Vector3(lDoor2, doorHigherHeight, doorHeight + 6), normal, new Vector2(0.12f, 0f));
-            tempDoorFrameVertices[71] = new VertexPositionNormalTexture(new Vector3(rDoor2, doorHigherHeight, doorHeight + 6), normal, new Vector2(0.88f, 0f));
+            tempDoorFrameVertices[69] = new VertexPositionNormalTexture(new Vector3(rDoor2, height + 200f, depth + 6), normal, new Vector2(0.88f, 0.09f));
+            tempDoorFrameVertices[70] = new VertexPositionNormalTexture(new Vector3(lDoor2, doorHigherHeight, depth + 6), normal, new Vector2(0.12f, 0f));
+            tempDoorFrameVertices[71] = new VertexPositionNormalTexture(new Vector3(rDoor2, doorHigherHeight, depth + 6), normal, new Vector2(0.88f, 0f));
 
-            tempDoorFrameVertices[72] = new VertexPositionNormalTexture(new Vector3(lDoor2, height + 200f, doorHeight), Vector3.Down, new Vector2(0.12f, 0.077f));
-            tempDoorFrameVertices[73] = new VertexPositionNormalTexture(new Vector3(lDoor2, height + 200f, doorHeight + 6), Vector3.Down, new Vector2(0.12f, 0));
-            tempDoorFrameVertices[74] = new VertexPositionNormalTexture(new Vector3(rDoor2, height + 200f, doorHeight), Vector3.Down, new Vector2(0.88f, 0.077f));
+            tempDoorFrameVertices[72] = new VertexPositionNormalTexture(new Vector3(lDoor2, height + 200f, depth), Vector3.Down, new Vector2(0.12f, 0.077f));
+            tempDoorFrameVertices[73] = new VertexPositionNormalTexture(new Vector3(lDoor2, height + 200f, depth + 6), Vector3.Down, new Vector2(0.12f, 0));
+            tempDoorFrameVertices[74] = new VertexPositionNormalTexture(new Vector3(rDoor2, height + 200f, depth), Vector3.Down, new Vector2(0.88f, 0.077f));
 
-            tempDoorFrameVertices[75] = new VertexPositionNormalTexture(new Vector3(rDoor2, height + 200f, doorHeight), Vector3.Down, new Vector2(0.88f, 0.077f));
-            tempDoorFrameVertices[76] = new VertexPositionNormalTexture(new Vector3(lDoor2, height + 200f, doorHeight + 6), Vector3.Down, new Vector2(0.12f, 0));
-            tempDoorFrameVertices[77] = new VertexPositionNormalTexture(new Vector3(rDoor2, height + 200f, doorHeight + 6), Vector3.Down, new Vector2(0.88f, 0));
+            tempDoorFrameVertices[75] = new VertexPositionNormalTexture(new Vector3(rDoor2, height + 200f, depth), Vector3.Down, new Vector2(0.88f, 0.077f));
+            tempDoorFrameVertices[76] = new VertexPositionNormalTexture(new Vector3(lDoor2, height + 200f, depth + 6), Vector3.Down, new Vector2(0.12f, 0));
+            tempDoorFrameVertices[77] = new VertexPositionNormalTexture(new Vector3(rDoor2, height + 200f, depth + 6), Vector3.Down, new Vector2(0.88f, 0));
 
-            tempDoorFrameVertices[78] = new VertexPositionNormalTexture(new Vector3(rDoor2, height, doorHeight), tangent, new Vector2(0.88f, 1));
-            tempDoorFrameVertices[79] = new VertexPositionNormalTexture(new Vector3(rDoor2, doorHigherHeight, doorHeight), tangent, new Vector2(0.88f, 0f));
-            tempDoorFrameVertices[80] = new VertexPositionNormalTexture(new Vector3(rDoor2, height, doorHeight + 6), tangent, new Vector2(1f, 1));
+            tempDoorFrameVertices[78] = new VertexPositionNormalTexture(new Vector3(rDoor2, height, depth), tangent, new Vector2(0.88f, 1));
+            tempDoorFrameVertices[79] = new VertexPositionNormalTexture(new Vector3(rDoor2, doorHigherHeight, depth), tangent, new Vector2(0.88f, 0f));
+            tempDoorFrameVertices[80] = new VertexPositionNormalTexture(new Vector3(rDoor2, height, depth + 6), tangent, new Vector2(1f, 1));
 
-            tempDoorFrameVertices[81] = new VertexPositionNormalTexture(new Vector3(rDoor2, height, doorHeight + 6), tangent, new Vector2(1f, 1));
-            tempDoorFrameVertices[82] = new VertexPositionNormalTexture(new Vector3(rDoor2, doorHigherHeight, doorHeight), tangent, new Vector2(0.88f, 0f));
-            tempDoorFrameVertices[83] = new VertexPositionNormalTexture(new Vector3(rDoor2, doorHigherHeight, doorHeight + 6), tangent, new Vector2(1f, 0f));
+            tempDoorFrameVertices[81] = new VertexPositionNormalTexture(new Vector3(rDoor2, height, depth + 6), tangent, new Vector2(1f, 1));
+            tempDoorFrameVertices[82] = new VertexPositionNormalTexture(new Vector3(rDoor2, doorHigherHeight, depth), tangent, new Vector2(0.88f, 0f));
+            tempDoorFrameVertices[83] = new VertexPositionNormalTexture(new Vector3(rDoor2, doorHigherHeight, depth + 6), tangent, new Vector2(1f, 0f));
 
-            tempDoorFrameVertices[84] = new VertexPositionNormalTexture(new Vector3(rDoor2, height, doorHeight + 6), normal, new Vector2(0.88f, 1));
-            tempDoorFrameVertices[85] = new VertexPositionNormalTexture(new Vector3(rDoor2, doorHigherHeight, doorHeight + 6), normal, new Vector2(0.88f, 0f));
-            tempDoorFrameVertices[86] = new VertexPositionNormalTexture(new Vector3(rDoor2 + 20, height, doorHeight + 6), normal, new Vector2(1f, 1));
+            tempDoorFrameVertices[84] = new VertexPositionNormalTexture(new Vector3(rDoor2, height, depth + 6), normal, new Vector2(0.88f, 1));
+            tempDoorFrameVertices[85] = new VertexPositionNormalTexture(new Vector3(rDoor2, doorHigherHeight, depth + 6), normal, new Vector2(0.88f, 0f));
+            tempDoorFrameVertices[86] = new VertexPositionNormalTexture(new Vector3(rDoor2 + 20, height, depth + 6), normal, new Vector2(1f, 1));
 
-            tempDoorFrameVertices[87] = new VertexPositionNormalTexture(new Vector3(rDoor2 + 20, height, doorHeight + 6), normal, new Vector2(1f, 1));
-            tempDoorFrameVertices[88] = new VertexPositionNormalTexture(new Vector3(rDoor2, doorHigherHeight, doorHeight + 6), normal, new Vector2(0.88f, 0f));
-            tempDoorFrameVertices[89] = new VertexPositionNormalTexture(new Vector3(rDoor2 + 20, doorHigherHeight, doorHeight + 6), normal, new Vector2(1f, 0f));
+            tempDoorFrameVertices[87] = new VertexPositionNormalTexture(new Vector3(rDoor2 + 20, height, depth + 6), normal, new Vector2(1f, 1));
+            tempDoorFrameVertices[88] = new VertexPositionNormalTexture(new Vector3(rDoor2, doorHigherHeight, depth + 6), normal, new Vector2(0.88f, 0f));
+            tempDoorFrameVertices[89] = new VertexPositionNormalTexture(new Vector3(rDoor2 + 20, doorHigherHeight, depth + 6), normal, new Vector2(1f, 0f));
 
-            tempDoorFrameVertices[90] = new VertexPositionNormalTexture(new Vector3(rDoor2 + 20, height, doorHeight + 6), tangent2, new Vector2(1f, 1));
-            tempDoorFrameVertices[91] = new VertexPositionNormalTexture(new Vector3(rDoor2 + 20, doorHigherHeight, doorHeight + 6), tangent2, new Vector2(1f, 0f));
-            tempDoorFrameVertices[92] = new VertexPositionNormalTexture(new Vector3(rDoor2 + 20, height, doorHeight), tangent2, new Vector2(0.88f, 1));
+            tempDoorFrameVertices[90] = new VertexPositionNormalTexture(new Vector3(rDoor2 + 20, height, depth + 6), tangent2, new Vector2(1f, 1));
+            tempDoorFrameVertices[91] = new VertexPositionNormalTexture(new Vector3(rDoor2 + 20, doorHigherHeight, depth + 6), tangent2, new Vector2(1f, 0f));
+            tempDoorFrameVertices[92] = new VertexPositionNormalTexture(new Vector3(rDoor2 + 20, height, depth), tangent2, new Vector2(0.88f, 1));
 
-            tempDoorFrameVertices[93] = new VertexPositionNormalTexture(new Vector3(rDoor2 + 20, height, doorHeight), tangent2, new Vector2(0.88f, 1));
-            tempDoorFrameVertices[94] = new VertexPositionNormalTexture(new Vector3(rDoor2 + 20, doorHigherHeight, doorHeight + 6), tangent2, new Vector2(1f, 0f));
-            tempDoorFrameVertices[95] = new VertexPositionNormalTexture(new Vector3(rDoor2 + 20, doorHigherHeight, doorHeight), tangent2, new Vector2(0.88f, 0f));
+            tempDoorFrameVertices[93] = new VertexPositionNormalTexture(new Vector3(rDoor2 + 20, height, depth), tangent2, new Vector2(0.88f, 1));
+            tempDoorFrameVertices[94] = new VertexPositionNormalTexture(new Vector3(rDoor2 + 20, doorHigherHeight, depth + 6), tangent2, new Vector2(1f, 0f));
+            tempDoorFrameVertices[95] = new VertexPositionNormalTexture(new Vector3(rDoor2 + 20, doorHigherHeight, depth), tangent2, new Vector2(0.88f, 0f));
 
             // World independent vertices are complete.
             // Transform them according to the wall the door is on.
@@ -381,29 +380,29 @@ namespace ScaryHouse
             switch (wallIndex)
             {
                 case 0:
-                    this.northWallVertices = tempWallVertices;
-                    this.northDoorFrameVertices = this.tempDoorFrameVertices;
+                    northWallVertices = tempWallVertices;
+                    northDoorFrameVertices = tempDoorFrameVertices;
                     // setUp runs before updateCollisionGrid for each door.
-                    this.doors[0].setUp(0, this.doorCentre[0]);
-                    this.doors[0].updateCollisionGrid();
-                    this.doors2[0].setUp(0, this.door2Centre[0]);
-                    this.doors2[0].updateCollisionGrid();
+                    doors[0].setUp(0, doorCentre[0]);
+                    doors[0].updateCollisionGrid();
+                    doors2[0].setUp(0, door2Centre[0]);
+                    doors2[0].updateCollisionGrid();
                     break;
                 case 1:
-                    this.eastWallVertices = this.tempWallVertices;
-                    this.eastDoorFrameVertices = this.tempDoorFrameVertices;
-                    this.doors[1].setUp(1, this.doorCentre[1]);
-                    this.doors[1].updateCollisionGrid();
-                    this.doors2[1].setUp(1, this.door2Centre[1]);
-                    this.doors2[1].updateCollisionGrid();
+                    eastWallVertices = tempWallVertices;
+                    eastDoorFrameVertices = tempDoorFrameVertices;
+                    doors[1].setUp(1, doorCentre[1]);
+                    doors[1].updateCollisionGrid();
+                    doors2[1].setUp(1, door2Centre[1]);
+                    doors2[1].updateCollisionGrid();
                     break;
                 case 2:
-                    this.southWallVertices = tempWallVertices;
-                    this.southDoorFrameVertices = this.tempDoorFrameVertices;
+                    southWallVertices = tempWallVertices;
+                    southDoorFrameVertices = tempDoorFrameVertices;
                     break;
                 case 3:
-                    this.westWallVertices = tempWallVertices;
-                    this.westDoorFrameVertices = this.tempDoorFrameVertices;
+                    westWallVertices = tempWallVertices;
+                    westDoorFrameVertices = tempDoorFrameVertices;
                     break;
             }
         }
