@@ -235,13 +235,13 @@ namespace ScaryHouse
                     northDoorFrameVertices = tempDoorFrameVertices;
                     // The door is placed at the centre recorded in the first switch, not at a
                     // transformed vertex.
-                    doors[0].setUp((byte)0, doorCentre[0]);
+                    doors[0].setUp(0, doorCentre[0]);
                     doors[0].updateCollisionGrid();
                     break;
                 case (1):
                     eastWallVertices = tempWallVertices;
                     eastDoorFrameVertices = tempDoorFrameVertices;
-                    doors[1].setUp((byte)1, doorCentre[1]);
+                    doors[1].setUp(1, doorCentre[1]);
                     doors[1].updateCollisionGrid();
                     break;
                 case (2):
