@@ -289,10 +289,10 @@ namespace ScaryHouse
 
             // A pillar model stands at each inner ceiling edge, 300 in from each side wall,
             // rotated a quarter turn.
-            addDecorModel(RoomDecorModel.Type.pillars, new Vector3(centre.X - dimensions.X / 2 + ceilingLowLengthstart, centre.Y, centre.Z), (float)Math.PI / 2);
-            addDecorModel(RoomDecorModel.Type.pillars, new Vector3(centre.X + dimensions.X / 2 - ceilingLowLengthstart, centre.Y, centre.Z), (float)Math.PI / 2);
+            addDecorModel(RoomDecorModel.Type.pillars, new Vector3(centre.X - dimensions.X / 2 + ceilingLowLengthstart, centre.Y, centre.Z), MathHelper.PiOver2);
+            addDecorModel(RoomDecorModel.Type.pillars, new Vector3(centre.X + dimensions.X / 2 - ceilingLowLengthstart, centre.Y, centre.Z), MathHelper.PiOver2);
             // The arch stands on the -Z wall, turned the opposite way to the pillars.
-            addDecorModel(RoomDecorModel.Type.arch, new Vector3(centre.X, centre.Y, centre.Z - dimensions.Z * 0.5f), (float)-Math.PI / 2);
+            addDecorModel(RoomDecorModel.Type.arch, new Vector3(centre.X, centre.Y, centre.Z - dimensions.Z * 0.5f), -MathHelper.PiOver2);
             createFrontDoor(0);
         }
 
