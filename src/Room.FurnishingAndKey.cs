@@ -363,7 +363,7 @@ namespace ScaryHouse
                 case 3:
                 if (!door1Present[3])
                 {
-                    position = new Vector3(centre.X - dimensions.X * 0.5f, centre.Y, centre.Z + -dimensions.Z * 0.5f);
+                    position = new Vector3(centre.X - dimensions.X * 0.5f, centre.Y, centre.Z - dimensions.Z * 0.5f);
                     roomDecorModel.Add(new RoomDecorModel(RoomDecorModel.Type.shower, position, -MathHelper.PiOver2, floor));
                 }
                 break;
