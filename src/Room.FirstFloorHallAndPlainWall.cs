@@ -111,7 +111,7 @@ namespace ScaryHouse
             #endregion
         }
 
-        #region tests
+        #region plain floor and wall
 
         private void createFloor()
         {
