@@ -108,28 +108,28 @@ namespace ScaryHouse
 			// Rotation must come before translation: XNA multiplies row vectors, so the rotation
 			// about the local origin is applied first, then the wall is moved to its side of the
 			// room.
-			Matrix translateNormal = new Matrix();
+			Matrix wallTransform = new Matrix();
 			switch (wallIndex)
 			{
 				case 0:
-					translateNormal = Matrix.CreateTranslation(new Vector3(centre.X, 0, centre.Z - dimensions.Z/2));
+					wallTransform = Matrix.CreateTranslation(new Vector3(centre.X, 0, centre.Z - dimensions.Z/2));
 					break;
 				case 1:
 					// Wall 1 lies at +X, so the local wall is turned a quarter turn and moved half
 					// the room width along X.
-					translateNormal = Matrix.CreateRotationY(-MathHelper.PiOver2) * Matrix.CreateTranslation(new Vector3(centre.X + dimensions.X / 2, 0, centre.Z));
+					wallTransform = Matrix.CreateRotationY(-MathHelper.PiOver2) * Matrix.CreateTranslation(new Vector3(centre.X + dimensions.X / 2, 0, centre.Z));
 					break;
 				case 2:
-					translateNormal = Matrix.CreateRotationY(MathHelper.Pi) * Matrix.CreateTranslation(new Vector3(centre.X, 0, centre.Z + dimensions.Z / 2));
+					wallTransform = Matrix.CreateRotationY(MathHelper.Pi) * Matrix.CreateTranslation(new Vector3(centre.X, 0, centre.Z + dimensions.Z / 2));
 					break;
 				case 3:
-					translateNormal = Matrix.CreateRotationY(MathHelper.PiOver2) * Matrix.CreateTranslation(new Vector3(centre.X - dimensions.X / 2, 0, centre.Z));
+					wallTransform = Matrix.CreateRotationY(MathHelper.PiOver2) * Matrix.CreateTranslation(new Vector3(centre.X - dimensions.X / 2, 0, centre.Z));
 					break;
 			}
 
 			for (int i = 0; i < tempWallVertices.Count(); i++)
 			{
-				tempWallVertices[i].Position = Vector3.Transform(tempWallVertices[i].Position, translateNormal);
+				tempWallVertices[i].Position = Vector3.Transform(tempWallVertices[i].Position, wallTransform);
 			}
 
 			// The result replaces the chosen side's array, so tidy must run after every side has
