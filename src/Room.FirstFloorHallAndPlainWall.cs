@@ -157,7 +157,6 @@ namespace ScaryHouse
             surfacePrimitives[wallIndex + 2] = 2;
 
             #region wall
-            tempWallVertices = new VertexPositionNormalTexture[4];
             // The texture is stretched across the full wall length 2 * width in dimensions.Y
             // units. V runs from 1 at the bottom to 0 at the top.
             float textureStart = 0, textureEnd = width * 2 / dimensions.Y;
