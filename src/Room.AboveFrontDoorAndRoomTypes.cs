@@ -55,10 +55,10 @@ namespace ScaryHouse
 			}
 
 			float inner = halfDim; // half the length of the wall
-			float floor = centre.Y - dimensions.Y * 0.5f + 0;
-			float outer = +-100;
+			float floor = centre.Y - dimensions.Y * 0.5f;
+			float outer = -100;
 			float upper = 100; // the upper point of door, 200mm wide
-			float uvWallH = 2;
+			float inset = 2;
 			
 			float lo1 = Math.Abs(-inner - outer);
 			float lu = Math.Abs(upper - inner);
@@ -71,16 +71,16 @@ namespace ScaryHouse
 			float u = 0, v = 0;
 			float deltaV = (lo1-20) / dimensions.Y; // doubt we need to rotate texture here
 
-			// Vertices are built in wall-local space along X with the face at z = uvWallH, then
+			// Vertices are built in wall-local space along X with the face at z = inset, then
 			// rotated and moved onto the chosen wall below.
 			tempWallVertices = new VertexPositionNormalTexture[18];
 
-			tempWallVertices[0] = new VertexPositionNormalTexture(new Vector3(-inner, floor, uvWallH), normal, new Vector2(u, v + 1.0f));
-			tempWallVertices[1] = new VertexPositionNormalTexture(new Vector3(-inner, centre.Y + dimensions.Y / 2, uvWallH), normal, new Vector2(u, v + 0.0f));
-			tempWallVertices[2] = new VertexPositionNormalTexture(new Vector3(doorLeft, floor, uvWallH), normal, new Vector2(deltaV, v + 1.0f));
-			tempWallVertices[3] = new VertexPositionNormalTexture(new Vector3(doorLeft, floor, uvWallH), normal, new Vector2(deltaV, v + 1.0f));
-			tempWallVertices[4] = new VertexPositionNormalTexture(new Vector3(-inner, centre.Y + dimensions.Y / 2, uvWallH), normal, new Vector2(u, v + 0.0f));
-			tempWallVertices[5] = new VertexPositionNormalTexture(new Vector3(doorLeft, centre.Y + dimensions.Y / 2, uvWallH), normal, new Vector2(deltaV, v + 0.0f));
+			tempWallVertices[0] = new VertexPositionNormalTexture(new Vector3(-inner, floor, inset), normal, new Vector2(u, v + 1.0f));
+			tempWallVertices[1] = new VertexPositionNormalTexture(new Vector3(-inner, centre.Y + dimensions.Y / 2, inset), normal, new Vector2(u, v + 0.0f));
+			tempWallVertices[2] = new VertexPositionNormalTexture(new Vector3(doorLeft, floor, inset), normal, new Vector2(deltaV, v + 1.0f));
+			tempWallVertices[3] = new VertexPositionNormalTexture(new Vector3(doorLeft, floor, inset), normal, new Vector2(deltaV, v + 1.0f));
+			tempWallVertices[4] = new VertexPositionNormalTexture(new Vector3(-inner, centre.Y + dimensions.Y / 2, inset), normal, new Vector2(u, v + 0.0f));
+			tempWallVertices[5] = new VertexPositionNormalTexture(new Vector3(doorLeft, centre.Y + dimensions.Y / 2, inset), normal, new Vector2(deltaV, v + 0.0f));
 			// Each segment restarts u at the fractional part of the previous end so the texture
 			// stays continuous across segments while u stays small; e.g. an end of 2.3 restarts
 			// the next segment at 0.3.
@@ -89,47 +89,47 @@ namespace ScaryHouse
 			// 240 over the room height, keeping texels square when the height maps to v 0..1.
 			deltaV = u + 240 / dimensions.Y;
 
-			tempWallVertices[6] = new VertexPositionNormalTexture(new Vector3(doorLeft, floor, uvWallH), normal, new Vector2(u, v + 1.00f));
-			tempWallVertices[7] = new VertexPositionNormalTexture(new Vector3(doorLeft, centre.Y + dimensions.Y / 2f, uvWallH), normal, new Vector2(u, v + 0.0f));
-			tempWallVertices[8] = new VertexPositionNormalTexture(new Vector3(doorRight, floor, uvWallH), normal, new Vector2(deltaV, v + 1.0f));
-			tempWallVertices[9] = new VertexPositionNormalTexture(new Vector3(doorRight, floor, uvWallH), normal, new Vector2(deltaV, v + 1.0f));
-			tempWallVertices[10] = new VertexPositionNormalTexture(new Vector3(doorLeft, centre.Y + dimensions.Y / 2, uvWallH), normal, new Vector2(u, v + 0.0f));
-			tempWallVertices[11] = new VertexPositionNormalTexture(new Vector3(doorRight, centre.Y + dimensions.Y / 2, uvWallH), normal, new Vector2(deltaV, v + 0.0f));
+			tempWallVertices[6] = new VertexPositionNormalTexture(new Vector3(doorLeft, floor, inset), normal, new Vector2(u, v + 1.00f));
+			tempWallVertices[7] = new VertexPositionNormalTexture(new Vector3(doorLeft, centre.Y + dimensions.Y / 2f, inset), normal, new Vector2(u, v + 0.0f));
+			tempWallVertices[8] = new VertexPositionNormalTexture(new Vector3(doorRight, floor, inset), normal, new Vector2(deltaV, v + 1.0f));
+			tempWallVertices[9] = new VertexPositionNormalTexture(new Vector3(doorRight, floor, inset), normal, new Vector2(deltaV, v + 1.0f));
+			tempWallVertices[10] = new VertexPositionNormalTexture(new Vector3(doorLeft, centre.Y + dimensions.Y / 2, inset), normal, new Vector2(u, v + 0.0f));
+			tempWallVertices[11] = new VertexPositionNormalTexture(new Vector3(doorRight, centre.Y + dimensions.Y / 2, inset), normal, new Vector2(deltaV, v + 0.0f));
 			u = deltaV % 1.0f;
 			deltaV = u + (lu - 20) / dimensions.Y;
 			
-			tempWallVertices[12] = new VertexPositionNormalTexture(new Vector3(doorRight, floor, uvWallH), normal, new Vector2(u, v + 1.0f));
-			tempWallVertices[13] = new VertexPositionNormalTexture(new Vector3(doorRight, centre.Y + dimensions.Y / 2, uvWallH), normal, new Vector2(u, v + 0.0f));
-			tempWallVertices[14] = new VertexPositionNormalTexture(new Vector3(inner, floor, uvWallH), normal, new Vector2(deltaV, v + 1.0f));
-			tempWallVertices[15] = new VertexPositionNormalTexture(new Vector3(inner, floor, uvWallH), normal, new Vector2(deltaV, v + 1.0f));
-			tempWallVertices[16] = new VertexPositionNormalTexture(new Vector3(doorRight, centre.Y + dimensions.Y / 2, uvWallH), normal, new Vector2(u, v + 0.0f));
-			tempWallVertices[17] = new VertexPositionNormalTexture(new Vector3(inner, centre.Y + dimensions.Y / 2, uvWallH), normal, new Vector2(deltaV, v + 0.0f));
+			tempWallVertices[12] = new VertexPositionNormalTexture(new Vector3(doorRight, floor, inset), normal, new Vector2(u, v + 1.0f));
+			tempWallVertices[13] = new VertexPositionNormalTexture(new Vector3(doorRight, centre.Y + dimensions.Y / 2, inset), normal, new Vector2(u, v + 0.0f));
+			tempWallVertices[14] = new VertexPositionNormalTexture(new Vector3(inner, floor, inset), normal, new Vector2(deltaV, v + 1.0f));
+			tempWallVertices[15] = new VertexPositionNormalTexture(new Vector3(inner, floor, inset), normal, new Vector2(deltaV, v + 1.0f));
+			tempWallVertices[16] = new VertexPositionNormalTexture(new Vector3(doorRight, centre.Y + dimensions.Y / 2, inset), normal, new Vector2(u, v + 0.0f));
+			tempWallVertices[17] = new VertexPositionNormalTexture(new Vector3(inner, centre.Y + dimensions.Y / 2, inset), normal, new Vector2(deltaV, v + 0.0f));
 
 			// Rotation must come before translation: XNA multiplies row vectors, so the rotation
 			// about the local origin is applied first, then the wall is moved to its side of the
 			// room.
-			Matrix translateNormal = new Matrix();
+			Matrix wallTransform = new Matrix();
 			switch (wallIndex)
 			{
 				case 0:
-					translateNormal = Matrix.CreateTranslation(new Vector3(centre.X, 0, centre.Z - dimensions.Z/2));
+					wallTransform = Matrix.CreateTranslation(new Vector3(centre.X, 0, centre.Z - dimensions.Z/2));
 					break;
 				case 1:
 					// Wall 1 lies at +X, so the local wall is turned a quarter turn and moved half
 					// the room width along X.
-					translateNormal = Matrix.CreateRotationY(-MathHelper.PiOver2) * Matrix.CreateTranslation(new Vector3(centre.X + dimensions.X / 2, 0, centre.Z));
+					wallTransform = Matrix.CreateRotationY(-MathHelper.PiOver2) * Matrix.CreateTranslation(new Vector3(centre.X + dimensions.X / 2, 0, centre.Z));
 					break;
 				case 2:
-					translateNormal = Matrix.CreateRotationY(MathHelper.Pi) * Matrix.CreateTranslation(new Vector3(centre.X, 0, centre.Z + dimensions.Z / 2));
+					wallTransform = Matrix.CreateRotationY(MathHelper.Pi) * Matrix.CreateTranslation(new Vector3(centre.X, 0, centre.Z + dimensions.Z / 2));
 					break;
 				case 3:
-					translateNormal = Matrix.CreateRotationY(MathHelper.PiOver2) * Matrix.CreateTranslation(new Vector3(centre.X - dimensions.X / 2, 0, centre.Z));
+					wallTransform = Matrix.CreateRotationY(MathHelper.PiOver2) * Matrix.CreateTranslation(new Vector3(centre.X - dimensions.X / 2, 0, centre.Z));
 					break;
 			}
 
 			for (int i = 0; i < tempWallVertices.Count(); i++)
 			{
-				tempWallVertices[i].Position = Vector3.Transform(tempWallVertices[i].Position, translateNormal);
+				tempWallVertices[i].Position = Vector3.Transform(tempWallVertices[i].Position, wallTransform);
 			}
 
 			// The result replaces the chosen side's array, so tidy must run after every side has
@@ -253,7 +253,7 @@ namespace ScaryHouse
 			switch (doorCount)
 			{
 				case 1:
-					if (dimensions.X <= 600 && dimensions.Z <= 600)
+					if (dimensions.X <= Constants.maxWCDimensions && dimensions.Z <= Constants.maxWCDimensions)
 					{
 						type = Type.downStairsToilet;
 					}
@@ -266,7 +266,7 @@ namespace ScaryHouse
 					allocateGroundFloorUniqueRoomType();
 					break;
 				case 3:
-					if (dimensions.X >= 800 && dimensions.Z >= 800)
+					if (dimensions.X >= Constants.minLivingRoomDimensions && dimensions.Z >= Constants.minLivingRoomDimensions)
 					{
 						type = Type.livingRoom;
 						for (int i = 0; i < doors.Length; i++)
@@ -290,7 +290,7 @@ namespace ScaryHouse
 							}
 						}
 					}
-					else if (dimensions.X >= 500 && dimensions.Z >= 500)
+					else if (dimensions.X >= Constants.minOfficeDimensions && dimensions.Z >= Constants.minOfficeDimensions)
 					{
 						type = Type.office;
 						for (int i = 0; i < doors.Length; i++)
@@ -327,7 +327,7 @@ namespace ScaryHouse
 					switch (groundFloorUniqueRoomOrder[groundFloorUniqueRoomIndex])
 					{
 						case 0: // Kitchen
-							if (dimensions.X >= 500 && dimensions.Z >= 500)
+							if (dimensions.X >= Constants.minKitchenDimensions && dimensions.Z >= Constants.minKitchenDimensions)
 							{
 								groundFloorUniqueRooms[groundFloorUniqueRoomIndex] = true;
 								groundFloorUniqueRoomIndex++;
@@ -359,7 +359,7 @@ namespace ScaryHouse
 										}
 										else if (Game1.gameplay.house.rooms[adjacentIndex[i]].type != Type.mainHallGF)
 										{
-											if (!groundFloorUniqueRooms[index1] && (Game1.gameplay.house.rooms[adjacentIndex[i]].dimensions.X >= 800 || Game1.gameplay.house.rooms[adjacentIndex[i]].dimensions.Z >= 800))
+											if (!groundFloorUniqueRooms[index1] && (Game1.gameplay.house.rooms[adjacentIndex[i]].dimensions.X >= Constants.minDiningDimensions || Game1.gameplay.house.rooms[adjacentIndex[i]].dimensions.Z >= Constants.minDiningDimensions))
 											{
 												Game1.gameplay.house.rooms[adjacentIndex[i]].type = Type.diningRoom;
 												groundFloorUniqueRooms[index1] = true;
@@ -380,7 +380,7 @@ namespace ScaryHouse
 						case 1: // Dining room
 							// The dining room needs only one side of 800 or more, unlike the
 							// kitchen, which needs both sides at least 500.
-							if (dimensions.X >= 800 || dimensions.Z >= 800)
+							if (dimensions.X >= Constants.minDiningDimensions || dimensions.Z >= Constants.minDiningDimensions)
 							{
 								groundFloorUniqueRooms[groundFloorUniqueRoomIndex] = true;
 								groundFloorUniqueRoomIndex++;
@@ -411,7 +411,7 @@ namespace ScaryHouse
 		/// </summary>
 		private void allocateLivingRoomOfficeOrHallway(bool smallIsHallway = false)
 		{
-			if (dimensions.X >= 800 && dimensions.Z >= 800)
+			if (dimensions.X >= Constants.minLivingRoomDimensions && dimensions.Z >= Constants.minLivingRoomDimensions)
 			{
 				type = Type.livingRoom;
 				for (int i = 0; i < doors.Length; i++)
@@ -431,7 +431,7 @@ namespace ScaryHouse
 					}
 				}
 			}
-			else if (dimensions.X >= 500 && dimensions.Z >= 500)
+			else if (dimensions.X >= Constants.minOfficeDimensions && dimensions.Z >= Constants.minOfficeDimensions)
 			{
 				type = Type.office;
 				for (int i = 0; i < doors.Length; i++)
