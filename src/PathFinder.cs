@@ -98,7 +98,7 @@ namespace ScaryHouse
             open.Add(new Node(start));
             // The loop stops after 2000 expansions whether or not the goal was reached. In that
             // case path is left empty, the same result as having no route at all.
-            for (int crap = 0; crap < 2000; crap++)
+            for (int expansion = 0; expansion < Constants.pathFindMaxPasses; expansion++)
             {
                 int nodeIndex = 0;
                 if (open.Count > 0)
@@ -231,7 +231,7 @@ namespace ScaryHouse
             areaX = new Point(0, map.GetLength(0) - 1);
             areaY = new Point(0, map.GetLength(1) - 1);
             open.Add(new Node(start));
-            for (int crap = 0; crap < 2000; crap++)
+            for (int expansion = 0; expansion < Constants.pathFindMaxPasses; expansion++)
             {
                 int nodeIndex = 0;
                 if (open.Count > 0)
@@ -336,7 +336,7 @@ namespace ScaryHouse
             areaX = XArea;
             areaY = YArea;
             open.Add(new Node(start));
-            for (int crap = 0; crap < 2000; crap++)
+            for (int expansion = 0; expansion < Constants.pathFindMaxPasses; expansion++)
             {
                 int nodeIndex = 0;
                 if (open.Count > 0)
@@ -624,7 +624,7 @@ namespace ScaryHouse
 
                     // h is the grid distance with diagonal steps, scaled by 10 so it is in the
                     // same units as the step costs.
-                    open.Add(new Node(new Point(X, Y), closed.Last(), nodeG, calculateManhattanDistance(new Point(X, Y), goal)));
+                    open.Add(new Node(new Point(X, Y), closed.Last(), nodeG, calculateDiagonalDistance(new Point(X, Y), goal)));
                     return true;
                 }
                 else
@@ -638,14 +638,13 @@ namespace ScaryHouse
             }
         }
 
-        int calculateManhattanDistance(Point start, Point goal)
+        int calculateDiagonalDistance(Point start, Point goal)
         {
             int distanceX = Math.Abs(start.X - goal.X);
             int distanceY = Math.Abs(start.Y - goal.Y);
             // Diagonal steps cost 14, so the shorter axis is covered diagonally: from (2,3) to
             // (5,7) the estimate is (3 + 4) * 10 - 3 * 6 = 52, never more than the real cost.
-            int distance = (distanceX + distanceY) * 10 - Math.Min(distanceX, distanceY) * 6;
-            return distance;
+            return (distanceX + distanceY) * 10 - Math.Min(distanceX, distanceY) * 6;
         }
     }
 }
