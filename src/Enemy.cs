@@ -218,7 +218,7 @@ namespace ScaryHouse
         private Vector3 eyeScale;
         private Vector3 oldEyeScale;
         private Quaternion eyeQuat;
-        private Quaternion oleEyeQuat;
+        private Quaternion oldEyeQuat;
         private Vector3 eyePosition;
         private Bone eyeBone;
 
@@ -843,17 +843,17 @@ namespace ScaryHouse
                 if (lockForPounce)
                 {
                     //check if all the scares have been used
-                    bool oldScare = true;
+                    bool allScaresUsed = true;
                     for (int i = 0; i < handPScaresUsed.Length; i++)
                     {
                         if (!handPScaresUsed[i])
                         {
-                            oldScare = false;
+                            allScaresUsed = false;
                             break;
                         }
                     }
 
-                    if (oldScare)
+                    if (allScaresUsed)
                     {
                         for (int i = 0; i < handPScaresUsed.Length; i++)
                         {
@@ -1591,14 +1591,14 @@ namespace ScaryHouse
 
         private void moveToRandomLocation()
         {
-            int val = Game1.random.Next(0, Game1.gameplay.house.rooms.Count());
-            if (val == roomIndex)
+            int targetRoomIndex = Game1.random.Next(0, Game1.gameplay.house.rooms.Count());
+            if (targetRoomIndex == roomIndex)
             {
-                val--;
-                if (val < 0) val = 0;
+                targetRoomIndex--;
+                if (targetRoomIndex < 0) targetRoomIndex = 0;
             }
 
-            startNewPathFind(Game1.gameplay.house.rooms[val].centre, Game1.gameplay.house.rooms[val].floor);
+            startNewPathFind(Game1.gameplay.house.rooms[targetRoomIndex].centre, Game1.gameplay.house.rooms[targetRoomIndex].floor);
         }
 
         private void setUpDoorInteraction()
@@ -2500,12 +2500,12 @@ namespace ScaryHouse
         {
             if (Vector3.Distance(position, location) <= hearingDistance)
             {
-                int tempIndex = Game1.gameplay.camera.roomIndex;
+                int playerRoomIndex = Game1.gameplay.camera.roomIndex;
                 // A noise from the room the enemy is already heading for does not restart its
                 // route.
-                if (tempIndex != goalRoomIndex)
+                if (playerRoomIndex != goalRoomIndex)
                 {
-                    startNewPathFind(Game1.gameplay.house.rooms[tempIndex].centre, Game1.gameplay.house.rooms[tempIndex].floor);
+                    startNewPathFind(Game1.gameplay.house.rooms[playerRoomIndex].centre, Game1.gameplay.house.rooms[playerRoomIndex].floor);
                 }
             }
         }
@@ -2666,7 +2666,7 @@ namespace ScaryHouse
             {
                 // values are being updated at this point
                 oldEyeScale = eyeScale;
-                oleEyeQuat = eyeQuat;
+                oldEyeQuat = eyeQuat;
                 eyeMatrix = eyeBone.AbsoluteTransform; // this adapts eyeMatrix so that the eyes stay are properly attached to the skeleton
                 // with the axis rotation (Game2 vs Game 1), rotation in the x axis has gone, the eye cones are controlled entirely with the Y axis
                 effect.World = Matrix.CreateRotationY(0.78f) * eyeMatrix * Matrix.CreateScale(3f) * Matrix.CreateRotationY(rotation.Y) * Matrix.CreateTranslation(position);
@@ -2676,7 +2676,7 @@ namespace ScaryHouse
                 // Up until the point the quaternion initialises, the eye cone needs to be drawn using older values in the absoluteTransformation Matrix
                 // we use decomposed versions of the absoluteTransformationMatrix from the previous scene (same values throughout animation) 
                 // we then use the quat from the previous scene
-                eyeMatrix = Matrix.CreateScale(oldEyeScale) * Matrix.CreateFromQuaternion(oleEyeQuat) * Matrix.CreateTranslation(eyePosition);
+                eyeMatrix = Matrix.CreateScale(oldEyeScale) * Matrix.CreateFromQuaternion(oldEyeQuat) * Matrix.CreateTranslation(eyePosition);
                 effect.World = Matrix.CreateRotationY(0.78f) * eyeMatrix * Matrix.CreateScale(3f) * Matrix.CreateRotationY(rotation.Y) * Matrix.CreateTranslation(position);
             }
 
