@@ -329,7 +329,7 @@ namespace ScaryHouse
             targetDoor = Game1.gameplay.house.rooms[0].doors[0];
             resetDecisionArray();
 
-            currentWalkingSpeed = 0.175f;
+            currentWalkingSpeed = Constants.enemyBaseWalkingSpeed;
         }
 
         private void changeAnimation(AnimationType type)
@@ -401,7 +401,7 @@ namespace ScaryHouse
             switch (stage)
             {
                 case 1:
-                    currentWalkingSpeed = 0.175f;
+                    currentWalkingSpeed = Constants.enemyBaseWalkingSpeed;
                     hearingDistance = 1000;
                     enterStasis(30000);
                     break;
@@ -559,7 +559,7 @@ namespace ScaryHouse
                     //default stateo of ultimate stage is to chase 
                     updateChasePlayer(gt);
                     // At stage 5 the enemy always chases and catches within 250 units.
-                    if (canSeePlayer() && targetDistance < 250)
+                    if (canSeePlayer() && targetDistance < Constants.enemyReach)
                     {
                         setUpPlayerCaught();
                     }
@@ -2196,7 +2196,7 @@ namespace ScaryHouse
                         pathFinder.findPathInstant(pathFindPosition, targetPosition, Game1.gameplay.house.startCollisionGrid, currentFloor, roomX, roomY);
                         break;
                     case PathFindType.staggered:
-                        pathFinder.beginFindPathStaggered(pathFindPosition, targetPosition, Game1.gameplay.house.startCollisionGrid, 5, 2000, currentFloor, roomX, roomY);
+                        pathFinder.beginFindPathStaggered(pathFindPosition, targetPosition, Game1.gameplay.house.startCollisionGrid, Constants.pathFindPassesPerClick, Constants.pathFindMaxPasses, currentFloor, roomX, roomY);
                         return true;
                     case PathFindType.threaded:
                         pathFinder.setUpFindPathSeperateThread(pathFindPosition, targetPosition, Game1.gameplay.house.startCollisionGrid, currentFloor, roomX, roomY);
@@ -2226,7 +2226,7 @@ namespace ScaryHouse
                                         widerSearch = false;
                                         break;
                                     case PathFindType.staggered:
-                                        pathFinder.beginFindPathStaggered(pathFindPosition, new Point(i, j), Game1.gameplay.house.startCollisionGrid, 5, 2000, currentFloor, roomX, roomY);
+                                        pathFinder.beginFindPathStaggered(pathFindPosition, new Point(i, j), Game1.gameplay.house.startCollisionGrid, Constants.pathFindPassesPerClick, Constants.pathFindMaxPasses, currentFloor, roomX, roomY);
                                         widerSearch = false;
                                         return true;
                                     case PathFindType.threaded:
@@ -2298,7 +2298,7 @@ namespace ScaryHouse
         private void instigateChase()
         {
             // Being seen within 250 units is an instant catch; farther away starts a chase.
-            if (targetDistance < 250)
+            if (targetDistance < Constants.enemyReach)
             {
                 setUpPlayerCaught();
             }
@@ -2484,7 +2484,7 @@ namespace ScaryHouse
         {
             if (canSeePlayer())
             {
-                if (targetDistance < 250 && currentFloor == Game1.gameplay.camera.currentFloor)
+                if (targetDistance < Constants.enemyReach && currentFloor == Game1.gameplay.camera.currentFloor)
                 {
                     setUpPlayerCaught();
                 }
@@ -2569,17 +2569,17 @@ namespace ScaryHouse
         {
             // Steps along the line in 25 unit cells of the finer collision grid, one per 25 units
             // of distance, and any blocked cell hides the player.
-            int numberOfIterations = (int)(targetDistance / 25);
+            int numberOfIterations = (int)(targetDistance / Constants.collisionGridBlockSize);
             Vector2 position2D = new Vector2(position.X, position.Z);
-            Point pathFindPosition2 = new Point((int)(position2D.X / 25), (int)(position2D.Y / 25));
+            Point pathFindPosition2 = new Point((int)(position2D.X / Constants.collisionGridBlockSize), (int)(position2D.Y / Constants.collisionGridBlockSize));
             for (int i = 0; i < numberOfIterations; i++)
             {
                 if (Game1.gameplay.house.mainCollisionGrid[pathFindPosition2.X, pathFindPosition2.Y, currentFloor] == 1) return false;
                 // targetVect here is the unit direction set by inFOV, so inFOV must run before
                 // this method.
-                position2D += targetVect * 25;
-                pathFindPosition2.X = (int)(position2D.X / 25);
-                pathFindPosition2.Y = (int)(position2D.Y / 25);
+                position2D += targetVect * Constants.collisionGridBlockSize;
+                pathFindPosition2.X = (int)(position2D.X / Constants.collisionGridBlockSize);
+                pathFindPosition2.Y = (int)(position2D.Y / Constants.collisionGridBlockSize);
             }
             return true;
         }
