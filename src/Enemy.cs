@@ -1464,7 +1464,7 @@ namespace ScaryHouse
                     break;
                 case MovementState.movingAlongPath:
                     rotation = Vector3.Lerp(rotation, targetRotation, 0.1f);
-                    position += direction * currentWalkingSpeed * (float)gt.ElapsedGameTime.Milliseconds;
+                    position += direction * currentWalkingSpeed * gt.ElapsedGameTime.Milliseconds;
                     updatePathFindGridPosition();
 
                     // Within 5 units the enemy is snapped onto the cell centre; at 0.175 units per
@@ -1515,7 +1515,7 @@ namespace ScaryHouse
                     break;
                 case MovementState.movingDirectly:
                     rotation = Vector3.Lerp(rotation, targetRotation, 0.1f);
-                    position += direction * currentWalkingSpeed * (float)gt.ElapsedGameTime.Milliseconds;
+                    position += direction * currentWalkingSpeed * gt.ElapsedGameTime.Milliseconds;
                     updatePathFindGridPosition();
 
                     if (Vector2.Distance(new Vector2(position.X, position.Z), new Vector2(targetPosition.X, targetPosition.Z)) < 5f)
@@ -2390,7 +2390,7 @@ namespace ScaryHouse
                     break;
                 case MovementState.movingAlongPath:
                     rotation = Vector3.Lerp(rotation, targetRotation, 0.1f);
-                    position += direction * currentWalkingSpeed * (float)gt.ElapsedGameTime.Milliseconds;
+                    position += direction * currentWalkingSpeed * gt.ElapsedGameTime.Milliseconds;
                     updatePathFindGridPosition();
 
                     if (Vector2.Distance(new Vector2(position.X, position.Z), new Vector2(targetPosition.X, targetPosition.Z)) < 5f)
@@ -2464,7 +2464,7 @@ namespace ScaryHouse
                     break;
                 case MovementState.movingDirectly:
                     rotation = Vector3.Lerp(rotation, targetRotation, 0.1f);
-                    position += direction * currentWalkingSpeed * (float)gt.ElapsedGameTime.Milliseconds;
+                    position += direction * currentWalkingSpeed * gt.ElapsedGameTime.Milliseconds;
                     updatePathFindGridPosition();
 
                     if (Vector2.Distance(new Vector2(position.X, position.Z), new Vector2(targetPosition.X, targetPosition.Z)) < 5f)
