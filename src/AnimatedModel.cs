@@ -27,7 +27,6 @@ namespace ScaryHouse
         {
             get => modelExtra.Clips;
         }
-        SkinnedEffect seffect;
 
         Model model = null;
         ModelExtra modelExtra = null;
@@ -46,7 +45,7 @@ namespace ScaryHouse
             modelExtra = model.Tag as ModelExtra;
             // Debug.Assert only runs in debug builds. In release, a missing ModelExtra first shows
             // up at Clips or Draw.
-            Debug.Assert(!(modelExtra == null));
+            Debug.Assert(modelExtra != null);
             ObtainBones();
         }
 
@@ -218,18 +217,17 @@ namespace ScaryHouse
                 {
                     if (model.Meshes[i].Effects[j] is SkinnedEffect s)
                     {
-                        seffect = model.Meshes[i].Effects[j] as SkinnedEffect;
-                        seffect.Texture = tex;
+                        s.Texture = tex;
 
-                        seffect.World = boneTransforms[model.Meshes[i].ParentBone.Index] * world;
+                        s.World = boneTransforms[model.Meshes[i].ParentBone.Index] * world;
                         // Exact, case-sensitive match: only "ShadowMap" draws from the torch's
                         // view; any other value uses the camera.
-                        seffect.View = technique == "ShadowMap" ? camera.torchView : camera.view;
-                        seffect.Projection = technique == "ShadowMap" ? camera.torchProjection : camera.projection;
-                        seffect.EnableDefaultLighting();
-                        seffect.AmbientLightColor = new Vector3(Constants.ambientLight);
-                        seffect.PreferPerPixelLighting = true;
-                        seffect.SetBoneTransforms(skeleton);
+                        s.View = technique == "ShadowMap" ? camera.torchView : camera.view;
+                        s.Projection = technique == "ShadowMap" ? camera.torchProjection : camera.projection;
+                        s.EnableDefaultLighting();
+                        s.AmbientLightColor = new Vector3(Constants.ambientLight);
+                        s.PreferPerPixelLighting = true;
+                        s.SetBoneTransforms(skeleton);
                     }
                 }
                 model.Meshes[i].Draw();
