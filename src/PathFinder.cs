@@ -93,8 +93,7 @@ namespace ScaryHouse
             busy = true;
             // SetProcessorAffinity is an Xbox 360 call. It pins whichever thread is running this
             // method to hardware thread 3, so this is meant to be the body of a worker thread.
-            System.Threading.Thread t = System.Threading.Thread.CurrentThread;
-            t.SetProcessorAffinity(new int[] { 3 });
+            System.Threading.Thread.CurrentThread.SetProcessorAffinity(new int[] { 3 });
             open.Add(new Node(start));
             // The loop stops after 2000 expansions whether or not the goal was reached. In that
             // case path is left empty, the same result as having no route at all.
