@@ -2571,15 +2571,15 @@ namespace ScaryHouse
             // of distance, and any blocked cell hides the player.
             int numberOfIterations = (int)(targetDistance / Constants.collisionGridBlockSize);
             Vector2 position2D = new Vector2(position.X, position.Z);
-            Point pathFindPosition2 = new Point((int)(position2D.X / Constants.collisionGridBlockSize), (int)(position2D.Y / Constants.collisionGridBlockSize));
+            Point collisionCell = new Point((int)(position2D.X / Constants.collisionGridBlockSize), (int)(position2D.Y / Constants.collisionGridBlockSize));
             for (int i = 0; i < numberOfIterations; i++)
             {
-                if (Game1.gameplay.house.mainCollisionGrid[pathFindPosition2.X, pathFindPosition2.Y, currentFloor] == 1) return false;
+                if (Game1.gameplay.house.mainCollisionGrid[collisionCell.X, collisionCell.Y, currentFloor] == 1) return false;
                 // targetVect here is the unit direction set by inFOV, so inFOV must run before
                 // this method.
                 position2D += targetVect * Constants.collisionGridBlockSize;
-                pathFindPosition2.X = (int)(position2D.X / Constants.collisionGridBlockSize);
-                pathFindPosition2.Y = (int)(position2D.Y / Constants.collisionGridBlockSize);
+                collisionCell.X = (int)(position2D.X / Constants.collisionGridBlockSize);
+                collisionCell.Y = (int)(position2D.Y / Constants.collisionGridBlockSize);
             }
             return true;
         }
