@@ -218,7 +218,7 @@ namespace ScaryHouse
         private Vector3 eyeScale;
         private Vector3 oldEyeScale;
         private Quaternion eyeQuat;
-        private Quaternion oleEyeQuat;
+        private Quaternion oldEyeQuat;
         private Vector3 eyePosition;
         private Bone eyeBone;
 
@@ -329,7 +329,7 @@ namespace ScaryHouse
             targetDoor = Game1.gameplay.house.rooms[0].doors[0];
             resetDecisionArray();
 
-            currentWalkingSpeed = 0.175f;
+            currentWalkingSpeed = Constants.enemyBaseWalkingSpeed;
         }
 
         private void changeAnimation(AnimationType type)
@@ -401,7 +401,7 @@ namespace ScaryHouse
             switch (stage)
             {
                 case 1:
-                    currentWalkingSpeed = 0.175f;
+                    currentWalkingSpeed = Constants.enemyBaseWalkingSpeed;
                     hearingDistance = 1000;
                     enterStasis(30000);
                     break;
@@ -559,7 +559,7 @@ namespace ScaryHouse
                     //default stateo of ultimate stage is to chase 
                     updateChasePlayer(gt);
                     // At stage 5 the enemy always chases and catches within 250 units.
-                    if (canSeePlayer() && targetDistance < 250)
+                    if (canSeePlayer() && targetDistance < Constants.enemyReach)
                     {
                         setUpPlayerCaught();
                     }
@@ -843,17 +843,17 @@ namespace ScaryHouse
                 if (lockForPounce)
                 {
                     //check if all the scares have been used
-                    bool oldScare = true;
+                    bool allScaresUsed = true;
                     for (int i = 0; i < handPScaresUsed.Length; i++)
                     {
                         if (!handPScaresUsed[i])
                         {
-                            oldScare = false;
+                            allScaresUsed = false;
                             break;
                         }
                     }
 
-                    if (oldScare)
+                    if (allScaresUsed)
                     {
                         for (int i = 0; i < handPScaresUsed.Length; i++)
                         {
@@ -1464,7 +1464,7 @@ namespace ScaryHouse
                     break;
                 case MovementState.movingAlongPath:
                     rotation = Vector3.Lerp(rotation, targetRotation, 0.1f);
-                    position += direction * currentWalkingSpeed * (float)gt.ElapsedGameTime.Milliseconds;
+                    position += direction * currentWalkingSpeed * gt.ElapsedGameTime.Milliseconds;
                     updatePathFindGridPosition();
 
                     // Within 5 units the enemy is snapped onto the cell centre; at 0.175 units per
@@ -1515,7 +1515,7 @@ namespace ScaryHouse
                     break;
                 case MovementState.movingDirectly:
                     rotation = Vector3.Lerp(rotation, targetRotation, 0.1f);
-                    position += direction * currentWalkingSpeed * (float)gt.ElapsedGameTime.Milliseconds;
+                    position += direction * currentWalkingSpeed * gt.ElapsedGameTime.Milliseconds;
                     updatePathFindGridPosition();
 
                     if (Vector2.Distance(new Vector2(position.X, position.Z), new Vector2(targetPosition.X, targetPosition.Z)) < 5f)
@@ -1591,14 +1591,14 @@ namespace ScaryHouse
 
         private void moveToRandomLocation()
         {
-            int val = Game1.random.Next(0, Game1.gameplay.house.rooms.Count());
-            if (val == roomIndex)
+            int targetRoomIndex = Game1.random.Next(0, Game1.gameplay.house.rooms.Count());
+            if (targetRoomIndex == roomIndex)
             {
-                val--;
-                if (val < 0) val = 0;
+                targetRoomIndex--;
+                if (targetRoomIndex < 0) targetRoomIndex = 0;
             }
 
-            startNewPathFind(Game1.gameplay.house.rooms[val].centre, Game1.gameplay.house.rooms[val].floor);
+            startNewPathFind(Game1.gameplay.house.rooms[targetRoomIndex].centre, Game1.gameplay.house.rooms[targetRoomIndex].floor);
         }
 
         private void setUpDoorInteraction()
@@ -2196,7 +2196,7 @@ namespace ScaryHouse
                         pathFinder.findPathInstant(pathFindPosition, targetPosition, Game1.gameplay.house.startCollisionGrid, currentFloor, roomX, roomY);
                         break;
                     case PathFindType.staggered:
-                        pathFinder.beginFindPathStaggered(pathFindPosition, targetPosition, Game1.gameplay.house.startCollisionGrid, 5, 2000, currentFloor, roomX, roomY);
+                        pathFinder.beginFindPathStaggered(pathFindPosition, targetPosition, Game1.gameplay.house.startCollisionGrid, Constants.pathFindPassesPerClick, Constants.pathFindMaxPasses, currentFloor, roomX, roomY);
                         return true;
                     case PathFindType.threaded:
                         pathFinder.setUpFindPathSeperateThread(pathFindPosition, targetPosition, Game1.gameplay.house.startCollisionGrid, currentFloor, roomX, roomY);
@@ -2226,7 +2226,7 @@ namespace ScaryHouse
                                         widerSearch = false;
                                         break;
                                     case PathFindType.staggered:
-                                        pathFinder.beginFindPathStaggered(pathFindPosition, new Point(i, j), Game1.gameplay.house.startCollisionGrid, 5, 2000, currentFloor, roomX, roomY);
+                                        pathFinder.beginFindPathStaggered(pathFindPosition, new Point(i, j), Game1.gameplay.house.startCollisionGrid, Constants.pathFindPassesPerClick, Constants.pathFindMaxPasses, currentFloor, roomX, roomY);
                                         widerSearch = false;
                                         return true;
                                     case PathFindType.threaded:
@@ -2298,7 +2298,7 @@ namespace ScaryHouse
         private void instigateChase()
         {
             // Being seen within 250 units is an instant catch; farther away starts a chase.
-            if (targetDistance < 250)
+            if (targetDistance < Constants.enemyReach)
             {
                 setUpPlayerCaught();
             }
@@ -2390,7 +2390,7 @@ namespace ScaryHouse
                     break;
                 case MovementState.movingAlongPath:
                     rotation = Vector3.Lerp(rotation, targetRotation, 0.1f);
-                    position += direction * currentWalkingSpeed * (float)gt.ElapsedGameTime.Milliseconds;
+                    position += direction * currentWalkingSpeed * gt.ElapsedGameTime.Milliseconds;
                     updatePathFindGridPosition();
 
                     if (Vector2.Distance(new Vector2(position.X, position.Z), new Vector2(targetPosition.X, targetPosition.Z)) < 5f)
@@ -2464,7 +2464,7 @@ namespace ScaryHouse
                     break;
                 case MovementState.movingDirectly:
                     rotation = Vector3.Lerp(rotation, targetRotation, 0.1f);
-                    position += direction * currentWalkingSpeed * (float)gt.ElapsedGameTime.Milliseconds;
+                    position += direction * currentWalkingSpeed * gt.ElapsedGameTime.Milliseconds;
                     updatePathFindGridPosition();
 
                     if (Vector2.Distance(new Vector2(position.X, position.Z), new Vector2(targetPosition.X, targetPosition.Z)) < 5f)
@@ -2484,7 +2484,7 @@ namespace ScaryHouse
         {
             if (canSeePlayer())
             {
-                if (targetDistance < 250 && currentFloor == Game1.gameplay.camera.currentFloor)
+                if (targetDistance < Constants.enemyReach && currentFloor == Game1.gameplay.camera.currentFloor)
                 {
                     setUpPlayerCaught();
                 }
@@ -2500,12 +2500,12 @@ namespace ScaryHouse
         {
             if (Vector3.Distance(position, location) <= hearingDistance)
             {
-                int tempIndex = Game1.gameplay.camera.roomIndex;
+                int playerRoomIndex = Game1.gameplay.camera.roomIndex;
                 // A noise from the room the enemy is already heading for does not restart its
                 // route.
-                if (tempIndex != goalRoomIndex)
+                if (playerRoomIndex != goalRoomIndex)
                 {
-                    startNewPathFind(Game1.gameplay.house.rooms[tempIndex].centre, Game1.gameplay.house.rooms[tempIndex].floor);
+                    startNewPathFind(Game1.gameplay.house.rooms[playerRoomIndex].centre, Game1.gameplay.house.rooms[playerRoomIndex].floor);
                 }
             }
         }
@@ -2569,17 +2569,17 @@ namespace ScaryHouse
         {
             // Steps along the line in 25 unit cells of the finer collision grid, one per 25 units
             // of distance, and any blocked cell hides the player.
-            int numberOfIterations = (int)(targetDistance / 25);
+            int numberOfIterations = (int)(targetDistance / Constants.collisionGridBlockSize);
             Vector2 position2D = new Vector2(position.X, position.Z);
-            Point pathFindPosition2 = new Point((int)(position2D.X / 25), (int)(position2D.Y / 25));
+            Point collisionCell = new Point((int)(position2D.X / Constants.collisionGridBlockSize), (int)(position2D.Y / Constants.collisionGridBlockSize));
             for (int i = 0; i < numberOfIterations; i++)
             {
-                if (Game1.gameplay.house.mainCollisionGrid[pathFindPosition2.X, pathFindPosition2.Y, currentFloor] == 1) return false;
+                if (Game1.gameplay.house.mainCollisionGrid[collisionCell.X, collisionCell.Y, currentFloor] == 1) return false;
                 // targetVect here is the unit direction set by inFOV, so inFOV must run before
                 // this method.
-                position2D += targetVect * 25;
-                pathFindPosition2.X = (int)(position2D.X / 25);
-                pathFindPosition2.Y = (int)(position2D.Y / 25);
+                position2D += targetVect * Constants.collisionGridBlockSize;
+                collisionCell.X = (int)(position2D.X / Constants.collisionGridBlockSize);
+                collisionCell.Y = (int)(position2D.Y / Constants.collisionGridBlockSize);
             }
             return true;
         }
@@ -2666,7 +2666,7 @@ namespace ScaryHouse
             {
                 // values are being updated at this point
                 oldEyeScale = eyeScale;
-                oleEyeQuat = eyeQuat;
+                oldEyeQuat = eyeQuat;
                 eyeMatrix = eyeBone.AbsoluteTransform; // this adapts eyeMatrix so that the eyes stay are properly attached to the skeleton
                 // with the axis rotation (Game2 vs Game 1), rotation in the x axis has gone, the eye cones are controlled entirely with the Y axis
                 effect.World = Matrix.CreateRotationY(0.78f) * eyeMatrix * Matrix.CreateScale(3f) * Matrix.CreateRotationY(rotation.Y) * Matrix.CreateTranslation(position);
@@ -2676,7 +2676,7 @@ namespace ScaryHouse
                 // Up until the point the quaternion initialises, the eye cone needs to be drawn using older values in the absoluteTransformation Matrix
                 // we use decomposed versions of the absoluteTransformationMatrix from the previous scene (same values throughout animation) 
                 // we then use the quat from the previous scene
-                eyeMatrix = Matrix.CreateScale(oldEyeScale) * Matrix.CreateFromQuaternion(oleEyeQuat) * Matrix.CreateTranslation(eyePosition);
+                eyeMatrix = Matrix.CreateScale(oldEyeScale) * Matrix.CreateFromQuaternion(oldEyeQuat) * Matrix.CreateTranslation(eyePosition);
                 effect.World = Matrix.CreateRotationY(0.78f) * eyeMatrix * Matrix.CreateScale(3f) * Matrix.CreateRotationY(rotation.Y) * Matrix.CreateTranslation(position);
             }
 
