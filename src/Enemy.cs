@@ -1438,7 +1438,7 @@ namespace ScaryHouse
                 case MovementState.beginPathFindThreaded:
                     if (createWalkPath(targetPathFindPosition) && !pathFinder.busy)
                     {
-                        Thread pathFindThread = new Thread(new ThreadStart(pathFinder.findPathSeperateThread));
+                        Thread pathFindThread = new Thread(new ThreadStart(pathFinder.findPathSeparateThread));
                         pathFinder.busy = true;
                         pathFindThread.Start();
                         movementState = MovementState.pathFindThreaded;
@@ -2199,7 +2199,7 @@ namespace ScaryHouse
                         pathFinder.beginFindPathStaggered(pathFindPosition, targetPosition, Game1.gameplay.house.startCollisionGrid, Constants.pathFindPassesPerClick, Constants.pathFindMaxPasses, currentFloor, roomX, roomY);
                         return true;
                     case PathFindType.threaded:
-                        pathFinder.setUpFindPathSeperateThread(pathFindPosition, targetPosition, Game1.gameplay.house.startCollisionGrid, currentFloor, roomX, roomY);
+                        pathFinder.setUpFindPathSeparateThread(pathFindPosition, targetPosition, Game1.gameplay.house.startCollisionGrid, currentFloor, roomX, roomY);
                         return true;
                 }
             }
@@ -2230,7 +2230,7 @@ namespace ScaryHouse
                                         widerSearch = false;
                                         return true;
                                     case PathFindType.threaded:
-                                        pathFinder.setUpFindPathSeperateThread(pathFindPosition, new Point(i, j), Game1.gameplay.house.startCollisionGrid, currentFloor, roomX, roomY);
+                                        pathFinder.setUpFindPathSeparateThread(pathFindPosition, new Point(i, j), Game1.gameplay.house.startCollisionGrid, currentFloor, roomX, roomY);
                                         widerSearch = false;
                                         return true;
                                 }
@@ -2364,7 +2364,7 @@ namespace ScaryHouse
                 case MovementState.beginPathFindThreaded:
                     if (createWalkPath(targetPathFindPosition) && !pathFinder.busy)
                     {
-                        Thread t = new Thread(new ThreadStart(pathFinder.findPathSeperateThread));
+                        Thread t = new Thread(new ThreadStart(pathFinder.findPathSeparateThread));
                         pathFinder.busy = true;
                         t.Start();
                         movementState = MovementState.pathFindThreaded;

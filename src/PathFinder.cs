@@ -64,10 +64,10 @@ namespace ScaryHouse
 
         /// <summary>
         /// This only stores the inputs and clears the lists. It must run before
-        /// findPathSeperateThread, which reads start, goal, map, floor and the area from these
+        /// findPathSeparateThread, which reads start, goal, map, floor and the area from these
         /// fields. XArea and YArea each hold an inclusive min in X and max in Y.
         /// </summary>
-        public void setUpFindPathSeperateThread(Point start, Point goal, byte[,,] map, int Floor, Point XArea, Point YArea)
+        public void setUpFindPathSeparateThread(Point start, Point goal, byte[,,] map, int Floor, Point XArea, Point YArea)
         {
             floor = Floor;
             open.Clear();
@@ -81,11 +81,11 @@ namespace ScaryHouse
         }
 
         /// <summary>
-        /// This runs a bounded search using the state stored by setUpFindPathSeperateThread. The
+        /// This runs a bounded search using the state stored by setUpFindPathSeparateThread. The
         /// result is left in path, goal first, and stays empty if no route is found within the
         /// limit.
         /// </summary>
-        public void findPathSeperateThread()
+        public void findPathSeparateThread()
         {
             // busy is true while the search runs and is set back to false on every exit. Callers
             // set it too before starting the thread, so a poll before this line does not read an
