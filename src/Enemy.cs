@@ -957,8 +957,8 @@ namespace ScaryHouse
             }
 
             pan = Game1.gameplay.camera.rotation.Y;
-            Vector2 targetPosition = new Vector2(position.X - Game1.gameplay.camera.position.X, position.Z - Game1.gameplay.camera.position.Z);
-            pan = (float)Math.Atan2(targetPosition.X, -targetPosition.Y) - pan;
+            Vector2 offsetFromPlayer = new Vector2(position.X - Game1.gameplay.camera.position.X, position.Z - Game1.gameplay.camera.position.Z);
+            pan = (float)Math.Atan2(offsetFromPlayer.X, -offsetFromPlayer.Y) - pan;
             if (pan > MathHelper.PiOver2)
             {
                 pan = MathHelper.PiOver2 - Math.Abs(pan - MathHelper.PiOver2);
@@ -1270,11 +1270,11 @@ namespace ScaryHouse
             // 500 units the base is 0.95 and the volume is about 0.46.
             volume = (float)Math.Pow(volume, 15);
             pan = Game1.gameplay.camera.rotation.Y;
-            Vector2 targetPosition = new Vector2(position.X - Game1.gameplay.camera.position.X, position.Z - Game1.gameplay.camera.position.Z);
+            Vector2 offsetFromPlayer = new Vector2(position.X - Game1.gameplay.camera.position.X, position.Z - Game1.gameplay.camera.position.Z);
             // Atan2 of the offset gives the enemy's bearing from the player in the same convention
             // as the camera yaw, so subtracting the yaw leaves the bearing relative to where the
             // player faces.
-            pan = (float)Math.Atan2(targetPosition.X, -targetPosition.Y) - pan;
+            pan = (float)Math.Atan2(offsetFromPlayer.X, -offsetFromPlayer.Y) - pan;
             // Bearings behind the player are folded back into the front half, so a sound directly
             // behind pans to the centre rather than wrapping to the far side.
             if (pan > MathHelper.PiOver2)
