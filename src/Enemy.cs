@@ -2060,10 +2060,10 @@ namespace ScaryHouse
             {
                 goalRoomIndex = storedGoalRoomIndex;
                 goalGridPosition = storedGoalGridPosition;
-                Point position = new Point(goalGridPosition.X * 100, goalGridPosition.Y * 100);
+                Point goalPosition = new Point(goalGridPosition.X * 100, goalGridPosition.Y * 100);
                 for (int i = 0; i < Game1.gameplay.house.rooms.Count(); i++)
                 {
-                    if (Game1.gameplay.house.rooms[i].floor == goalRoomFloor && Game1.gameplay.house.rooms[i].boundingRect.Contains(position))
+                    if (Game1.gameplay.house.rooms[i].floor == goalRoomFloor && Game1.gameplay.house.rooms[i].boundingRect.Contains(goalPosition))
                     {
                         goalRoomIndex = i;
                         break;
