@@ -2183,23 +2183,23 @@ namespace ScaryHouse
             }
         }
 
-        private bool createWalkPath(Point targetPosition)
+        private bool createWalkPath(Point targetGridPosition)
         {
             // The target cell is used directly only when it is free in the collision grid and
             // inside the current room's cell bounds, as the pathfinder searches only within the
             // room.
-            if (Game1.gameplay.house.startCollisionGrid[targetPosition.X, targetPosition.Y, currentFloor] == 0 && targetPosition.X >= roomX.X && targetPosition.X <= roomX.Y && targetPosition.Y >= roomY.X && targetPosition.Y <= roomY.Y)
+            if (Game1.gameplay.house.startCollisionGrid[targetGridPosition.X, targetGridPosition.Y, currentFloor] == 0 && targetGridPosition.X >= roomX.X && targetGridPosition.X <= roomX.Y && targetGridPosition.Y >= roomY.X && targetGridPosition.Y <= roomY.Y)
             {
                 switch (pathFindType)
                 {
                     case PathFindType.instant:
-                        pathFinder.findPathInstant(pathFindPosition, targetPosition, Game1.gameplay.house.startCollisionGrid, currentFloor, roomX, roomY);
+                        pathFinder.findPathInstant(pathFindPosition, targetGridPosition, Game1.gameplay.house.startCollisionGrid, currentFloor, roomX, roomY);
                         break;
                     case PathFindType.staggered:
-                        pathFinder.beginFindPathStaggered(pathFindPosition, targetPosition, Game1.gameplay.house.startCollisionGrid, Constants.pathFindPassesPerClick, Constants.pathFindMaxPasses, currentFloor, roomX, roomY);
+                        pathFinder.beginFindPathStaggered(pathFindPosition, targetGridPosition, Game1.gameplay.house.startCollisionGrid, Constants.pathFindPassesPerClick, Constants.pathFindMaxPasses, currentFloor, roomX, roomY);
                         return true;
                     case PathFindType.threaded:
-                        pathFinder.setUpFindPathSeparateThread(pathFindPosition, targetPosition, Game1.gameplay.house.startCollisionGrid, currentFloor, roomX, roomY);
+                        pathFinder.setUpFindPathSeparateThread(pathFindPosition, targetGridPosition, Game1.gameplay.house.startCollisionGrid, currentFloor, roomX, roomY);
                         return true;
                 }
             }
@@ -2210,9 +2210,9 @@ namespace ScaryHouse
                 int searchRange = widerSearch ? 2 : 1;
 
                 bool foundPath = false;
-                for (int i = targetPosition.X - searchRange; i <= targetPosition.X + searchRange; i++)
+                for (int i = targetGridPosition.X - searchRange; i <= targetGridPosition.X + searchRange; i++)
                 {
-                    for (int j = targetPosition.Y - searchRange; j <= targetPosition.Y + searchRange; j++)
+                    for (int j = targetGridPosition.Y - searchRange; j <= targetGridPosition.Y + searchRange; j++)
                     {
                         if (i >= roomX.X && i <= roomX.Y && j >= roomY.X && j <= roomY.Y)
                         {
