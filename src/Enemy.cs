@@ -2364,9 +2364,9 @@ namespace ScaryHouse
                 case MovementState.beginPathFindThreaded:
                     if (createWalkPath(targetPathFindPosition) && !pathFinder.busy)
                     {
-                        Thread t = new Thread(new ThreadStart(pathFinder.findPathSeparateThread));
+                        Thread pathFindThread = new Thread(new ThreadStart(pathFinder.findPathSeparateThread));
                         pathFinder.busy = true;
-                        t.Start();
+                        pathFindThread.Start();
                         movementState = MovementState.pathFindThreaded;
                     }
                     else
