@@ -7,15 +7,15 @@ using Microsoft.Xna.Framework.Input;
 
 namespace ScaryHouse {
     public class BloodSplatterManager {
-        BloodSplatter[] bloodSpatters;
+        BloodSplatter[] bloodSplatters;
         BloodSplatter[] reserve;
         float timer;
         int stage;
 
         public BloodSplatterManager(int quantity) {
-            bloodSpatters = new BloodSplatter[quantity];
-            for(int c = 0; c < bloodSpatters.Length; c++) {
-                bloodSpatters[c] = new BloodSplatter();
+            bloodSplatters = new BloodSplatter[quantity];
+            for(int c = 0; c < bloodSplatters.Length; c++) {
+                bloodSplatters[c] = new BloodSplatter();
             }
 
             // The reserve holds a quarter of the main count, rounded down. A quantity below 4
@@ -34,8 +34,8 @@ namespace ScaryHouse {
             // chainsaw alone.
             timer = 3500;
 
-            for(int c = 0; c < bloodSpatters.Length; c++) {
-                bloodSpatters[c].active = false;
+            for(int c = 0; c < bloodSplatters.Length; c++) {
+                bloodSplatters[c].active = false;
             }
 
             for(int c = 0; c < reserve.Length; c++) {
@@ -117,9 +117,9 @@ namespace ScaryHouse {
         /// Returns false once every slot is active, which stage 1 uses to move on.
         /// </summary>
         public bool add() {
-            for(int c = 0; c < bloodSpatters.Length; c++) {
-                if(!bloodSpatters[c].active) {
-                    bloodSpatters[c].create();
+            for(int c = 0; c < bloodSplatters.Length; c++) {
+                if(!bloodSplatters[c].active) {
+                    bloodSplatters[c].create();
                     return true;
                 }
             }
@@ -161,8 +161,8 @@ namespace ScaryHouse {
             // Additive blending makes overlapping splats add up in brightness rather than cover
             // each other.
             Game1.spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.Additive, null, null, null);
-            for(int c = 0; c < bloodSpatters.Length; c++) {
-                bloodSpatters[c].draw();
+            for(int c = 0; c < bloodSplatters.Length; c++) {
+                bloodSplatters[c].draw();
             }
             for(int c = 0; c < reserve.Length; c++) {
                 reserve[c].draw();
