@@ -450,11 +450,11 @@ namespace ScaryHouse
         }
         public static void playJump()
         {
-            if (SoundEffects.jump[jumpIndex].State == SoundState.Stopped)
+            if (jump[jumpIndex].State == SoundState.Stopped)
             {
                 jumpIndex++;
-                jumpIndex %= SoundEffects.jump.Length;
-                SoundEffects.jump[jumpIndex].Play();
+                jumpIndex %= jump.Length;
+                jump[jumpIndex].Play();
             }
         }
         public static void playEnemySeen() 
@@ -481,17 +481,17 @@ namespace ScaryHouse
         /// </summary>
         public static void playSearching() 
         {
-            if (SoundEffects.search[searchIndex].State != SoundState.Playing)
+            if (search[searchIndex].State != SoundState.Playing)
             {
                 searchIndex++;
-                searchIndex %= SoundEffects.search.Length;
-                SoundEffects.search[searchIndex].Pitch = Game1.random.Next(-5, 6) / 10f;
-                SoundEffects.search[searchIndex].Play();
+                searchIndex %= search.Length;
+                search[searchIndex].Pitch = Game1.random.Next(-5, 6) / 10f;
+                search[searchIndex].Play();
             }
         }
         public static void stopSearching() 
         {
-            SoundEffects.search[searchIndex].Stop();
+            search[searchIndex].Stop();
         }
         /// <summary>
         /// No rotation and no clamping: the caller picks the clip, and vol must already be within 0
@@ -499,10 +499,10 @@ namespace ScaryHouse
         /// </summary>
         public static void playEnemyScream(int index,float vol) 
         {
-            if (SoundEffects.enemyScream[index].State == SoundState.Stopped)
+            if (enemyScream[index].State == SoundState.Stopped)
             {
                 enemyScream[index].Volume = vol;
-                SoundEffects.enemyScream[index].Play();
+                enemyScream[index].Play();
             }
         }
         public static void playHorrorChillBreath()
@@ -539,11 +539,11 @@ namespace ScaryHouse
             // A NaN volume, such as one from a distance-based division, is forced to silence
             // rather than passed on to the instance.
             if (float.IsNaN(vol)) vol = 0f;
-            SoundEffects.enemyBreath[enemyBreathIndex].Volume = vol;
+            enemyBreath[enemyBreathIndex].Volume = vol;
         }
         public static void enemyBreathPan(float pan) 
         {
-            SoundEffects.enemyBreath[enemyBreathIndex].Pan = pan;
+            enemyBreath[enemyBreathIndex].Pan = pan;
         }
         /// <summary>
         /// The index always moves on. If that clip is still playing, this call is skipped rather
@@ -552,21 +552,21 @@ namespace ScaryHouse
         public static void playerSplat() 
         {
             splatIndex++;
-            splatIndex %= SoundEffects.splat.Length;
-            if (SoundEffects.splat[splatIndex].State == SoundState.Stopped)
+            splatIndex %= splat.Length;
+            if (splat[splatIndex].State == SoundState.Stopped)
             {
-                SoundEffects.splat[splatIndex].Pitch = Game1.random.Next(-5,6)/10f;
-                SoundEffects.splat[splatIndex].Play();
+                splat[splatIndex].Pitch = Game1.random.Next(-5,6)/10f;
+                splat[splatIndex].Play();
             }
         }
         public static void playerFlesh()
         {
             fleshIndex++;
-            fleshIndex %= SoundEffects.flesh.Length;
-            if (SoundEffects.flesh[fleshIndex].State == SoundState.Stopped)
+            fleshIndex %= flesh.Length;
+            if (flesh[fleshIndex].State == SoundState.Stopped)
             {
-                SoundEffects.flesh[fleshIndex].Pitch = Game1.random.Next(-5, 6) / 10f;
-                SoundEffects.flesh[fleshIndex].Play();
+                flesh[fleshIndex].Pitch = Game1.random.Next(-5, 6) / 10f;
+                flesh[fleshIndex].Play();
             }
         }
         public static void stopFlesh()
