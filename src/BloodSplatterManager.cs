@@ -57,13 +57,13 @@ namespace ScaryHouse {
                     timer -= gt.ElapsedGameTime.Milliseconds;
                     if(timer <= 0) {
                         SoundEffects.scream.Play();
-                        SoundEffects.playerFlesh();
+                        SoundEffects.playFlesh();
                         GamePad.SetVibration(Game1.controllingPlayers.returnControllingPlayer[0], 1.0f, 1.0f);
                         stage++;
                     }
                     break;
                 case 1:
-                    SoundEffects.playerFlesh();
+                    SoundEffects.playFlesh();
                     // One splatter is added per update until every main slot is active, so the
                     // screen fills over quantity updates.
                     if(!add()) {
@@ -85,7 +85,7 @@ namespace ScaryHouse {
                         timer = 10000;
                         stage++;
                     } else {
-                        SoundEffects.playerFlesh();
+                        SoundEffects.playFlesh();
                         // About one update in thirty adds a reserve splatter and a random rumble,
                         // with the left motor capped at half strength.
                         if(Game1.random.Next(0, 30) == 0) {

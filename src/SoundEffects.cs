@@ -559,7 +559,7 @@ namespace ScaryHouse
                 splat[splatIndex].Play();
             }
         }
-        public static void playerFlesh()
+        public static void playFlesh()
         {
             fleshIndex++;
             fleshIndex %= flesh.Length;
