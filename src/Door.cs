@@ -48,7 +48,7 @@ namespace ScaryHouse
         float startTime = 1000f;
         float timeTilClose;
         int creakIndex;
-        float distanceFromPlayer;
+        float soundVolume;
         float soundDistance = 2000f;
 
 
@@ -416,8 +416,8 @@ namespace ScaryHouse
                     break;
                 case State.openSlow:
                     // Disance from player and hence volumne of creak.
-                    distanceFromPlayer = (1000 - Vector3.Distance(position, Game1.gameplay.camera.position)) / 1000;
-                    SoundEffects.doorCreaks[creakIndex].Volume = MathHelper.Clamp(distanceFromPlayer, 0, 1);
+                    soundVolume = (1000 - Vector3.Distance(position, Game1.gameplay.camera.position)) / 1000;
+                    SoundEffects.doorCreaks[creakIndex].Volume = MathHelper.Clamp(soundVolume, 0, 1);
 
                     // Moves 0.5% of the remaining angle each frame, so the creak slows as it goes.
                     // Without the 0.02 rad snap below it would never arrive exactly.
@@ -443,16 +443,16 @@ namespace ScaryHouse
 
                         // Slam volume falls off over soundDistance (2000 units). At 500 units away
                         // it is (2000 - 500) / 2000 = 0.75.
-                        distanceFromPlayer = (soundDistance - Vector3.Distance(position, Game1.gameplay.camera.position)) / soundDistance;
+                        soundVolume = (soundDistance - Vector3.Distance(position, Game1.gameplay.camera.position)) / soundDistance;
                         // Which slam sound plays depends on whether the enemy was targeting this
                         // door, not on who opened it.
                         if(this == Game1.gameplay.enemy.targetDoor)
                         {
-                            SoundEffects.playDoorSlamEnemy(distanceFromPlayer);
+                            SoundEffects.playDoorSlamEnemy(soundVolume);
                         }
                         else
                         {
-                            SoundEffects.playDoorSlamPlayer(distanceFromPlayer);
+                            SoundEffects.playDoorSlamPlayer(soundVolume);
                         }
 
                         state = State.open;
@@ -472,14 +472,14 @@ namespace ScaryHouse
                     {
                         rotationYCurrent = rotationYClosed;
 
-                        distanceFromPlayer = (soundDistance - Vector3.Distance(position, Game1.gameplay.camera.position)) / soundDistance;
+                        soundVolume = (soundDistance - Vector3.Distance(position, Game1.gameplay.camera.position)) / soundDistance;
                         if(this == Game1.gameplay.enemy.targetDoor)
                         {
-                            SoundEffects.playDoorCloseEnemy(distanceFromPlayer);
+                            SoundEffects.playDoorCloseEnemy(soundVolume);
                         }
                         else
                         {
-                            SoundEffects.playDoorClosePlayer(distanceFromPlayer);
+                            SoundEffects.playDoorClosePlayer(soundVolume);
                         }
 
                         state = State.closed;
@@ -504,8 +504,8 @@ namespace ScaryHouse
                         }
                         else
                         {
-                            distanceFromPlayer = (1000 - Vector3.Distance(position, Game1.gameplay.camera.position)) / 1000;
-                            SoundEffects.playDoorFiddlePlayer(distanceFromPlayer);
+                            soundVolume = (1000 - Vector3.Distance(position, Game1.gameplay.camera.position)) / 1000;
+                            SoundEffects.playDoorFiddlePlayer(soundVolume);
                         }
                     }
                     else
@@ -534,8 +534,8 @@ namespace ScaryHouse
                             drawSecondInteractionButton = true;
 
 
-                            distanceFromPlayer = (soundDistance - Vector3.Distance(position, Game1.gameplay.camera.position)) / soundDistance;
-                            SoundEffects.playDoorFiddleEnemy(distanceFromPlayer);
+                            soundVolume = (soundDistance - Vector3.Distance(position, Game1.gameplay.camera.position)) / soundDistance;
+                            SoundEffects.playDoorFiddleEnemy(soundVolume);
                         }
                     }
                     else
@@ -580,8 +580,8 @@ namespace ScaryHouse
                         }
                         else
                         {
-                            distanceFromPlayer = (1000 - Vector3.Distance(position, Game1.gameplay.camera.position)) / 1000;
-                            SoundEffects.playDoorFiddlePlayer(distanceFromPlayer);
+                            soundVolume = (1000 - Vector3.Distance(position, Game1.gameplay.camera.position)) / 1000;
+                            SoundEffects.playDoorFiddlePlayer(soundVolume);
                         }
                     }
                     else
