@@ -886,25 +886,25 @@ namespace ScaryHouse
             interactionVertices = new VertexPositionNormalTexture[12];
 
             float width = 20;
-            float height = 6;
+            float depth = 6;
             float top = 100 + (width * 0.5f);
             float bottom = 100 - (width * 0.5f);
             float left = 80;
             float right = 100;
 
-            interactionVertices[0] = new VertexPositionNormalTexture(new Vector3(left, bottom, height), Vector3.Backward, new Vector2(0, 1));
-            interactionVertices[1] = new VertexPositionNormalTexture(new Vector3(left, top, height), Vector3.Backward, new Vector2(0, 0));
-            interactionVertices[2] = new VertexPositionNormalTexture(new Vector3(right, bottom, height), Vector3.Backward, new Vector2(1, 1));
-            interactionVertices[3] = new VertexPositionNormalTexture(new Vector3(right, bottom, height), Vector3.Backward, new Vector2(1, 1));
-            interactionVertices[4] = new VertexPositionNormalTexture(new Vector3(left, top, height), Vector3.Backward, new Vector2(0, 0));
-            interactionVertices[5] = new VertexPositionNormalTexture(new Vector3(right, top, height), Vector3.Backward, new Vector2(1, 0));
+            interactionVertices[0] = new VertexPositionNormalTexture(new Vector3(left, bottom, depth), Vector3.Backward, new Vector2(0, 1));
+            interactionVertices[1] = new VertexPositionNormalTexture(new Vector3(left, top, depth), Vector3.Backward, new Vector2(0, 0));
+            interactionVertices[2] = new VertexPositionNormalTexture(new Vector3(right, bottom, depth), Vector3.Backward, new Vector2(1, 1));
+            interactionVertices[3] = new VertexPositionNormalTexture(new Vector3(right, bottom, depth), Vector3.Backward, new Vector2(1, 1));
+            interactionVertices[4] = new VertexPositionNormalTexture(new Vector3(left, top, depth), Vector3.Backward, new Vector2(0, 0));
+            interactionVertices[5] = new VertexPositionNormalTexture(new Vector3(right, top, depth), Vector3.Backward, new Vector2(1, 0));
 
-            interactionVertices[6] = new VertexPositionNormalTexture(new Vector3(right, bottom, -height), Vector3.Forward, new Vector2(0, 1));
-            interactionVertices[7] = new VertexPositionNormalTexture(new Vector3(right, top, -height), Vector3.Forward, new Vector2(0, 0));
-            interactionVertices[8] = new VertexPositionNormalTexture(new Vector3(left, bottom, -height), Vector3.Forward, new Vector2(1, 1));
-            interactionVertices[9] = new VertexPositionNormalTexture(new Vector3(left, bottom, -height), Vector3.Forward, new Vector2(1, 1));
-            interactionVertices[10] = new VertexPositionNormalTexture(new Vector3(right, top, -height), Vector3.Forward, new Vector2(0, 0));
-            interactionVertices[11] = new VertexPositionNormalTexture(new Vector3(left, top, -height), Vector3.Forward, new Vector2(1, 0));
+            interactionVertices[6] = new VertexPositionNormalTexture(new Vector3(right, bottom, -depth), Vector3.Forward, new Vector2(0, 1));
+            interactionVertices[7] = new VertexPositionNormalTexture(new Vector3(right, top, -depth), Vector3.Forward, new Vector2(0, 0));
+            interactionVertices[8] = new VertexPositionNormalTexture(new Vector3(left, bottom, -depth), Vector3.Forward, new Vector2(1, 1));
+            interactionVertices[9] = new VertexPositionNormalTexture(new Vector3(left, bottom, -depth), Vector3.Forward, new Vector2(1, 1));
+            interactionVertices[10] = new VertexPositionNormalTexture(new Vector3(right, top, -depth), Vector3.Forward, new Vector2(0, 0));
+            interactionVertices[11] = new VertexPositionNormalTexture(new Vector3(left, top, -depth), Vector3.Forward, new Vector2(1, 0));
 
             timerVertices = new VertexPositionNormalTexture[12];
             resetTimerVertices();
@@ -913,26 +913,26 @@ namespace ScaryHouse
             secondInteractionTextureInactive = Content.Load<Texture2D>("bButtonDistortedInactive");
 
             width = 20;
-            height = 6;
+            depth = 6;
             top = 125 + (width * 0.5f);
             bottom = 125 - (width * 0.5f);
             left = 50 - (width * 0.5f);
             right = 50 + (width * 0.5f);
 
             secondInteractionVertices = new VertexPositionNormalTexture[12];
-            secondInteractionVertices[0] = new VertexPositionNormalTexture(new Vector3(left, bottom, height), Vector3.Backward, new Vector2(0, 1));
-            secondInteractionVertices[1] = new VertexPositionNormalTexture(new Vector3(left, top, height), Vector3.Backward, new Vector2(0, 0));
-            secondInteractionVertices[2] = new VertexPositionNormalTexture(new Vector3(right, bottom, height), Vector3.Backward, new Vector2(1, 1));
-            secondInteractionVertices[3] = new VertexPositionNormalTexture(new Vector3(right, bottom, height), Vector3.Backward, new Vector2(1, 1));
-            secondInteractionVertices[4] = new VertexPositionNormalTexture(new Vector3(left, top, height), Vector3.Backward, new Vector2(0, 0));
-            secondInteractionVertices[5] = new VertexPositionNormalTexture(new Vector3(right, top, height), Vector3.Backward, new Vector2(1, 0));
+            secondInteractionVertices[0] = new VertexPositionNormalTexture(new Vector3(left, bottom, depth), Vector3.Backward, new Vector2(0, 1));
+            secondInteractionVertices[1] = new VertexPositionNormalTexture(new Vector3(left, top, depth), Vector3.Backward, new Vector2(0, 0));
+            secondInteractionVertices[2] = new VertexPositionNormalTexture(new Vector3(right, bottom, depth), Vector3.Backward, new Vector2(1, 1));
+            secondInteractionVertices[3] = new VertexPositionNormalTexture(new Vector3(right, bottom, depth), Vector3.Backward, new Vector2(1, 1));
+            secondInteractionVertices[4] = new VertexPositionNormalTexture(new Vector3(left, top, depth), Vector3.Backward, new Vector2(0, 0));
+            secondInteractionVertices[5] = new VertexPositionNormalTexture(new Vector3(right, top, depth), Vector3.Backward, new Vector2(1, 0));
 
-            secondInteractionVertices[6] = new VertexPositionNormalTexture(new Vector3(right, bottom, -height), Vector3.Forward, new Vector2(0, 1));
-            secondInteractionVertices[7] = new VertexPositionNormalTexture(new Vector3(right, top, -height), Vector3.Forward, new Vector2(0, 0));
-            secondInteractionVertices[8] = new VertexPositionNormalTexture(new Vector3(left, bottom, -height), Vector3.Forward, new Vector2(1, 1));
-            secondInteractionVertices[9] = new VertexPositionNormalTexture(new Vector3(left, bottom, -height), Vector3.Forward, new Vector2(1, 1));
-            secondInteractionVertices[10] = new VertexPositionNormalTexture(new Vector3(right, top, -height), Vector3.Forward, new Vector2(0, 0));
-            secondInteractionVertices[11] = new VertexPositionNormalTexture(new Vector3(left, top, -height), Vector3.Forward, new Vector2(1, 0));
+            secondInteractionVertices[6] = new VertexPositionNormalTexture(new Vector3(right, bottom, -depth), Vector3.Forward, new Vector2(0, 1));
+            secondInteractionVertices[7] = new VertexPositionNormalTexture(new Vector3(right, top, -depth), Vector3.Forward, new Vector2(0, 0));
+            secondInteractionVertices[8] = new VertexPositionNormalTexture(new Vector3(left, bottom, -depth), Vector3.Forward, new Vector2(1, 1));
+            secondInteractionVertices[9] = new VertexPositionNormalTexture(new Vector3(left, bottom, -depth), Vector3.Forward, new Vector2(1, 1));
+            secondInteractionVertices[10] = new VertexPositionNormalTexture(new Vector3(right, top, -depth), Vector3.Forward, new Vector2(0, 0));
+            secondInteractionVertices[11] = new VertexPositionNormalTexture(new Vector3(left, top, -depth), Vector3.Forward, new Vector2(1, 0));
 
 
             // The B prompt pulses between two shapes. min is 2.5 units larger on each side and
@@ -949,46 +949,46 @@ namespace ScaryHouse
             }
 
             float widthScale = 0.125f;
-            float heightPadding = height - (height * widthScale);
+            float depthPadding = depth - (depth * widthScale);
             float leftPadding = left - (width * widthScale);
             float rightPadding = right + (width * widthScale);
             float topPadding = top + (width * widthScale);
             float bottomPadding = bottom - (width * widthScale);
             
-            minSecondInteractionPositions[0] = new Vector3(leftPadding, bottomPadding, heightPadding);
-            minSecondInteractionPositions[1] = new Vector3(leftPadding, topPadding, heightPadding);
-            minSecondInteractionPositions[2] = new Vector3(rightPadding, bottomPadding, heightPadding);
-            minSecondInteractionPositions[3] = new Vector3(rightPadding, bottomPadding, heightPadding);
-            minSecondInteractionPositions[4] = new Vector3(leftPadding, topPadding, heightPadding);
-            minSecondInteractionPositions[5] = new Vector3(rightPadding, topPadding, heightPadding);
+            minSecondInteractionPositions[0] = new Vector3(leftPadding, bottomPadding, depthPadding);
+            minSecondInteractionPositions[1] = new Vector3(leftPadding, topPadding, depthPadding);
+            minSecondInteractionPositions[2] = new Vector3(rightPadding, bottomPadding, depthPadding);
+            minSecondInteractionPositions[3] = new Vector3(rightPadding, bottomPadding, depthPadding);
+            minSecondInteractionPositions[4] = new Vector3(leftPadding, topPadding, depthPadding);
+            minSecondInteractionPositions[5] = new Vector3(rightPadding, topPadding, depthPadding);
 
-            minSecondInteractionPositions[6] = new Vector3(rightPadding, bottomPadding, -heightPadding);
-            minSecondInteractionPositions[7] = new Vector3(rightPadding, topPadding, -heightPadding);
-            minSecondInteractionPositions[8] = new Vector3(leftPadding, bottomPadding, -heightPadding);
-            minSecondInteractionPositions[9] = new Vector3(leftPadding, bottomPadding, -heightPadding);
-            minSecondInteractionPositions[10] = new Vector3(rightPadding, topPadding, -heightPadding);
-            minSecondInteractionPositions[11] = new Vector3(leftPadding, topPadding, -heightPadding);
+            minSecondInteractionPositions[6] = new Vector3(rightPadding, bottomPadding, -depthPadding);
+            minSecondInteractionPositions[7] = new Vector3(rightPadding, topPadding, -depthPadding);
+            minSecondInteractionPositions[8] = new Vector3(leftPadding, bottomPadding, -depthPadding);
+            minSecondInteractionPositions[9] = new Vector3(leftPadding, bottomPadding, -depthPadding);
+            minSecondInteractionPositions[10] = new Vector3(rightPadding, topPadding, -depthPadding);
+            minSecondInteractionPositions[11] = new Vector3(leftPadding, topPadding, -depthPadding);
 
             widthScale = 0.125f;
-            heightPadding = height + (height * widthScale);
+            depthPadding = depth + (depth * widthScale);
             leftPadding = left + (width * widthScale);
             rightPadding = right - (width * widthScale);
             topPadding = top - (width * widthScale);
             bottomPadding = bottom + (width * widthScale);
 
-            maxSecondInteractionPositions[0] = new Vector3(leftPadding, bottomPadding, heightPadding);
-            maxSecondInteractionPositions[1] = new Vector3(leftPadding, topPadding, heightPadding);
-            maxSecondInteractionPositions[2] = new Vector3(rightPadding, bottomPadding, heightPadding);
-            maxSecondInteractionPositions[3] = new Vector3(rightPadding, bottomPadding, heightPadding);
-            maxSecondInteractionPositions[4] = new Vector3(leftPadding, topPadding, heightPadding);
-            maxSecondInteractionPositions[5] = new Vector3(rightPadding, topPadding, heightPadding);
+            maxSecondInteractionPositions[0] = new Vector3(leftPadding, bottomPadding, depthPadding);
+            maxSecondInteractionPositions[1] = new Vector3(leftPadding, topPadding, depthPadding);
+            maxSecondInteractionPositions[2] = new Vector3(rightPadding, bottomPadding, depthPadding);
+            maxSecondInteractionPositions[3] = new Vector3(rightPadding, bottomPadding, depthPadding);
+            maxSecondInteractionPositions[4] = new Vector3(leftPadding, topPadding, depthPadding);
+            maxSecondInteractionPositions[5] = new Vector3(rightPadding, topPadding, depthPadding);
 
-            maxSecondInteractionPositions[6] = new Vector3(rightPadding, bottomPadding, -heightPadding);
-            maxSecondInteractionPositions[7] = new Vector3(rightPadding, topPadding, -heightPadding);
-            maxSecondInteractionPositions[8] = new Vector3(leftPadding, bottomPadding, -heightPadding);
-            maxSecondInteractionPositions[9] = new Vector3(leftPadding, bottomPadding, -heightPadding);
-            maxSecondInteractionPositions[10] = new Vector3(rightPadding, topPadding, -heightPadding);
-            maxSecondInteractionPositions[11] = new Vector3(leftPadding, topPadding, -heightPadding);
+            maxSecondInteractionPositions[6] = new Vector3(rightPadding, bottomPadding, -depthPadding);
+            maxSecondInteractionPositions[7] = new Vector3(rightPadding, topPadding, -depthPadding);
+            maxSecondInteractionPositions[8] = new Vector3(leftPadding, bottomPadding, -depthPadding);
+            maxSecondInteractionPositions[9] = new Vector3(leftPadding, bottomPadding, -depthPadding);
+            maxSecondInteractionPositions[10] = new Vector3(rightPadding, topPadding, -depthPadding);
+            maxSecondInteractionPositions[11] = new Vector3(leftPadding, topPadding, -depthPadding);
         }
 
 
