@@ -46,7 +46,7 @@ namespace ScaryHouse {
             scale = (random.Next(0, 51) / 100.0f);
             rotation = (random.Next(-317, 318) / 100.0f);
 
-            SoundEffects.playerSplat();
+            SoundEffects.playSplat();
         }
 
         public void update() {

@@ -549,7 +549,7 @@ namespace ScaryHouse
         /// The index always moves on. If that clip is still playing, this call is skipped rather
         /// than waiting.
         /// </summary>
-        public static void playerSplat() 
+        public static void playSplat() 
         {
             splatIndex++;
             splatIndex %= splat.Length;
