@@ -65,7 +65,7 @@ namespace ScaryHouse
         public void setUp()
         {
             setUpPath();
-            setUpCollactableAndStatPositions();
+            setUpCollectableAndStatPositions();
 
         }
 
@@ -316,7 +316,7 @@ namespace ScaryHouse
         }
 
         //collectableAndStatPositions positions
-        void setUpCollactableAndStatPositions()
+        void setUpCollectableAndStatPositions()
         {
             // All at z -420, in the index layout of the 2×2 grid used by updateStats.
             collectableAndStatPositions = new Vector3[4];
