@@ -1346,7 +1346,6 @@ namespace ScaryHouse
                 int targetHeightOffset = 20;
                 int stepHeight = Game1.gameplay.house.mainHallGFStairs.Height / 9;
                 int steps = (Math.Abs(boundingRect.Center.Y - Game1.gameplay.house.mainHallGFStairs.Y) / stepHeight) + 1;
-                float prevHeight = height;
                 // Thrown heights use heightMod instead of eye height: 200 for the fall, 20 lying,
                 // 75 kneeling, 150 standing.
                 height = heightMod + (steps * targetHeightOffset);
@@ -1359,7 +1358,6 @@ namespace ScaryHouse
                     int targetHeightOffset = 20;
                     int stepHeight = Game1.gameplay.house.mainHall1FStairsLeft.Width / 5;
                     int steps = 5 - (Math.Abs(boundingRect.Center.X - Game1.gameplay.house.mainHall1FStairsLeft.X) / stepHeight);
-                    float prevHeight = height;
                     height = 200 + heightMod + (steps * targetHeightOffset);
                     onStairs = true;
                 }
@@ -1368,7 +1366,6 @@ namespace ScaryHouse
                     int targetHeightOffset = 20;
                     int stepHeight = Game1.gameplay.house.mainHall1FStairsRight.Width / 5;
                     int steps = (Math.Abs(boundingRect.Center.X - Game1.gameplay.house.mainHall1FStairsRight.X) / stepHeight) + 1;
-                    float prevHeight = height;
                     height = 200 + heightMod + (steps * targetHeightOffset);
                     onStairs = true;
                 }
@@ -1587,7 +1584,6 @@ namespace ScaryHouse
                             playerThrownState++;
 
                             //On back again
-                            float angle = rotation.Y + (fallLeft ? -MathHelper.PiOver2 : MathHelper.PiOver2);
                             // The last push is 50 units along the facing.
                             Vector2 localDirection = new Vector2((float)Math.Sin(rotation.Y), -(float)Math.Cos(rotation.Y));
                             localDirection.Normalize();
