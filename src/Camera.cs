@@ -497,8 +497,8 @@ namespace ScaryHouse
                 int targetHeightOffset = 20;
                 // The ground-floor stairs have 9 steps along Z; steps runs from 1 up, each adding
                 // 20 units, e.g. step 3 gives 150 + 60 = 210 standing.
-                int stepHeight = Game1.gameplay.house.mainHallGFStairs.Height / 9;
-                int steps = (Math.Abs(boundingRect.Center.Y - Game1.gameplay.house.mainHallGFStairs.Y) / stepHeight) + 1;
+                int stepDepth = Game1.gameplay.house.mainHallGFStairs.Height / 9;
+                int steps = (Math.Abs(boundingRect.Center.Y - Game1.gameplay.house.mainHallGFStairs.Y) / stepDepth) + 1;
                 float prevHeight = height;
                 height = (crouched ? Constants.playerCrouchingHeight : Constants.playerHeadHeight) + (steps * targetHeightOffset);
                 // A footstep plays once per step change; parity of the step sets which foot leads.
@@ -515,10 +515,10 @@ namespace ScaryHouse
                 if (Game1.gameplay.house.mainHall1FStairsLeft.Contains(boundingRect.Center))
                 {
                     int targetHeightOffset = 20;
-                    int stepHeight = Game1.gameplay.house.mainHall1FStairsLeft.Width / 5;
+                    int stepDepth = Game1.gameplay.house.mainHall1FStairsLeft.Width / 5;
                     // The left upper flight counts steps down from 5 as X increases, while the
                     // right flight counts up, so both rise toward their shared end.
-                    int steps = 5 - (Math.Abs(boundingRect.Center.X - Game1.gameplay.house.mainHall1FStairsLeft.X) / stepHeight);
+                    int steps = 5 - (Math.Abs(boundingRect.Center.X - Game1.gameplay.house.mainHall1FStairsLeft.X) / stepDepth);
                     float prevHeight = height;
                     height = 200 + (crouched ? Constants.playerCrouchingHeight : Constants.playerHeadHeight) + (steps * targetHeightOffset);
                     if (prevHeight != height)
@@ -532,8 +532,8 @@ namespace ScaryHouse
                 else if (Game1.gameplay.house.mainHall1FStairsRight.Contains(boundingRect.Center))
                 {
                     int targetHeightOffset = 20;
-                    int stepHeight = Game1.gameplay.house.mainHall1FStairsRight.Width / 5;
-                    int steps = (Math.Abs(boundingRect.Center.X - Game1.gameplay.house.mainHall1FStairsRight.X) / stepHeight) + 1;
+                    int stepDepth = Game1.gameplay.house.mainHall1FStairsRight.Width / 5;
+                    int steps = (Math.Abs(boundingRect.Center.X - Game1.gameplay.house.mainHall1FStairsRight.X) / stepDepth) + 1;
                     float prevHeight = height;
                     height = 200 + (crouched ? Constants.playerCrouchingHeight : Constants.playerHeadHeight) + (steps * targetHeightOffset);
                     if (prevHeight != height)
@@ -1344,8 +1344,8 @@ namespace ScaryHouse
                     currentFloor = 1;
 
                 int targetHeightOffset = 20;
-                int stepHeight = Game1.gameplay.house.mainHallGFStairs.Height / 9;
-                int steps = (Math.Abs(boundingRect.Center.Y - Game1.gameplay.house.mainHallGFStairs.Y) / stepHeight) + 1;
+                int stepDepth = Game1.gameplay.house.mainHallGFStairs.Height / 9;
+                int steps = (Math.Abs(boundingRect.Center.Y - Game1.gameplay.house.mainHallGFStairs.Y) / stepDepth) + 1;
                 // Thrown heights use heightMod instead of eye height: 200 for the fall, 20 lying,
                 // 75 kneeling, 150 standing.
                 height = heightMod + (steps * targetHeightOffset);
@@ -1356,16 +1356,16 @@ namespace ScaryHouse
                 if (Game1.gameplay.house.mainHall1FStairsLeft.Contains(boundingRect.Center))
                 {
                     int targetHeightOffset = 20;
-                    int stepHeight = Game1.gameplay.house.mainHall1FStairsLeft.Width / 5;
-                    int steps = 5 - (Math.Abs(boundingRect.Center.X - Game1.gameplay.house.mainHall1FStairsLeft.X) / stepHeight);
+                    int stepDepth = Game1.gameplay.house.mainHall1FStairsLeft.Width / 5;
+                    int steps = 5 - (Math.Abs(boundingRect.Center.X - Game1.gameplay.house.mainHall1FStairsLeft.X) / stepDepth);
                     height = 200 + heightMod + (steps * targetHeightOffset);
                     onStairs = true;
                 }
                 else if (Game1.gameplay.house.mainHall1FStairsRight.Contains(boundingRect.Center))
                 {
                     int targetHeightOffset = 20;
-                    int stepHeight = Game1.gameplay.house.mainHall1FStairsRight.Width / 5;
-                    int steps = (Math.Abs(boundingRect.Center.X - Game1.gameplay.house.mainHall1FStairsRight.X) / stepHeight) + 1;
+                    int stepDepth = Game1.gameplay.house.mainHall1FStairsRight.Width / 5;
+                    int steps = (Math.Abs(boundingRect.Center.X - Game1.gameplay.house.mainHall1FStairsRight.X) / stepDepth) + 1;
                     height = 200 + heightMod + (steps * targetHeightOffset);
                     onStairs = true;
                 }
@@ -1965,8 +1965,8 @@ namespace ScaryHouse
                 }
 
                 int targetHeightOffset = 20;
-                int stepHeight = Game1.gameplay.house.mainHallGFStairs.Height / 9;
-                int steps = (Math.Abs(boundingRect.Center.Y - Game1.gameplay.house.mainHallGFStairs.Y) / stepHeight) + 1;
+                int stepDepth = Game1.gameplay.house.mainHallGFStairs.Height / 9;
+                int steps = (Math.Abs(boundingRect.Center.Y - Game1.gameplay.house.mainHallGFStairs.Y) / stepDepth) + 1;
                 // Approach height is always standing height (150), with the stair offset of 20
                 // units per step.
                 height = Constants.playerHeadHeight + (steps * targetHeightOffset);
@@ -1977,8 +1977,8 @@ namespace ScaryHouse
                 if (Game1.gameplay.house.mainHall1FStairsLeft.Contains(boundingRect.Center))
                 {
                     int targetHeightOffset = 20;
-                    int stepHeight = Game1.gameplay.house.mainHall1FStairsLeft.Width / 5;
-                    int steps = 5 - (Math.Abs(boundingRect.Center.X - Game1.gameplay.house.mainHall1FStairsLeft.X) / stepHeight);
+                    int stepDepth = Game1.gameplay.house.mainHall1FStairsLeft.Width / 5;
+                    int steps = 5 - (Math.Abs(boundingRect.Center.X - Game1.gameplay.house.mainHall1FStairsLeft.X) / stepDepth);
                     // First-floor base of 200 plus standing height 150.
                     height = 350 + (steps * targetHeightOffset);
                     onStairs = true;
@@ -1986,8 +1986,8 @@ namespace ScaryHouse
                 else if (Game1.gameplay.house.mainHall1FStairsRight.Contains(boundingRect.Center))
                 {
                     int targetHeightOffset = 20;
-                    int stepHeight = Game1.gameplay.house.mainHall1FStairsRight.Width / 5;
-                    int steps = (Math.Abs(boundingRect.Center.X - Game1.gameplay.house.mainHall1FStairsRight.X) / stepHeight) + 1;
+                    int stepDepth = Game1.gameplay.house.mainHall1FStairsRight.Width / 5;
+                    int steps = (Math.Abs(boundingRect.Center.X - Game1.gameplay.house.mainHall1FStairsRight.X) / stepDepth) + 1;
                     height = 350 + (steps * targetHeightOffset);
                     onStairs = true;
                 }
