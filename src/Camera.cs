@@ -937,8 +937,8 @@ namespace ScaryHouse
             // If the target is at the player's X/Z, normalising gives NaN and Acos returns NaN, so
             // the test is false.
             targetVect.Normalize();
-            Vector2 viewingAngle = new Vector2((float)Math.Sin(rotation.Y), -(float)Math.Cos(rotation.Y));
-            float angle = (float)Math.Acos(Vector2.Dot(targetVect, viewingAngle));
+            Vector2 viewDirection = new Vector2((float)Math.Sin(rotation.Y), -(float)Math.Cos(rotation.Y));
+            float angle = (float)Math.Acos(Vector2.Dot(targetVect, viewDirection));
             if (angle <= fieldOfView / 2)
             {
                 return true;
@@ -1710,10 +1710,10 @@ namespace ScaryHouse
         {
             targetVect = new Vector2(targetPosition.X, targetPosition.Z) - new Vector2(position.X, position.Z);
             targetVect.Normalize();
-            Vector2 viewingAngle = new Vector2((float)Math.Sin(rotation.Y), -(float)Math.Cos(rotation.Y));
+            Vector2 viewDirection = new Vector2((float)Math.Sin(rotation.Y), -(float)Math.Cos(rotation.Y));
             // angleOfEnemy is kept for updateEnemySeen, which sets off distortion within 45
             // degrees of the view centre.
-            angleOfEnemy = (float)Math.Acos(Vector2.Dot(targetVect, viewingAngle));
+            angleOfEnemy = (float)Math.Acos(Vector2.Dot(targetVect, viewDirection));
             if (angleOfEnemy <= fieldOfView / 2)
             {
                 return true;
