@@ -1723,20 +1723,20 @@ namespace ScaryHouse
         private bool clearLineOfSight()
         {
             // One sample per 25-unit collision cell, plus one so the target's own cell is reached.
-            int iterations = (int)(targetDistance / 25) + 1;
+            int iterations = (int)(targetDistance / Constants.collisionGridBlockSize) + 1;
 
             Vector2 start = new Vector2(position.X, position.Z);
             // The grid is indexed without bounds checks, so the ray must stay inside the house.
-            Point collisionPoint = new Point((int)(start.X / 25), (int)(start.Y / 25));
+            Point collisionPoint = new Point((int)(start.X / Constants.collisionGridBlockSize), (int)(start.Y / Constants.collisionGridBlockSize));
             for (int i = 0; i < iterations; i++)
             {
                 //test point
                 if (Game1.gameplay.house.mainCollisionGrid[collisionPoint.X, collisionPoint.Y, currentFloor] == 1)
                     return false;
 
-                start += targetVect * 25;
-                collisionPoint.X = (int)(start.X / 25);
-                collisionPoint.Y = (int)(start.Y / 25);
+                start += targetVect * Constants.collisionGridBlockSize;
+                collisionPoint.X = (int)(start.X / Constants.collisionGridBlockSize);
+                collisionPoint.Y = (int)(start.Y / Constants.collisionGridBlockSize);
             }
             return true;
         }
@@ -2663,22 +2663,22 @@ namespace ScaryHouse
                 return false;
             }
 
-            int iterations = (int)(Vector3.Distance(position, targetPosition) / 25);
+            int iterations = (int)(Vector3.Distance(position, targetPosition) / Constants.collisionGridBlockSize);
 
             targetVect.X = direction.X;
             targetVect.Y = direction.Z;
 
             Vector2 start = new Vector2(position.X, position.Z);
-            Point collisionPoint = new Point((int)(start.X / 25), (int)(start.Y / 25));
+            Point collisionPoint = new Point((int)(start.X / Constants.collisionGridBlockSize), (int)(start.Y / Constants.collisionGridBlockSize));
             for (int i = 0; i < iterations; i++)
             {
                 //test point
                 if (Game1.gameplay.house.mainCollisionGrid[collisionPoint.X, collisionPoint.Y, currentFloor] == 1)
                     return false;
 
-                start += targetVect * 25;
-                collisionPoint.X = (int)(start.X / 25);
-                collisionPoint.Y = (int)(start.Y / 25);
+                start += targetVect * Constants.collisionGridBlockSize;
+                collisionPoint.X = (int)(start.X / Constants.collisionGridBlockSize);
+                collisionPoint.Y = (int)(start.Y / Constants.collisionGridBlockSize);
             }
             return true;
         }
@@ -2707,13 +2707,13 @@ namespace ScaryHouse
                 }
 
                 // The ray is sampled every 25 units, matching the collision grid cell size.
-                int iterations = (int)(Vector3.Distance(position, targetPosition) / 25);
+                int iterations = (int)(Vector3.Distance(position, targetPosition) / Constants.collisionGridBlockSize);
 
                 targetVect.X = direction.X;
                 targetVect.Y = direction.Z;
 
                 Vector2 start = new Vector2(position.X, position.Z);
-                Point collisionPoint = new Point((int)(start.X / 25), (int)(start.Y / 25));
+                Point collisionPoint = new Point((int)(start.X / Constants.collisionGridBlockSize), (int)(start.Y / Constants.collisionGridBlockSize));
 
                 bool foundDirect = true;
                 for (int j = 0; j < iterations; j++)
@@ -2725,9 +2725,9 @@ namespace ScaryHouse
                         break;
                     }
 
-                    start += targetVect * 25;
-                    collisionPoint.X = (int)(start.X / 25);
-                    collisionPoint.Y = (int)(start.Y / 25);
+                    start += targetVect * Constants.collisionGridBlockSize;
+                    collisionPoint.X = (int)(start.X / Constants.collisionGridBlockSize);
+                    collisionPoint.Y = (int)(start.Y / Constants.collisionGridBlockSize);
                 }
                 if (foundDirect)
                     return true;
