@@ -1034,8 +1034,8 @@ namespace ScaryHouse
             // Unwraps current yaw so the lerp toward the noise takes the short way.
             if (Math.Abs(rotation.Y - targetRotation.Y) > Math.PI)
             {
-                rotation.Y += rotation.Y < targetRotation.Y ? (float)(Math.PI * 2) : (float)-(Math.PI * 2);
-                torchRotation.Y += torchRotation.Y < targetRotation.Y ? (float)(Math.PI * 2) : (float)-(Math.PI * 2);
+                rotation.Y += rotation.Y < targetRotation.Y ? MathHelper.TwoPi : -MathHelper.TwoPi;
+                torchRotation.Y += torchRotation.Y < targetRotation.Y ? MathHelper.TwoPi : -MathHelper.TwoPi;
             }
             targetRotation.X = 0;
             rotation = Vector3.Lerp(rotation, targetRotation, .09f);
@@ -1128,8 +1128,8 @@ namespace ScaryHouse
             // Unwraps the current yaw so the turn to face the enemy takes the short way.
             if (Math.Abs(rotation.Y - targetRotation.Y) > Math.PI)
             {
-                rotation.Y += rotation.Y < targetRotation.Y ? (float)(Math.PI * 2) : (float)-(Math.PI * 2);
-                torchRotation.Y += torchRotation.Y < targetRotation.Y ? (float)(Math.PI * 2) : (float)-(Math.PI * 2);
+                rotation.Y += rotation.Y < targetRotation.Y ? MathHelper.TwoPi : -MathHelper.TwoPi;
+                torchRotation.Y += torchRotation.Y < targetRotation.Y ? MathHelper.TwoPi : -MathHelper.TwoPi;
             }
             targetRotation.X = 0;
             rotation = Vector3.Lerp(rotation, targetRotation, .09f);
@@ -2024,7 +2024,7 @@ namespace ScaryHouse
 
                 if (Math.Abs(reverseRotation.Y - reverseAngle) > Math.PI)
                 {
-                    reverseRotation.Y += reverseRotation.Y < reverseAngle ? (float)(Math.PI * 2) : (float)-(Math.PI * 2);
+                    reverseRotation.Y += reverseRotation.Y < reverseAngle ? MathHelper.TwoPi : -MathHelper.TwoPi;
                 }
                 reverseRotation = Vector3.Lerp(reverseRotation, new Vector3(targetRotation.X, reverseAngle, targetRotation.Z), 0.05f);
                 rotation = reverseRotation;
@@ -2090,7 +2090,7 @@ namespace ScaryHouse
                     targetRotation = storedRotation;
                     if (Math.Abs(rotation.Y - targetRotation.Y) > Math.PI)
                     {
-                        rotation.Y += rotation.Y < targetRotation.Y ? (float)(Math.PI * 2) : (float)-(Math.PI * 2);
+                        rotation.Y += rotation.Y < targetRotation.Y ? MathHelper.TwoPi : -MathHelper.TwoPi;
                     }
                     break;
                 case 3:
@@ -2419,7 +2419,7 @@ namespace ScaryHouse
                     setTargetRotation();
                     if (Math.Abs(rotation.Y - targetRotation.Y) > Math.PI)
                     {
-                        rotation.Y += rotation.Y < targetRotation.Y ? (float)(Math.PI * 2) : (float)-(Math.PI * 2);
+                        rotation.Y += rotation.Y < targetRotation.Y ? MathHelper.TwoPi : -MathHelper.TwoPi;
                     }
 
                     widerSearch = false;
@@ -2493,8 +2493,8 @@ namespace ScaryHouse
                             targetRotation.Y = -Game1.gameplay.enemy.rotation.Y;
                             if (Math.Abs(rotation.Y - targetRotation.Y) > Math.PI)
                             {
-                                rotation.Y += rotation.Y < targetRotation.Y ? (float)(Math.PI * 2) : (float)-(Math.PI * 2);
-                                torchRotation.Y += torchRotation.Y < targetRotation.Y ? (float)(Math.PI * 2) : (float)-(Math.PI * 2);
+                                rotation.Y += rotation.Y < targetRotation.Y ? MathHelper.TwoPi : -MathHelper.TwoPi;
+                                torchRotation.Y += torchRotation.Y < targetRotation.Y ? MathHelper.TwoPi : -MathHelper.TwoPi;
                             }
                             // The stop point is 200 units along the enemy's rotated Backward axis,
                             // with the camera facing the enemy's own yaw negated.
@@ -2623,7 +2623,7 @@ namespace ScaryHouse
             // turns the short way instead of spinning almost 360 degrees.
             if (Math.Abs(rotation.Y - targetRotation.Y) > Math.PI)
             {
-                rotation.Y += rotation.Y < targetRotation.Y ? (float)(Math.PI * 2) : (float)-(Math.PI * 2);
+                rotation.Y += rotation.Y < targetRotation.Y ? MathHelper.TwoPi : -MathHelper.TwoPi;
             }
         }
 
