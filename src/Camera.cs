@@ -497,8 +497,8 @@ namespace ScaryHouse
                 int targetHeightOffset = 20;
                 // The ground-floor stairs have 9 steps along Z; steps runs from 1 up, each adding
                 // 20 units, e.g. step 3 gives 150 + 60 = 210 standing.
-                int stepHeight = Game1.gameplay.house.mainHallGFStairs.Height / 9;
-                int steps = (Math.Abs(boundingRect.Center.Y - Game1.gameplay.house.mainHallGFStairs.Y) / stepHeight) + 1;
+                int stepDepth = Game1.gameplay.house.mainHallGFStairs.Height / 9;
+                int steps = (Math.Abs(boundingRect.Center.Y - Game1.gameplay.house.mainHallGFStairs.Y) / stepDepth) + 1;
                 float prevHeight = height;
                 height = (crouched ? Constants.playerCrouchingHeight : Constants.playerHeadHeight) + (steps * targetHeightOffset);
                 // A footstep plays once per step change; parity of the step sets which foot leads.
@@ -515,10 +515,10 @@ namespace ScaryHouse
                 if (Game1.gameplay.house.mainHall1FStairsLeft.Contains(boundingRect.Center))
                 {
                     int targetHeightOffset = 20;
-                    int stepHeight = Game1.gameplay.house.mainHall1FStairsLeft.Width / 5;
+                    int stepDepth = Game1.gameplay.house.mainHall1FStairsLeft.Width / 5;
                     // The left upper flight counts steps down from 5 as X increases, while the
                     // right flight counts up, so both rise toward their shared end.
-                    int steps = 5 - (Math.Abs(boundingRect.Center.X - Game1.gameplay.house.mainHall1FStairsLeft.X) / stepHeight);
+                    int steps = 5 - (Math.Abs(boundingRect.Center.X - Game1.gameplay.house.mainHall1FStairsLeft.X) / stepDepth);
                     float prevHeight = height;
                     height = 200 + (crouched ? Constants.playerCrouchingHeight : Constants.playerHeadHeight) + (steps * targetHeightOffset);
                     if (prevHeight != height)
@@ -532,8 +532,8 @@ namespace ScaryHouse
                 else if (Game1.gameplay.house.mainHall1FStairsRight.Contains(boundingRect.Center))
                 {
                     int targetHeightOffset = 20;
-                    int stepHeight = Game1.gameplay.house.mainHall1FStairsRight.Width / 5;
-                    int steps = (Math.Abs(boundingRect.Center.X - Game1.gameplay.house.mainHall1FStairsRight.X) / stepHeight) + 1;
+                    int stepDepth = Game1.gameplay.house.mainHall1FStairsRight.Width / 5;
+                    int steps = (Math.Abs(boundingRect.Center.X - Game1.gameplay.house.mainHall1FStairsRight.X) / stepDepth) + 1;
                     float prevHeight = height;
                     height = 200 + (crouched ? Constants.playerCrouchingHeight : Constants.playerHeadHeight) + (steps * targetHeightOffset);
                     if (prevHeight != height)
@@ -937,8 +937,8 @@ namespace ScaryHouse
             // If the target is at the player's X/Z, normalising gives NaN and Acos returns NaN, so
             // the test is false.
             targetVect.Normalize();
-            Vector2 viewingAngle = new Vector2((float)Math.Sin(rotation.Y), -(float)Math.Cos(rotation.Y));
-            float angle = (float)Math.Acos(Vector2.Dot(targetVect, viewingAngle));
+            Vector2 viewDirection = new Vector2((float)Math.Sin(rotation.Y), -(float)Math.Cos(rotation.Y));
+            float angle = (float)Math.Acos(Vector2.Dot(targetVect, viewDirection));
             if (angle <= fieldOfView / 2)
             {
                 return true;
@@ -1034,8 +1034,8 @@ namespace ScaryHouse
             // Unwraps current yaw so the lerp toward the noise takes the short way.
             if (Math.Abs(rotation.Y - targetRotation.Y) > Math.PI)
             {
-                rotation.Y += rotation.Y < targetRotation.Y ? (float)(Math.PI * 2) : (float)-(Math.PI * 2);
-                torchRotation.Y += torchRotation.Y < targetRotation.Y ? (float)(Math.PI * 2) : (float)-(Math.PI * 2);
+                rotation.Y += rotation.Y < targetRotation.Y ? MathHelper.TwoPi : -MathHelper.TwoPi;
+                torchRotation.Y += torchRotation.Y < targetRotation.Y ? MathHelper.TwoPi : -MathHelper.TwoPi;
             }
             targetRotation.X = 0;
             rotation = Vector3.Lerp(rotation, targetRotation, .09f);
@@ -1128,8 +1128,8 @@ namespace ScaryHouse
             // Unwraps the current yaw so the turn to face the enemy takes the short way.
             if (Math.Abs(rotation.Y - targetRotation.Y) > Math.PI)
             {
-                rotation.Y += rotation.Y < targetRotation.Y ? (float)(Math.PI * 2) : (float)-(Math.PI * 2);
-                torchRotation.Y += torchRotation.Y < targetRotation.Y ? (float)(Math.PI * 2) : (float)-(Math.PI * 2);
+                rotation.Y += rotation.Y < targetRotation.Y ? MathHelper.TwoPi : -MathHelper.TwoPi;
+                torchRotation.Y += torchRotation.Y < targetRotation.Y ? MathHelper.TwoPi : -MathHelper.TwoPi;
             }
             targetRotation.X = 0;
             rotation = Vector3.Lerp(rotation, targetRotation, .09f);
@@ -1344,9 +1344,8 @@ namespace ScaryHouse
                     currentFloor = 1;
 
                 int targetHeightOffset = 20;
-                int stepHeight = Game1.gameplay.house.mainHallGFStairs.Height / 9;
-                int steps = (Math.Abs(boundingRect.Center.Y - Game1.gameplay.house.mainHallGFStairs.Y) / stepHeight) + 1;
-                float prevHeight = height;
+                int stepDepth = Game1.gameplay.house.mainHallGFStairs.Height / 9;
+                int steps = (Math.Abs(boundingRect.Center.Y - Game1.gameplay.house.mainHallGFStairs.Y) / stepDepth) + 1;
                 // Thrown heights use heightMod instead of eye height: 200 for the fall, 20 lying,
                 // 75 kneeling, 150 standing.
                 height = heightMod + (steps * targetHeightOffset);
@@ -1357,18 +1356,16 @@ namespace ScaryHouse
                 if (Game1.gameplay.house.mainHall1FStairsLeft.Contains(boundingRect.Center))
                 {
                     int targetHeightOffset = 20;
-                    int stepHeight = Game1.gameplay.house.mainHall1FStairsLeft.Width / 5;
-                    int steps = 5 - (Math.Abs(boundingRect.Center.X - Game1.gameplay.house.mainHall1FStairsLeft.X) / stepHeight);
-                    float prevHeight = height;
+                    int stepDepth = Game1.gameplay.house.mainHall1FStairsLeft.Width / 5;
+                    int steps = 5 - (Math.Abs(boundingRect.Center.X - Game1.gameplay.house.mainHall1FStairsLeft.X) / stepDepth);
                     height = 200 + heightMod + (steps * targetHeightOffset);
                     onStairs = true;
                 }
                 else if (Game1.gameplay.house.mainHall1FStairsRight.Contains(boundingRect.Center))
                 {
                     int targetHeightOffset = 20;
-                    int stepHeight = Game1.gameplay.house.mainHall1FStairsRight.Width / 5;
-                    int steps = (Math.Abs(boundingRect.Center.X - Game1.gameplay.house.mainHall1FStairsRight.X) / stepHeight) + 1;
-                    float prevHeight = height;
+                    int stepDepth = Game1.gameplay.house.mainHall1FStairsRight.Width / 5;
+                    int steps = (Math.Abs(boundingRect.Center.X - Game1.gameplay.house.mainHall1FStairsRight.X) / stepDepth) + 1;
                     height = 200 + heightMod + (steps * targetHeightOffset);
                     onStairs = true;
                 }
@@ -1587,7 +1584,6 @@ namespace ScaryHouse
                             playerThrownState++;
 
                             //On back again
-                            float angle = rotation.Y + (fallLeft ? -MathHelper.PiOver2 : MathHelper.PiOver2);
                             // The last push is 50 units along the facing.
                             Vector2 localDirection = new Vector2((float)Math.Sin(rotation.Y), -(float)Math.Cos(rotation.Y));
                             localDirection.Normalize();
@@ -1714,10 +1710,10 @@ namespace ScaryHouse
         {
             targetVect = new Vector2(targetPosition.X, targetPosition.Z) - new Vector2(position.X, position.Z);
             targetVect.Normalize();
-            Vector2 viewingAngle = new Vector2((float)Math.Sin(rotation.Y), -(float)Math.Cos(rotation.Y));
+            Vector2 viewDirection = new Vector2((float)Math.Sin(rotation.Y), -(float)Math.Cos(rotation.Y));
             // angleOfEnemy is kept for updateEnemySeen, which sets off distortion within 45
             // degrees of the view centre.
-            angleOfEnemy = (float)Math.Acos(Vector2.Dot(targetVect, viewingAngle));
+            angleOfEnemy = (float)Math.Acos(Vector2.Dot(targetVect, viewDirection));
             if (angleOfEnemy <= fieldOfView / 2)
             {
                 return true;
@@ -1727,20 +1723,20 @@ namespace ScaryHouse
         private bool clearLineOfSight()
         {
             // One sample per 25-unit collision cell, plus one so the target's own cell is reached.
-            int iterations = (int)(targetDistance / 25) + 1;
+            int iterations = (int)(targetDistance / Constants.collisionGridBlockSize) + 1;
 
             Vector2 start = new Vector2(position.X, position.Z);
             // The grid is indexed without bounds checks, so the ray must stay inside the house.
-            Point collisionPoint = new Point((int)(start.X / 25), (int)(start.Y / 25));
+            Point collisionPoint = new Point((int)(start.X / Constants.collisionGridBlockSize), (int)(start.Y / Constants.collisionGridBlockSize));
             for (int i = 0; i < iterations; i++)
             {
                 //test point
                 if (Game1.gameplay.house.mainCollisionGrid[collisionPoint.X, collisionPoint.Y, currentFloor] == 1)
                     return false;
 
-                start += targetVect * 25;
-                collisionPoint.X = (int)(start.X / 25);
-                collisionPoint.Y = (int)(start.Y / 25);
+                start += targetVect * Constants.collisionGridBlockSize;
+                collisionPoint.X = (int)(start.X / Constants.collisionGridBlockSize);
+                collisionPoint.Y = (int)(start.Y / Constants.collisionGridBlockSize);
             }
             return true;
         }
@@ -1969,8 +1965,8 @@ namespace ScaryHouse
                 }
 
                 int targetHeightOffset = 20;
-                int stepHeight = Game1.gameplay.house.mainHallGFStairs.Height / 9;
-                int steps = (Math.Abs(boundingRect.Center.Y - Game1.gameplay.house.mainHallGFStairs.Y) / stepHeight) + 1;
+                int stepDepth = Game1.gameplay.house.mainHallGFStairs.Height / 9;
+                int steps = (Math.Abs(boundingRect.Center.Y - Game1.gameplay.house.mainHallGFStairs.Y) / stepDepth) + 1;
                 // Approach height is always standing height (150), with the stair offset of 20
                 // units per step.
                 height = Constants.playerHeadHeight + (steps * targetHeightOffset);
@@ -1981,8 +1977,8 @@ namespace ScaryHouse
                 if (Game1.gameplay.house.mainHall1FStairsLeft.Contains(boundingRect.Center))
                 {
                     int targetHeightOffset = 20;
-                    int stepHeight = Game1.gameplay.house.mainHall1FStairsLeft.Width / 5;
-                    int steps = 5 - (Math.Abs(boundingRect.Center.X - Game1.gameplay.house.mainHall1FStairsLeft.X) / stepHeight);
+                    int stepDepth = Game1.gameplay.house.mainHall1FStairsLeft.Width / 5;
+                    int steps = 5 - (Math.Abs(boundingRect.Center.X - Game1.gameplay.house.mainHall1FStairsLeft.X) / stepDepth);
                     // First-floor base of 200 plus standing height 150.
                     height = 350 + (steps * targetHeightOffset);
                     onStairs = true;
@@ -1990,8 +1986,8 @@ namespace ScaryHouse
                 else if (Game1.gameplay.house.mainHall1FStairsRight.Contains(boundingRect.Center))
                 {
                     int targetHeightOffset = 20;
-                    int stepHeight = Game1.gameplay.house.mainHall1FStairsRight.Width / 5;
-                    int steps = (Math.Abs(boundingRect.Center.X - Game1.gameplay.house.mainHall1FStairsRight.X) / stepHeight) + 1;
+                    int stepDepth = Game1.gameplay.house.mainHall1FStairsRight.Width / 5;
+                    int steps = (Math.Abs(boundingRect.Center.X - Game1.gameplay.house.mainHall1FStairsRight.X) / stepDepth) + 1;
                     height = 350 + (steps * targetHeightOffset);
                     onStairs = true;
                 }
@@ -2028,7 +2024,7 @@ namespace ScaryHouse
 
                 if (Math.Abs(reverseRotation.Y - reverseAngle) > Math.PI)
                 {
-                    reverseRotation.Y += reverseRotation.Y < reverseAngle ? (float)(Math.PI * 2) : (float)-(Math.PI * 2);
+                    reverseRotation.Y += reverseRotation.Y < reverseAngle ? MathHelper.TwoPi : -MathHelper.TwoPi;
                 }
                 reverseRotation = Vector3.Lerp(reverseRotation, new Vector3(targetRotation.X, reverseAngle, targetRotation.Z), 0.05f);
                 rotation = reverseRotation;
@@ -2094,7 +2090,7 @@ namespace ScaryHouse
                     targetRotation = storedRotation;
                     if (Math.Abs(rotation.Y - targetRotation.Y) > Math.PI)
                     {
-                        rotation.Y += rotation.Y < targetRotation.Y ? (float)(Math.PI * 2) : (float)-(Math.PI * 2);
+                        rotation.Y += rotation.Y < targetRotation.Y ? MathHelper.TwoPi : -MathHelper.TwoPi;
                     }
                     break;
                 case 3:
@@ -2423,7 +2419,7 @@ namespace ScaryHouse
                     setTargetRotation();
                     if (Math.Abs(rotation.Y - targetRotation.Y) > Math.PI)
                     {
-                        rotation.Y += rotation.Y < targetRotation.Y ? (float)(Math.PI * 2) : (float)-(Math.PI * 2);
+                        rotation.Y += rotation.Y < targetRotation.Y ? MathHelper.TwoPi : -MathHelper.TwoPi;
                     }
 
                     widerSearch = false;
@@ -2497,8 +2493,8 @@ namespace ScaryHouse
                             targetRotation.Y = -Game1.gameplay.enemy.rotation.Y;
                             if (Math.Abs(rotation.Y - targetRotation.Y) > Math.PI)
                             {
-                                rotation.Y += rotation.Y < targetRotation.Y ? (float)(Math.PI * 2) : (float)-(Math.PI * 2);
-                                torchRotation.Y += torchRotation.Y < targetRotation.Y ? (float)(Math.PI * 2) : (float)-(Math.PI * 2);
+                                rotation.Y += rotation.Y < targetRotation.Y ? MathHelper.TwoPi : -MathHelper.TwoPi;
+                                torchRotation.Y += torchRotation.Y < targetRotation.Y ? MathHelper.TwoPi : -MathHelper.TwoPi;
                             }
                             // The stop point is 200 units along the enemy's rotated Backward axis,
                             // with the camera facing the enemy's own yaw negated.
@@ -2627,7 +2623,7 @@ namespace ScaryHouse
             // turns the short way instead of spinning almost 360 degrees.
             if (Math.Abs(rotation.Y - targetRotation.Y) > Math.PI)
             {
-                rotation.Y += rotation.Y < targetRotation.Y ? (float)(Math.PI * 2) : (float)-(Math.PI * 2);
+                rotation.Y += rotation.Y < targetRotation.Y ? MathHelper.TwoPi : -MathHelper.TwoPi;
             }
         }
 
@@ -2667,22 +2663,22 @@ namespace ScaryHouse
                 return false;
             }
 
-            int iterations = (int)(Vector3.Distance(position, targetPosition) / 25);
+            int iterations = (int)(Vector3.Distance(position, targetPosition) / Constants.collisionGridBlockSize);
 
             targetVect.X = direction.X;
             targetVect.Y = direction.Z;
 
             Vector2 start = new Vector2(position.X, position.Z);
-            Point collisionPoint = new Point((int)(start.X / 25), (int)(start.Y / 25));
+            Point collisionPoint = new Point((int)(start.X / Constants.collisionGridBlockSize), (int)(start.Y / Constants.collisionGridBlockSize));
             for (int i = 0; i < iterations; i++)
             {
                 //test point
                 if (Game1.gameplay.house.mainCollisionGrid[collisionPoint.X, collisionPoint.Y, currentFloor] == 1)
                     return false;
 
-                start += targetVect * 25;
-                collisionPoint.X = (int)(start.X / 25);
-                collisionPoint.Y = (int)(start.Y / 25);
+                start += targetVect * Constants.collisionGridBlockSize;
+                collisionPoint.X = (int)(start.X / Constants.collisionGridBlockSize);
+                collisionPoint.Y = (int)(start.Y / Constants.collisionGridBlockSize);
             }
             return true;
         }
@@ -2711,13 +2707,13 @@ namespace ScaryHouse
                 }
 
                 // The ray is sampled every 25 units, matching the collision grid cell size.
-                int iterations = (int)(Vector3.Distance(position, targetPosition) / 25);
+                int iterations = (int)(Vector3.Distance(position, targetPosition) / Constants.collisionGridBlockSize);
 
                 targetVect.X = direction.X;
                 targetVect.Y = direction.Z;
 
                 Vector2 start = new Vector2(position.X, position.Z);
-                Point collisionPoint = new Point((int)(start.X / 25), (int)(start.Y / 25));
+                Point collisionPoint = new Point((int)(start.X / Constants.collisionGridBlockSize), (int)(start.Y / Constants.collisionGridBlockSize));
 
                 bool foundDirect = true;
                 for (int j = 0; j < iterations; j++)
@@ -2729,9 +2725,9 @@ namespace ScaryHouse
                         break;
                     }
 
-                    start += targetVect * 25;
-                    collisionPoint.X = (int)(start.X / 25);
-                    collisionPoint.Y = (int)(start.Y / 25);
+                    start += targetVect * Constants.collisionGridBlockSize;
+                    collisionPoint.X = (int)(start.X / Constants.collisionGridBlockSize);
+                    collisionPoint.Y = (int)(start.Y / Constants.collisionGridBlockSize);
                 }
                 if (foundDirect)
                     return true;
