@@ -269,29 +269,29 @@ namespace ScaryHouse
                     case 0:
                     if (!door1Present[0])
                     {
-                        Vector3 potisionOfItem = new Vector3(centre.X, centre.Y, centre.Z - dimensions.Z * 0.5f);
-                        placeBathroomItem(potisionOfItem, MathHelper.Pi);//rotated by a value appropriate for the wall
+                        Vector3 positionOfItem = new Vector3(centre.X, centre.Y, centre.Z - dimensions.Z * 0.5f);
+                        placeBathroomItem(positionOfItem, MathHelper.Pi);//rotated by a value appropriate for the wall
                     }
                     break;
                     case 1:
                     if (!door1Present[1])
                     {
-                        Vector3 potisionOfItem = new Vector3(centre.X +  dimensions.X * 0.5f, centre.Y, centre.Z);
-                        placeBathroomItem(potisionOfItem, MathHelper.PiOver2);//rotated by a value appropriate for the wall
+                        Vector3 positionOfItem = new Vector3(centre.X +  dimensions.X * 0.5f, centre.Y, centre.Z);
+                        placeBathroomItem(positionOfItem, MathHelper.PiOver2);//rotated by a value appropriate for the wall
                     }
                     break;
                     case 2:
                     if (!door1Present[2])
                     {
-                        Vector3 potisionOfItem = new Vector3(centre.X, centre.Y, centre.Z + dimensions.Z * 0.5f);
-                        placeBathroomItem(potisionOfItem, 0);//rotated by a value appropriate for the wall
+                        Vector3 positionOfItem = new Vector3(centre.X, centre.Y, centre.Z + dimensions.Z * 0.5f);
+                        placeBathroomItem(positionOfItem, 0);//rotated by a value appropriate for the wall
                     }
                     break;
                     case 3:
                     if (!door1Present[3])
                     {
-                        Vector3 potisionOfItem = new Vector3(centre.X - dimensions.X * 0.5f, centre.Y, centre.Z);
-                        placeBathroomItem(potisionOfItem, -MathHelper.PiOver2);//rotated by a value appropriate for the wall
+                        Vector3 positionOfItem = new Vector3(centre.X - dimensions.X * 0.5f, centre.Y, centre.Z);
+                        placeBathroomItem(positionOfItem, -MathHelper.PiOver2);//rotated by a value appropriate for the wall
                     }
                     break;
                 }
