@@ -602,9 +602,9 @@ namespace ScaryHouse
                     // at a random angle. Next(-314, 315) / 100 covers about -3.14 to 3.14 radians,
                     // a full turn.
                     key.position = position + Vector3.Transform(new Vector3(0, 50.5f, Game1.random.Next(25, 41)),
-                        Matrix.CreateRotationY(((float)Game1.random.Next(-314, 315) / 100.0f)));
+                        Matrix.CreateRotationY(Game1.random.Next(-314, 315) / 100.0f));
                     // Gives a random facing between about -3.17 and 3.17 radians.
-                    key.rotation.Y = (float)Game1.random.Next(-317, 318) / 100.0f;
+                    key.rotation.Y = Game1.random.Next(-317, 318) / 100.0f;
                     key.state = Key.State.hiddenInSight;
                     return true;
 
@@ -623,7 +623,7 @@ namespace ScaryHouse
                         // key stays on the surface whichever way the piece faces.
                         key.position = position + Vector3.Transform(new Vector3(Game1.random.Next(-62, 63), 110, Game1.random.Next(-75, -49)),
                             Matrix.CreateRotationY(rotationY));
-                        key.rotation.Y = (float)Game1.random.Next(-317, 318) / 100.0f;
+                        key.rotation.Y = Game1.random.Next(-317, 318) / 100.0f;
                         key.state = Key.State.hiddenInSight;
                     }
                     return true;
@@ -635,21 +635,21 @@ namespace ScaryHouse
                 case Type.officeDesk1:
                     key.position = position + Vector3.Transform(new Vector3(Game1.random.Next(5, 63), 77.5f, Game1.random.Next(13, 51)),
                         Matrix.CreateRotationY(rotationY));
-                    key.rotation.Y = (float)Game1.random.Next(-317, 318) / 100.0f;
+                    key.rotation.Y = Game1.random.Next(-317, 318) / 100.0f;
                     key.state = Key.State.hiddenInSight;
                     return true;
 
                 case Type.sofaSingle1:
                     key.position = position + Vector3.Transform(new Vector3(Game1.random.Next(-18, 19), 40, Game1.random.Next(-25, 13)),
                         Matrix.CreateRotationY(rotationY));
-                    key.rotation.Y = (float)Game1.random.Next(-317, 318) / 100.0f;
+                    key.rotation.Y = Game1.random.Next(-317, 318) / 100.0f;
                     key.state = Key.State.hiddenInSight;
                     return true;
 
                 case Type.sofaDouble1:
                     key.position = position + Vector3.Transform(new Vector3(Game1.random.Next(-50, 51), 39, Game1.random.Next(-12, 1)),
                         Matrix.CreateRotationY(rotationY));
-                    key.rotation.Y = (float)Game1.random.Next(-317, 318) / 100.0f;
+                    key.rotation.Y = Game1.random.Next(-317, 318) / 100.0f;
                     key.state = Key.State.hiddenInSight;
                     return true;
 
@@ -661,7 +661,7 @@ namespace ScaryHouse
                     {
                         key.position = position + Vector3.Transform(new Vector3(Game1.random.Next(-60, 61), 77, Game1.random.Next(-60, -10)),
                             Matrix.CreateRotationY(rotationY));
-                        key.rotation.Y = (float)Game1.random.Next(-317, 318) / 100.0f;
+                        key.rotation.Y = Game1.random.Next(-317, 318) / 100.0f;
                         key.state = Key.State.hiddenInSight;
                     }
                     return true;
@@ -672,7 +672,7 @@ namespace ScaryHouse
                     {
                         key.position = position + Vector3.Transform(new Vector3(Game1.random.Next(-20, 0), 64, Game1.random.Next(-20, -5)),
                             Matrix.CreateRotationY(rotationY));
-                        key.rotation.Y = (float)Game1.random.Next(-317, 318) / 100.0f;
+                        key.rotation.Y = Game1.random.Next(-317, 318) / 100.0f;
                         key.state = Key.State.hiddenInSight;
                     }
                     return true;
@@ -683,7 +683,7 @@ namespace ScaryHouse
                     {
                         key.position = position + Vector3.Transform(new Vector3(Game1.random.Next(-20, 0), 64, Game1.random.Next(-20, -5)),
                             Matrix.CreateRotationY(rotationY));
-                        key.rotation.Y = (float)Game1.random.Next(-317, 318) / 100.0f;
+                        key.rotation.Y = Game1.random.Next(-317, 318) / 100.0f;
                         key.state = Key.State.hiddenInSight;
                     }
                     return true;
@@ -694,7 +694,7 @@ namespace ScaryHouse
                     {
                         key.position = position + Vector3.Transform(new Vector3(Game1.random.Next(-20, 0), 64, Game1.random.Next(-20, -5)),
                             Matrix.CreateRotationY(rotationY));
-                        key.rotation.Y = (float)Game1.random.Next(-317, 318) / 100.0f;
+                        key.rotation.Y = Game1.random.Next(-317, 318) / 100.0f;
                         key.state = Key.State.hiddenInSight;
                     }
                     return true;
@@ -709,7 +709,7 @@ namespace ScaryHouse
                         key.position = position + Vector3.Transform(
                             new Vector3(Game1.random.Next(-94, -75), 9 + (Game1.random.Next(0, 4) * 46), Game1.random.Next(-31, -18)),
                             Matrix.CreateRotationY(rotationY));
-                        key.rotation.Y = (float)Game1.random.Next(-317, 318) / 100.0f;
+                        key.rotation.Y = Game1.random.Next(-317, 318) / 100.0f;
                         key.state = Key.State.hiddenInSight;
                     }
                     return true;
@@ -721,13 +721,13 @@ namespace ScaryHouse
                 case Type.bath:
                     key.position = position + Vector3.Transform(new Vector3(Game1.random.Next(-62, 63), 28, Game1.random.Next(-75, -49)),
                         Matrix.CreateRotationY(rotationY));
-                    key.rotation.Y = (float)Game1.random.Next(-317, 318) / 100.0f;
+                    key.rotation.Y = Game1.random.Next(-317, 318) / 100.0f;
                     key.state = Key.State.hiddenInSight;
                     return true;
                 case Type.shower:
                     key.position = position + Vector3.Transform(new Vector3(Game1.random.Next(20, 71), 4, Game1.random.Next(-70, -19)),
                         Matrix.CreateRotationY(rotationY));
-                    key.rotation.Y = (float)Game1.random.Next(-317, 318) / 100.0f;
+                    key.rotation.Y = Game1.random.Next(-317, 318) / 100.0f;
                     key.state = Key.State.hiddenInSight;
                     return true;
                 case Type.toilet:
