@@ -963,18 +963,18 @@ namespace ScaryHouse
         {
             // The grid is in the XZ plane, so world X and Z are fed in as a 2D point, and a Y
             // rotation becomes a Z rotation by the negated angle. Each fine cell is 25 world units
-            // (x / 100 * 4), so with position.X = 1000 and local c = 12 at rotation 0, temp.X =
-            // 1012 and x = 40.
-            Matrix inverse = Matrix.CreateRotationZ(-rotationY) * Matrix.CreateTranslation(position.X, position.Z, position.Y);
+            // (x / 100 * 4), so with position.X = 1000 and local c = 12 at rotation 0,
+            // worldPoint.X = 1012 and x = 40.
+            Matrix footprintToWorld = Matrix.CreateRotationZ(-rotationY) * Matrix.CreateTranslation(position.X, position.Z, position.Y);
             // Sampling starts 12 units in and steps 25, so each sample lands near the centre of a
             // 25-unit cell. A footprint of 50 therefore marks two cells, not three.
             for (int c = start.X + 12; c < start.X + dimensions.X; c += 25)
             {
                 for (int r = start.Y + 12; r < start.Y + dimensions.Y; r += 25)
                 {
-                    Vector2 temp = Vector2.Transform(new Vector2(c, r), inverse);
-                    int x = (int)((temp.X / 100.0f) * 4);
-                    int z = (int)((temp.Y / 100.0f) * 4);
+                    Vector2 worldPoint = Vector2.Transform(new Vector2(c, r), footprintToWorld);
+                    int x = (int)((worldPoint.X / 100.0f) * 4);
+                    int z = (int)((worldPoint.Y / 100.0f) * 4);
                     // Samples that fall outside the grid are dropped, so a piece near the house
                     // edge blocks only its in-bounds cells.
                     if ((x >= 0) && (x < Game1.gameplay.house.mainCollisionGrid.GetLength(0)) &&
@@ -1001,10 +1001,10 @@ namespace ScaryHouse
             {
                 for (int r = start.Y; r < start.Y + dimensions.Y; r++)
                 {
-                    Vector2 temp = Vector2.Transform(new Vector2(c, r),
+                    Vector2 worldPoint = Vector2.Transform(new Vector2(c, r),
                         Matrix.CreateRotationZ(-rotationY) * Matrix.CreateTranslation(position.X, position.Z, position.Y));
-                    int x = (int)((temp.X / 100.0f) * 4);
-                    int z = (int)((temp.Y / 100.0f) * 4);
+                    int x = (int)((worldPoint.X / 100.0f) * 4);
+                    int z = (int)((worldPoint.Y / 100.0f) * 4);
                     if ((x >= 0) && (x < Game1.gameplay.house.mainCollisionGrid.GetLength(0)) &&
                         (z >= 0) && (z < Game1.gameplay.house.mainCollisionGrid.GetLength(1)))
                     {
@@ -1021,14 +1021,14 @@ namespace ScaryHouse
         /// </summary>
         private void modifyCollisionGridBed(Point start, Point dimensions)
         {
-            Matrix inverse = Matrix.CreateRotationZ(-rotationY) * Matrix.CreateTranslation(position.X, position.Z, position.Y);
+            Matrix footprintToWorld = Matrix.CreateRotationZ(-rotationY) * Matrix.CreateTranslation(position.X, position.Z, position.Y);
             for (int c = start.X + 12; c < start.X + dimensions.X; c += 25)
             {
                 for (int r = start.Y + 12; r < start.Y + dimensions.Y; r += 25)
                 {
-                    Vector2 temp = Vector2.Transform(new Vector2(c, r), inverse);
-                    int x = (int)((temp.X / 100.0f) * 4);
-                    int z = (int)((temp.Y / 100.0f) * 4);
+                    Vector2 worldPoint = Vector2.Transform(new Vector2(c, r), footprintToWorld);
+                    int x = (int)((worldPoint.X / 100.0f) * 4);
+                    int z = (int)((worldPoint.Y / 100.0f) * 4);
                     if ((x >= 0) && (x < Game1.gameplay.house.mainCollisionGrid.GetLength(0)) &&
                         (z >= 0) && (z < Game1.gameplay.house.mainCollisionGrid.GetLength(1)))
                     {
@@ -1042,11 +1042,11 @@ namespace ScaryHouse
             {
                 for (int r = start.Y + 12; r < start.Y + dimensions.Y; r += 25)
                 {
-                    Vector2 temp = Vector2.Transform(new Vector2(c, r), inverse);
+                    Vector2 worldPoint = Vector2.Transform(new Vector2(c, r), footprintToWorld);
                     // The division is by 100 only, giving the coarse cell index directly. For
-                    // example, temp.X = 1012 gives x = 10, covering fine cells 40 to 43.
-                    int x = (int)((temp.X / 100.0f));
-                    int z = (int)((temp.Y / 100.0f));
+                    // example, worldPoint.X = 1012 gives x = 10, covering fine cells 40 to 43.
+                    int x = (int)((worldPoint.X / 100.0f));
+                    int z = (int)((worldPoint.Y / 100.0f));
                     // Coarse bounds are the fine grid size divided by 4. This keeps baseX + 3
                     // inside the fine grid.
                     if ((x >= 0) && (x < Game1.gameplay.house.mainCollisionGrid.GetLength(0) / 4) &&
@@ -1079,14 +1079,14 @@ namespace ScaryHouse
         /// </summary>
         private void modifyCollisionGrid(Point start, Point dimensions, float percentCoverage)
         {
-            Matrix inverse = Matrix.CreateRotationZ(-rotationY) * Matrix.CreateTranslation(position.X, position.Z, position.Y);
+            Matrix footprintToWorld = Matrix.CreateRotationZ(-rotationY) * Matrix.CreateTranslation(position.X, position.Z, position.Y);
             for (int c = start.X + 12; c < start.X + dimensions.X; c += 25)
             {
                 for (int r = start.Y + 12; r < start.Y + dimensions.Y; r += 25)
                 {
-                    Vector2 temp = Vector2.Transform(new Vector2(c, r), inverse);
-                    int x = (int)((temp.X / 100.0f) * 4);
-                    int z = (int)((temp.Y / 100.0f) * 4);
+                    Vector2 worldPoint = Vector2.Transform(new Vector2(c, r), footprintToWorld);
+                    int x = (int)((worldPoint.X / 100.0f) * 4);
+                    int z = (int)((worldPoint.Y / 100.0f) * 4);
                     if ((x >= 0) && (x < Game1.gameplay.house.mainCollisionGrid.GetLength(0)) &&
                         (z >= 0) && (z < Game1.gameplay.house.mainCollisionGrid.GetLength(1)))
                     {
@@ -1098,9 +1098,9 @@ namespace ScaryHouse
             {
                 for (int r = start.Y + 12; r < start.Y + dimensions.Y; r += 25)
                 {
-                    Vector2 temp = Vector2.Transform(new Vector2(c, r), inverse);
-                    int x = (int)((temp.X / 100.0f));
-                    int z = (int)((temp.Y / 100.0f));
+                    Vector2 worldPoint = Vector2.Transform(new Vector2(c, r), footprintToWorld);
+                    int x = (int)((worldPoint.X / 100.0f));
+                    int z = (int)((worldPoint.Y / 100.0f));
                     if ((x >= 0) && (x < Game1.gameplay.house.mainCollisionGrid.GetLength(0) / 4) &&
                         (z >= 0) && (z < Game1.gameplay.house.mainCollisionGrid.GetLength(1) / 4))
                     {
