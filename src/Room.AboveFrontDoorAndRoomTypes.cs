@@ -60,8 +60,8 @@ namespace ScaryHouse
 			float upper = 100; // the upper point of door, 200mm wide
 			float inset = 2;
 			
-			float lo1 = Math.Abs(-inner - outer);
-			float lu = Math.Abs(upper - inner);
+			float wallSegment1Length = Math.Abs(-inner - outer);
+			float wallSegment2Length = Math.Abs(upper - inner);
 			float doorLeft = outer - 20;
 			float doorRight = upper + 20;
 
@@ -69,7 +69,7 @@ namespace ScaryHouse
 			// triangles each, so eighteen vertices in the array.
 			surfacePrimitives[wallIndex + 2] = 6;
 			float u = 0, v = 0;
-			float deltaV = (lo1-20) / dimensions.Y; // doubt we need to rotate texture here
+			float uEnd = (wallSegment1Length-20) / dimensions.Y; // doubt we need to rotate texture here
 
 			// Vertices are built in wall-local space along X with the face at z = inset, then
 			// rotated and moved onto the chosen wall below.
@@ -77,33 +77,33 @@ namespace ScaryHouse
 
 			tempWallVertices[0] = new VertexPositionNormalTexture(new Vector3(-inner, floor, inset), normal, new Vector2(u, v + 1.0f));
 			tempWallVertices[1] = new VertexPositionNormalTexture(new Vector3(-inner, centre.Y + dimensions.Y / 2, inset), normal, new Vector2(u, v + 0.0f));
-			tempWallVertices[2] = new VertexPositionNormalTexture(new Vector3(doorLeft, floor, inset), normal, new Vector2(deltaV, v + 1.0f));
-			tempWallVertices[3] = new VertexPositionNormalTexture(new Vector3(doorLeft, floor, inset), normal, new Vector2(deltaV, v + 1.0f));
+			tempWallVertices[2] = new VertexPositionNormalTexture(new Vector3(doorLeft, floor, inset), normal, new Vector2(uEnd, v + 1.0f));
+			tempWallVertices[3] = new VertexPositionNormalTexture(new Vector3(doorLeft, floor, inset), normal, new Vector2(uEnd, v + 1.0f));
 			tempWallVertices[4] = new VertexPositionNormalTexture(new Vector3(-inner, centre.Y + dimensions.Y / 2, inset), normal, new Vector2(u, v + 0.0f));
-			tempWallVertices[5] = new VertexPositionNormalTexture(new Vector3(doorLeft, centre.Y + dimensions.Y / 2, inset), normal, new Vector2(deltaV, v + 0.0f));
+			tempWallVertices[5] = new VertexPositionNormalTexture(new Vector3(doorLeft, centre.Y + dimensions.Y / 2, inset), normal, new Vector2(uEnd, v + 0.0f));
 			// Each segment restarts u at the fractional part of the previous end so the texture
 			// stays continuous across segments while u stays small; e.g. an end of 2.3 restarts
 			// the next segment at 0.3.
-			u = deltaV % 1.0f;
+			u = uEnd % 1.0f;
 			// The middle segment spans from doorLeft to doorRight, 240 units, so its u width is
 			// 240 over the room height, keeping texels square when the height maps to v 0..1.
-			deltaV = u + 240 / dimensions.Y;
+			uEnd = u + 240 / dimensions.Y;
 
 			tempWallVertices[6] = new VertexPositionNormalTexture(new Vector3(doorLeft, floor, inset), normal, new Vector2(u, v + 1.00f));
 			tempWallVertices[7] = new VertexPositionNormalTexture(new Vector3(doorLeft, centre.Y + dimensions.Y / 2f, inset), normal, new Vector2(u, v + 0.0f));
-			tempWallVertices[8] = new VertexPositionNormalTexture(new Vector3(doorRight, floor, inset), normal, new Vector2(deltaV, v + 1.0f));
-			tempWallVertices[9] = new VertexPositionNormalTexture(new Vector3(doorRight, floor, inset), normal, new Vector2(deltaV, v + 1.0f));
+			tempWallVertices[8] = new VertexPositionNormalTexture(new Vector3(doorRight, floor, inset), normal, new Vector2(uEnd, v + 1.0f));
+			tempWallVertices[9] = new VertexPositionNormalTexture(new Vector3(doorRight, floor, inset), normal, new Vector2(uEnd, v + 1.0f));
 			tempWallVertices[10] = new VertexPositionNormalTexture(new Vector3(doorLeft, centre.Y + dimensions.Y / 2, inset), normal, new Vector2(u, v + 0.0f));
-			tempWallVertices[11] = new VertexPositionNormalTexture(new Vector3(doorRight, centre.Y + dimensions.Y / 2, inset), normal, new Vector2(deltaV, v + 0.0f));
-			u = deltaV % 1.0f;
-			deltaV = u + (lu - 20) / dimensions.Y;
+			tempWallVertices[11] = new VertexPositionNormalTexture(new Vector3(doorRight, centre.Y + dimensions.Y / 2, inset), normal, new Vector2(uEnd, v + 0.0f));
+			u = uEnd % 1.0f;
+			uEnd = u + (wallSegment2Length - 20) / dimensions.Y;
 			
 			tempWallVertices[12] = new VertexPositionNormalTexture(new Vector3(doorRight, floor, inset), normal, new Vector2(u, v + 1.0f));
 			tempWallVertices[13] = new VertexPositionNormalTexture(new Vector3(doorRight, centre.Y + dimensions.Y / 2, inset), normal, new Vector2(u, v + 0.0f));
-			tempWallVertices[14] = new VertexPositionNormalTexture(new Vector3(inner, floor, inset), normal, new Vector2(deltaV, v + 1.0f));
-			tempWallVertices[15] = new VertexPositionNormalTexture(new Vector3(inner, floor, inset), normal, new Vector2(deltaV, v + 1.0f));
+			tempWallVertices[14] = new VertexPositionNormalTexture(new Vector3(inner, floor, inset), normal, new Vector2(uEnd, v + 1.0f));
+			tempWallVertices[15] = new VertexPositionNormalTexture(new Vector3(inner, floor, inset), normal, new Vector2(uEnd, v + 1.0f));
 			tempWallVertices[16] = new VertexPositionNormalTexture(new Vector3(doorRight, centre.Y + dimensions.Y / 2, inset), normal, new Vector2(u, v + 0.0f));
-			tempWallVertices[17] = new VertexPositionNormalTexture(new Vector3(inner, centre.Y + dimensions.Y / 2, inset), normal, new Vector2(deltaV, v + 0.0f));
+			tempWallVertices[17] = new VertexPositionNormalTexture(new Vector3(inner, centre.Y + dimensions.Y / 2, inset), normal, new Vector2(uEnd, v + 0.0f));
 
 			// Rotation must come before translation: XNA multiplies row vectors, so the rotation
 			// about the local origin is applied first, then the wall is moved to its side of the
