@@ -10,7 +10,7 @@ namespace ScaryHouse
     {
         void createMainHallFirstFloor()
         {
-            float width0 = 300, width1 = width0 + 151, height = 200;
+            float width0 = 300, width1 = width0 + 151, landingDepth = 200;
             // floor0 sits one unit above floor1, so the edges at width0 are raised by one unit
             // over the room's outer floor edges.
             float floor0 = centre.Y - dimensions.Y / 2f + 1, floor1 = centre.Y - dimensions.Y / 2f;
@@ -45,20 +45,20 @@ namespace ScaryHouse
             // 0.75 + 151 / 400 = 1.1275.
             textureOffsetZ = textureOffsetX % 1;
             textureOffsetX = textureOffsetZ + (width1 - width0) / dimensions.Y;
-            // This landing is height units deep from the +Z edge and spans width0 to width1, using
-            // vertices 6 to 11.
+            // This landing is landingDepth units deep from the +Z edge and spans width0 to width1,
+            // using vertices 6 to 11.
             floorVertices[6] = new VertexPositionNormalTexture(new Vector3(centre.X - dimensions.X / 2f + width0,
                 floor0, centre.Z + dimensions.Z / 2f), Vector3.Up, new Vector2(textureOffsetZ, 0));
             floorVertices[7] = new VertexPositionNormalTexture(new Vector3(centre.X - dimensions.X / 2f + width0,
-                floor0, centre.Z + dimensions.Z / 2f - height), Vector3.Up, new Vector2(textureOffsetZ, height / dimensions.Y));
+                floor0, centre.Z + dimensions.Z / 2f - landingDepth), Vector3.Up, new Vector2(textureOffsetZ, landingDepth / dimensions.Y));
             floorVertices[8] = new VertexPositionNormalTexture(new Vector3(centre.X - dimensions.X / 2f + width1,
                 floor1, centre.Z + dimensions.Z / 2f), Vector3.Up, new Vector2(textureOffsetX, 0));
             floorVertices[9] = new VertexPositionNormalTexture(new Vector3(centre.X - dimensions.X / 2f + width1,
                 floor1, centre.Z + dimensions.Z / 2f), Vector3.Up, new Vector2(textureOffsetX, 0));
             floorVertices[10] = new VertexPositionNormalTexture(new Vector3(centre.X - dimensions.X / 2f + width0,
-                floor0, centre.Z + dimensions.Z / 2f - height), Vector3.Up, new Vector2(textureOffsetZ, height / dimensions.Y));
+                floor0, centre.Z + dimensions.Z / 2f - landingDepth), Vector3.Up, new Vector2(textureOffsetZ, landingDepth / dimensions.Y));
             floorVertices[11] = new VertexPositionNormalTexture(new Vector3(centre.X - dimensions.X / 2f + width1,
-                floor1, centre.Z + dimensions.Z / 2f - height), Vector3.Up, new Vector2(textureOffsetX, height / dimensions.Y));
+                floor1, centre.Z + dimensions.Z / 2f - landingDepth), Vector3.Up, new Vector2(textureOffsetX, landingDepth / dimensions.Y));
 
             // The right half mirrors the left, measured inward from the east edge. U is reset so
             // the texture lines up the same way on both sides.
@@ -83,24 +83,25 @@ namespace ScaryHouse
             floorVertices[18] = new VertexPositionNormalTexture(new Vector3(centre.X + dimensions.X / 2f - width1,
                 floor1, centre.Z + dimensions.Z / 2f), Vector3.Up, new Vector2(textureOffsetX, 0));
             floorVertices[19] = new VertexPositionNormalTexture(new Vector3(centre.X + dimensions.X / 2f - width1,
-                floor1, centre.Z + dimensions.Z / 2f - height), Vector3.Up, new Vector2(textureOffsetX, height / dimensions.Y));
+                floor1, centre.Z + dimensions.Z / 2f - landingDepth), Vector3.Up, new Vector2(textureOffsetX, landingDepth / dimensions.Y));
             floorVertices[20] = new VertexPositionNormalTexture(new Vector3(centre.X + dimensions.X / 2f - width0,
                 floor0, centre.Z + dimensions.Z / 2f), Vector3.Up, new Vector2(textureOffsetZ, 0));
             floorVertices[21] = new VertexPositionNormalTexture(new Vector3(centre.X + dimensions.X / 2f - width0,
                 floor0, centre.Z + dimensions.Z / 2f), Vector3.Up, new Vector2(textureOffsetZ, 0));
             floorVertices[22] = new VertexPositionNormalTexture(new Vector3(centre.X + dimensions.X / 2f - width1,
-                floor1, centre.Z + dimensions.Z / 2f - height), Vector3.Up, new Vector2(textureOffsetX, height / dimensions.Y));
+                floor1, centre.Z + dimensions.Z / 2f - landingDepth), Vector3.Up, new Vector2(textureOffsetX, landingDepth / dimensions.Y));
             floorVertices[23] = new VertexPositionNormalTexture(new Vector3(centre.X + dimensions.X / 2f - width0,
-                floor0, centre.Z + dimensions.Z / 2f - height), Vector3.Up, new Vector2(textureOffsetZ, height / dimensions.Y));
+                floor0, centre.Z + dimensions.Z / 2f - landingDepth), Vector3.Up, new Vector2(textureOffsetZ, landingDepth / dimensions.Y));
 
             // The stair areas are integer rectangles cut by truncating casts. Their X range is
             // centre.X ± width0 and their Z starts at a fixed 800 past centre.Z. They do not use
-            // the vertex coordinates above, so changing width0 or height moves both, but changing
-            // the room size does not move these.
-            Game1.gameplay.house.mainHall1FStairsFull = new Rectangle((int)(centre.X - width0),(int)(centre.Z + 800),(int)(width0 * 2),(int)(height));
-            // The left and right areas are height by height squares at each end of the full area.
-            Game1.gameplay.house.mainHall1FStairsLeft = new Rectangle((int)(centre.X - width0),(int)(centre.Z + 800),(int)(height),(int)(height));
-            Game1.gameplay.house.mainHall1FStairsRight = new Rectangle((int)(centre.X + width0 - height),(int)(centre.Z + 800),(int)(height),(int)(height));
+            // the vertex coordinates above, so changing width0 or landingDepth moves both, but
+            // changing the room size does not move these.
+            Game1.gameplay.house.mainHall1FStairsFull = new Rectangle((int)(centre.X - width0),(int)(centre.Z + 800),(int)(width0 * 2),(int)(landingDepth));
+            // The left and right areas are landingDepth by landingDepth squares at each end of the
+            // full area.
+            Game1.gameplay.house.mainHall1FStairsLeft = new Rectangle((int)(centre.X - width0),(int)(centre.Z + 800),(int)(landingDepth),(int)(landingDepth));
+            Game1.gameplay.house.mainHall1FStairsRight = new Rectangle((int)(centre.X + width0 - landingDepth),(int)(centre.Z + 800),(int)(landingDepth),(int)(landingDepth));
 
             #endregion
 
