@@ -267,7 +267,7 @@ namespace ScaryHouse
             // the slot in the door array keeps 0, which the rest of the code reads as "no door".
             for (int i = 0; i < 50; i++)
             {
-                Point posOnwall = new Point();
+                Point posOnWall = new Point();
                 switch (wallOfMainHall)
                 {
                     //Top Wall
@@ -276,13 +276,13 @@ namespace ScaryHouse
                         // doors on one wall never share a cell. The offset keeps each door at
                         // least 3 cells from the corner and from the centre. Random.Next excludes
                         // its upper bound.
-                        posOnwall.X = index == 0 ?
+                        posOnWall.X = index == 0 ?
                             Game1.random.Next(mainHallBounds.Center.X - mainHallBounds.Width / 2 + offset,
                                 mainHallBounds.Center.X - offset) :
                             Game1.random.Next(mainHallBounds.Center.X + offset,
                                 mainHallBounds.Center.X + mainHallBounds.Width / 2 - offset);
-                        posOnwall.Y = mainHallBounds.Y;
-                        if (level.connectToSpecificRoom(wallOfMainHall, posOnwall))
+                        posOnWall.Y = mainHallBounds.Y;
+                        if (level.connectToSpecificRoom(wallOfMainHall, posOnWall))
                         {
                             // BSPLeaf.floor decides which door array is written. It is set by
                             // level.setUp in create(), so the floor must be set up before the wing
@@ -294,10 +294,10 @@ namespace ScaryHouse
                                     // first door and slots 4 to 7 hold its second. For the top and
                                     // bottom walls the stored value is the X cell; for the left
                                     // and right walls it is the Y cell.
-                                    mainHallGFDoors[wallOfMainHall + index * 4] = posOnwall.X;
+                                    mainHallGFDoors[wallOfMainHall + index * 4] = posOnWall.X;
                                     break;
                                 case 1:
-                                    mainHall1FDoors[wallOfMainHall + index * 4] = posOnwall.X;
+                                    mainHall1FDoors[wallOfMainHall + index * 4] = posOnWall.X;
                                     break;
                             }
                             return;
@@ -305,21 +305,21 @@ namespace ScaryHouse
                         break;
                     //Right Wall
                     case 1:
-                        posOnwall.X = mainHallBounds.Right;
-                        posOnwall.Y = index == 0 ?
+                        posOnWall.X = mainHallBounds.Right;
+                        posOnWall.Y = index == 0 ?
                             Game1.random.Next(mainHallBounds.Center.Y - mainHallBounds.Height / 2 + offset,
                                 mainHallBounds.Center.Y - offset) :
                             Game1.random.Next(mainHallBounds.Center.Y + offset,
                                 mainHallBounds.Center.Y + mainHallBounds.Height / 2 - offset);
-                        if (level.connectToSpecificRoom(wallOfMainHall, posOnwall))
+                        if (level.connectToSpecificRoom(wallOfMainHall, posOnWall))
                         {
                             switch (BSPLeaf.floor)
                             {
                                 case 0:
-                                    mainHallGFDoors[wallOfMainHall + index * 4] = posOnwall.Y;
+                                    mainHallGFDoors[wallOfMainHall + index * 4] = posOnWall.Y;
                                     break;
                                 case 1:
-                                    mainHall1FDoors[wallOfMainHall + index * 4] = posOnwall.Y;
+                                    mainHall1FDoors[wallOfMainHall + index * 4] = posOnWall.Y;
                                     break;
                             }
                             return;
@@ -327,20 +327,20 @@ namespace ScaryHouse
                         break;
                     //Bottom Wall
                     case 2:
-                        posOnwall.X = index == 0 ?
+                        posOnWall.X = index == 0 ?
                             Game1.random.Next(mainHallBounds.Center.X + offset,
                                 mainHallBounds.Center.X + mainHallBounds.Width / 2 - offset) :
                             Game1.random.Next(mainHallBounds.Center.X - mainHallBounds.Width / 2 + offset,
                                 mainHallBounds.Center.X - offset);
-                        if (level.connectToSpecificRoom(wallOfMainHall, posOnwall))
+                        if (level.connectToSpecificRoom(wallOfMainHall, posOnWall))
                         {
                             switch (BSPLeaf.floor)
                             {
                                 case 0:
-                                    mainHallGFDoors[wallOfMainHall + index * 4] = posOnwall.X;
+                                    mainHallGFDoors[wallOfMainHall + index * 4] = posOnWall.X;
                                     break;
                                 case 1:
-                                    mainHall1FDoors[wallOfMainHall + index * 4] = posOnwall.X;
+                                    mainHall1FDoors[wallOfMainHall + index * 4] = posOnWall.X;
                                     break;
                             }
                             return;
@@ -348,21 +348,21 @@ namespace ScaryHouse
                         break;
                     //Left Wall
                     case 3:
-                        posOnwall.X = mainHallBounds.X;
-                        posOnwall.Y = index == 0 ?
+                        posOnWall.X = mainHallBounds.X;
+                        posOnWall.Y = index == 0 ?
                             Game1.random.Next(mainHallBounds.Center.Y + offset,
                                 mainHallBounds.Center.Y + mainHallBounds.Height / 2 - offset) :
                             Game1.random.Next(mainHallBounds.Center.Y - mainHallBounds.Height / 2 + offset,
                                 mainHallBounds.Center.Y - offset);
-                        if (level.connectToSpecificRoom(wallOfMainHall, posOnwall))
+                        if (level.connectToSpecificRoom(wallOfMainHall, posOnWall))
                         {
                             switch (BSPLeaf.floor)
                             {
                                 case 0:
-                                    mainHallGFDoors[wallOfMainHall + index * 4] = posOnwall.Y;
+                                    mainHallGFDoors[wallOfMainHall + index * 4] = posOnWall.Y;
                                     break;
                                 case 1:
-                                    mainHall1FDoors[wallOfMainHall + index * 4] = posOnwall.Y;
+                                    mainHall1FDoors[wallOfMainHall + index * 4] = posOnWall.Y;
                                     break;
                             }
                             return;
