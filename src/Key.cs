@@ -165,7 +165,7 @@ namespace ScaryHouse {
                         // way. With yaw 3.0 and target -3.0 the gap is 6. Yaw becomes about -3.28,
                         // leaving only 0.28 to cover.
                         if(Math.Abs(rotation.Y - targetRotation.Y) > Math.PI) {
-                            rotation.Y += rotation.Y < targetRotation.Y ? (float)(Math.PI * 2) : (float)(Math.PI * -2);
+                            rotation.Y += rotation.Y < targetRotation.Y ? MathHelper.TwoPi : -MathHelper.TwoPi;
                         }
                         rotation = Vector3.Lerp(rotation, targetRotation, 0.25f);
                         if(currentLight < 1) {
@@ -199,7 +199,7 @@ namespace ScaryHouse {
                         animationTimer = 500;
                     }
                     if(Math.Abs(rotation.Y - targetRotation.Y) > Math.PI) {
-                        rotation.Y += rotation.Y < targetRotation.Y ? (float)(Math.PI * 2) : (float)(Math.PI * -2);
+                        rotation.Y += rotation.Y < targetRotation.Y ? MathHelper.TwoPi : -MathHelper.TwoPi;
                     }
                     rotation = Vector3.Lerp(rotation, targetRotation, 0.25f);
                     break;
@@ -215,7 +215,7 @@ namespace ScaryHouse {
                         targetRotation.X = -Game1.gameplay.camera.rotation.X - MathHelper.PiOver2;
                         targetRotation.Y = -Game1.gameplay.camera.rotation.Y;
                         if(Math.Abs(rotation.Y - targetRotation.Y) > Math.PI) {
-                            rotation.Y += rotation.Y < targetRotation.Y ? (float)(Math.PI * 2) : (float)(Math.PI * -2);
+                            rotation.Y += rotation.Y < targetRotation.Y ? MathHelper.TwoPi : -MathHelper.TwoPi;
                         }
                         rotation = Vector3.Lerp(rotation, targetRotation, 0.25f);
                     }
@@ -236,7 +236,7 @@ namespace ScaryHouse {
                         targetRotation.X = -Game1.gameplay.camera.rotation.X - MathHelper.PiOver2;
                         targetRotation.Y = -Game1.gameplay.camera.rotation.Y;
                         if(Math.Abs(rotation.Y - targetRotation.Y) > Math.PI) {
-                            rotation.Y += rotation.Y < targetRotation.Y ? (float)(Math.PI * 2) : (float)(Math.PI * -2);
+                            rotation.Y += rotation.Y < targetRotation.Y ? MathHelper.TwoPi : -MathHelper.TwoPi;
                         }
                         rotation = Vector3.Lerp(rotation, targetRotation, 0.25f);
                     }
