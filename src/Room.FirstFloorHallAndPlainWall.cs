@@ -24,74 +24,74 @@ namespace ScaryHouse
             // The texture repeats once every dimensions.Y units, so U is a distance divided by
             // dimensions.Y. For example, if dimensions.Y is 400, width0 / 400 gives U = 0.75 at x
             // = width0.
-            float textureOffsetZ = 0, textureOffsetX = width0 / dimensions.Y;
+            float textureStart = 0, textureEnd = width0 / dimensions.Y;
             // Two triangles (0-1-2 and 3-4-5) cover the left strip from the west edge to width0,
             // along the whole depth of the room.
             floorVertices[0] = new VertexPositionNormalTexture(new Vector3(centre.X - dimensions.X / 2f,
-                floor1, centre.Z + dimensions.Z / 2f), Vector3.Up, new Vector2(textureOffsetZ, 0));
+                floor1, centre.Z + dimensions.Z / 2f), Vector3.Up, new Vector2(textureStart, 0));
             floorVertices[1] = new VertexPositionNormalTexture(new Vector3(centre.X - dimensions.X / 2f,
-                floor1, centre.Z - dimensions.Z / 2f), Vector3.Up, new Vector2(textureOffsetZ, dimensions.Z / dimensions.Y));
+                floor1, centre.Z - dimensions.Z / 2f), Vector3.Up, new Vector2(textureStart, dimensions.Z / dimensions.Y));
             floorVertices[2] = new VertexPositionNormalTexture(new Vector3(centre.X - dimensions.X / 2f + width0,
-                floor0, centre.Z + dimensions.Z / 2f), Vector3.Up, new Vector2(textureOffsetX, 0));
+                floor0, centre.Z + dimensions.Z / 2f), Vector3.Up, new Vector2(textureEnd, 0));
             floorVertices[3] = new VertexPositionNormalTexture(new Vector3(centre.X - dimensions.X / 2f + width0,
-                floor0, centre.Z + dimensions.Z / 2f), Vector3.Up, new Vector2(textureOffsetX, 0));
+                floor0, centre.Z + dimensions.Z / 2f), Vector3.Up, new Vector2(textureEnd, 0));
             floorVertices[4] = new VertexPositionNormalTexture(new Vector3(centre.X - dimensions.X / 2f,
-                floor1, centre.Z - dimensions.Z / 2f), Vector3.Up, new Vector2(textureOffsetZ, dimensions.Z / dimensions.Y));
+                floor1, centre.Z - dimensions.Z / 2f), Vector3.Up, new Vector2(textureStart, dimensions.Z / dimensions.Y));
             floorVertices[5] = new VertexPositionNormalTexture(new Vector3(centre.X - dimensions.X / 2f + width0,
-                floor0, centre.Z - dimensions.Z / 2f), Vector3.Up, new Vector2(textureOffsetX, dimensions.Z / dimensions.Y));
+                floor0, centre.Z - dimensions.Z / 2f), Vector3.Up, new Vector2(textureEnd, dimensions.Z / dimensions.Y));
 
             // Only the fractional part is carried, so the landing strip continues the texture
             // where the left strip stopped. With dimensions.Y = 400, it starts at 0.75 and ends at
             // 0.75 + 151 / 400 = 1.1275.
-            textureOffsetZ = textureOffsetX % 1;
-            textureOffsetX = textureOffsetZ + (width1 - width0) / dimensions.Y;
+            textureStart = textureEnd % 1;
+            textureEnd = textureStart + (width1 - width0) / dimensions.Y;
             // This landing is landingDepth units deep from the +Z edge and spans width0 to width1,
             // using vertices 6 to 11.
             floorVertices[6] = new VertexPositionNormalTexture(new Vector3(centre.X - dimensions.X / 2f + width0,
-                floor0, centre.Z + dimensions.Z / 2f), Vector3.Up, new Vector2(textureOffsetZ, 0));
+                floor0, centre.Z + dimensions.Z / 2f), Vector3.Up, new Vector2(textureStart, 0));
             floorVertices[7] = new VertexPositionNormalTexture(new Vector3(centre.X - dimensions.X / 2f + width0,
-                floor0, centre.Z + dimensions.Z / 2f - landingDepth), Vector3.Up, new Vector2(textureOffsetZ, landingDepth / dimensions.Y));
+                floor0, centre.Z + dimensions.Z / 2f - landingDepth), Vector3.Up, new Vector2(textureStart, landingDepth / dimensions.Y));
             floorVertices[8] = new VertexPositionNormalTexture(new Vector3(centre.X - dimensions.X / 2f + width1,
-                floor1, centre.Z + dimensions.Z / 2f), Vector3.Up, new Vector2(textureOffsetX, 0));
+                floor1, centre.Z + dimensions.Z / 2f), Vector3.Up, new Vector2(textureEnd, 0));
             floorVertices[9] = new VertexPositionNormalTexture(new Vector3(centre.X - dimensions.X / 2f + width1,
-                floor1, centre.Z + dimensions.Z / 2f), Vector3.Up, new Vector2(textureOffsetX, 0));
+                floor1, centre.Z + dimensions.Z / 2f), Vector3.Up, new Vector2(textureEnd, 0));
             floorVertices[10] = new VertexPositionNormalTexture(new Vector3(centre.X - dimensions.X / 2f + width0,
-                floor0, centre.Z + dimensions.Z / 2f - landingDepth), Vector3.Up, new Vector2(textureOffsetZ, landingDepth / dimensions.Y));
+                floor0, centre.Z + dimensions.Z / 2f - landingDepth), Vector3.Up, new Vector2(textureStart, landingDepth / dimensions.Y));
             floorVertices[11] = new VertexPositionNormalTexture(new Vector3(centre.X - dimensions.X / 2f + width1,
-                floor1, centre.Z + dimensions.Z / 2f - landingDepth), Vector3.Up, new Vector2(textureOffsetX, landingDepth / dimensions.Y));
+                floor1, centre.Z + dimensions.Z / 2f - landingDepth), Vector3.Up, new Vector2(textureEnd, landingDepth / dimensions.Y));
 
             // The right half mirrors the left, measured inward from the east edge. U is reset so
             // the texture lines up the same way on both sides.
-            textureOffsetZ = 0; textureOffsetX = width0 / dimensions.Y;
+            textureStart = 0; textureEnd = width0 / dimensions.Y;
             floorVertices[12] = new VertexPositionNormalTexture(new Vector3(centre.X + dimensions.X / 2f - width0,
-                floor0, centre.Z + dimensions.Z / 2f), Vector3.Up, new Vector2(textureOffsetX, 0));
+                floor0, centre.Z + dimensions.Z / 2f), Vector3.Up, new Vector2(textureEnd, 0));
             floorVertices[13] = new VertexPositionNormalTexture(new Vector3(centre.X + dimensions.X / 2f - width0,
-                floor0, centre.Z - dimensions.Z / 2f), Vector3.Up, new Vector2(textureOffsetX, dimensions.Z / dimensions.Y));
+                floor0, centre.Z - dimensions.Z / 2f), Vector3.Up, new Vector2(textureEnd, dimensions.Z / dimensions.Y));
             floorVertices[14] = new VertexPositionNormalTexture(new Vector3(centre.X + dimensions.X / 2f,
-                floor1, centre.Z + dimensions.Z / 2f), Vector3.Up, new Vector2(textureOffsetZ, 0));
+                floor1, centre.Z + dimensions.Z / 2f), Vector3.Up, new Vector2(textureStart, 0));
             floorVertices[15] = new VertexPositionNormalTexture(new Vector3(centre.X + dimensions.X / 2f,
-                floor1, centre.Z + dimensions.Z / 2f), Vector3.Up, new Vector2(textureOffsetZ, 0));
+                floor1, centre.Z + dimensions.Z / 2f), Vector3.Up, new Vector2(textureStart, 0));
             floorVertices[16] = new VertexPositionNormalTexture(new Vector3(centre.X + dimensions.X / 2f - width0,
-                floor0, centre.Z - dimensions.Z / 2f), Vector3.Up, new Vector2(textureOffsetX, dimensions.Z / dimensions.Y));
+                floor0, centre.Z - dimensions.Z / 2f), Vector3.Up, new Vector2(textureEnd, dimensions.Z / dimensions.Y));
             floorVertices[17] = new VertexPositionNormalTexture(new Vector3(centre.X + dimensions.X / 2f,
-                floor1, centre.Z - dimensions.Z / 2f), Vector3.Up, new Vector2(textureOffsetZ, dimensions.Z / dimensions.Y));
+                floor1, centre.Z - dimensions.Z / 2f), Vector3.Up, new Vector2(textureStart, dimensions.Z / dimensions.Y));
 
             // This is the same carry-over of the fraction as on the left landing, applied to the
             // mirrored strip.
-            textureOffsetZ = textureOffsetX % 1;
-            textureOffsetX = textureOffsetZ + (width1 - width0) / dimensions.Y;
+            textureStart = textureEnd % 1;
+            textureEnd = textureStart + (width1 - width0) / dimensions.Y;
             floorVertices[18] = new VertexPositionNormalTexture(new Vector3(centre.X + dimensions.X / 2f - width1,
-                floor1, centre.Z + dimensions.Z / 2f), Vector3.Up, new Vector2(textureOffsetX, 0));
+                floor1, centre.Z + dimensions.Z / 2f), Vector3.Up, new Vector2(textureEnd, 0));
             floorVertices[19] = new VertexPositionNormalTexture(new Vector3(centre.X + dimensions.X / 2f - width1,
-                floor1, centre.Z + dimensions.Z / 2f - landingDepth), Vector3.Up, new Vector2(textureOffsetX, landingDepth / dimensions.Y));
+                floor1, centre.Z + dimensions.Z / 2f - landingDepth), Vector3.Up, new Vector2(textureEnd, landingDepth / dimensions.Y));
             floorVertices[20] = new VertexPositionNormalTexture(new Vector3(centre.X + dimensions.X / 2f - width0,
-                floor0, centre.Z + dimensions.Z / 2f), Vector3.Up, new Vector2(textureOffsetZ, 0));
+                floor0, centre.Z + dimensions.Z / 2f), Vector3.Up, new Vector2(textureStart, 0));
             floorVertices[21] = new VertexPositionNormalTexture(new Vector3(centre.X + dimensions.X / 2f - width0,
-                floor0, centre.Z + dimensions.Z / 2f), Vector3.Up, new Vector2(textureOffsetZ, 0));
+                floor0, centre.Z + dimensions.Z / 2f), Vector3.Up, new Vector2(textureStart, 0));
             floorVertices[22] = new VertexPositionNormalTexture(new Vector3(centre.X + dimensions.X / 2f - width1,
-                floor1, centre.Z + dimensions.Z / 2f - landingDepth), Vector3.Up, new Vector2(textureOffsetX, landingDepth / dimensions.Y));
+                floor1, centre.Z + dimensions.Z / 2f - landingDepth), Vector3.Up, new Vector2(textureEnd, landingDepth / dimensions.Y));
             floorVertices[23] = new VertexPositionNormalTexture(new Vector3(centre.X + dimensions.X / 2f - width0,
-                floor0, centre.Z + dimensions.Z / 2f - landingDepth), Vector3.Up, new Vector2(textureOffsetZ, landingDepth / dimensions.Y));
+                floor0, centre.Z + dimensions.Z / 2f - landingDepth), Vector3.Up, new Vector2(textureStart, landingDepth / dimensions.Y));
 
             // The stair areas are integer rectangles cut by truncating casts. Their X range is
             // centre.X ± width0 and their Z starts at a fixed 800 past centre.Z. They do not use
