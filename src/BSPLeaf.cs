@@ -19,7 +19,7 @@ namespace ScaryHouse
         private static int maxSplitOffset;
         private static int minRoomWidth = 5;
         private static int minRoomDepth = 5;
-        private BSPLeaf[] childLeafs = new BSPLeaf[2];
+        private BSPLeaf[] childLeaves = new BSPLeaf[2];
         private int level;
 
         /// 0 = no door
@@ -93,17 +93,17 @@ namespace ScaryHouse
                         if (c.Width < minRoomWidth || d.Width < minRoomWidth
                             || c.Height < minRoomDepth || d.Height < minRoomDepth) return;
 
-                        childLeafs[0] = new BSPLeaf();
-                        childLeafs[1] = new BSPLeaf();
-                        childLeafs[0].create(level + 1, c);
-                        childLeafs[1].create(level + 1, d);
+                        childLeaves[0] = new BSPLeaf();
+                        childLeaves[1] = new BSPLeaf();
+                        childLeaves[0].create(level + 1, c);
+                        childLeaves[1].create(level + 1, d);
                     }
                     else
                     {
-                        childLeafs[0] = new BSPLeaf();
-                        childLeafs[1] = new BSPLeaf();
-                        childLeafs[0].create(level + 1, a);
-                        childLeafs[1].create(level + 1, b);
+                        childLeaves[0] = new BSPLeaf();
+                        childLeaves[1] = new BSPLeaf();
+                        childLeaves[0].create(level + 1, a);
+                        childLeaves[1].create(level + 1, b);
                     }
                 }
                 else
@@ -127,17 +127,17 @@ namespace ScaryHouse
                         if (c.Width < minRoomWidth || d.Width < minRoomWidth
                             || c.Height < minRoomDepth || d.Height < minRoomDepth) return;
 
-                        childLeafs[0] = new BSPLeaf();
-                        childLeafs[1] = new BSPLeaf();
-                        childLeafs[0].create(level + 1, c);
-                        childLeafs[1].create(level + 1, d);
+                        childLeaves[0] = new BSPLeaf();
+                        childLeaves[1] = new BSPLeaf();
+                        childLeaves[0].create(level + 1, c);
+                        childLeaves[1].create(level + 1, d);
                     }
                     else
                     {
-                        childLeafs[0] = new BSPLeaf();
-                        childLeafs[1] = new BSPLeaf();
-                        childLeafs[0].create(level + 1, a);
-                        childLeafs[1].create(level + 1, b);
+                        childLeaves[0] = new BSPLeaf();
+                        childLeaves[1] = new BSPLeaf();
+                        childLeaves[0].create(level + 1, a);
+                        childLeaves[1].create(level + 1, b);
                     }
                 }
             }
@@ -150,10 +150,10 @@ namespace ScaryHouse
         /// </summary>
         public void connectRooms()
         {
-            if (childLeafs[0] != null)
+            if (childLeaves[0] != null)
             {
-                childLeafs[0].connectRooms();
-                childLeafs[1].connectRooms();
+                childLeaves[0].connectRooms();
+                childLeaves[1].connectRooms();
 
                 if (horizontalSplit)
                 {
@@ -161,20 +161,20 @@ namespace ScaryHouse
                     {
                         // Random.Next excludes its upper bound, so X ranges over area.X ..
                         // Right-2. The door row is the first row of the lower half
-                        // (childLeafs[0].area.Bottom equals childLeafs[1].area.Y).
-                        Point DoorCoordinates = new Point(Game1.random.Next(childLeafs[0].area.X, childLeafs[0].area.Right - 1),
-                            childLeafs[0].area.Bottom);
+                        // (childLeaves[0].area.Bottom equals childLeaves[1].area.Y).
+                        Point DoorCoordinates = new Point(Game1.random.Next(childLeaves[0].area.X, childLeaves[0].area.Right - 1),
+                            childLeaves[0].area.Bottom);
 
                         // The door must land in the interior of a leaf wall on both sides. If the
                         // upper side accepts but the lower side rejects, the upper side's door is
                         // undone so no one-sided door is left.
-                        if (childLeafs[0].pushDoor(2, DoorCoordinates))
+                        if (childLeaves[0].pushDoor(2, DoorCoordinates))
                         {
-                            if (childLeafs[1].pushDoor(0, DoorCoordinates))
+                            if (childLeaves[1].pushDoor(0, DoorCoordinates))
                             {
                                 break;
                             }
-                            childLeafs[0].removeDoor(2, DoorCoordinates);
+                            childLeaves[0].removeDoor(2, DoorCoordinates);
                         }
                     }
                 }
@@ -183,16 +183,16 @@ namespace ScaryHouse
                     for (int i = 0; i < 50; i++)
                     {
                         // Column is the left edge of the right half; Y covers area.Y .. Bottom-2.
-                        Point DoorCoordinates = new Point(childLeafs[0].area.Right,
-                            Game1.random.Next(childLeafs[0].area.Y, childLeafs[0].area.Bottom - 1));
+                        Point DoorCoordinates = new Point(childLeaves[0].area.Right,
+                            Game1.random.Next(childLeaves[0].area.Y, childLeaves[0].area.Bottom - 1));
 
-                        if (childLeafs[0].pushDoor(1, DoorCoordinates))
+                        if (childLeaves[0].pushDoor(1, DoorCoordinates))
                         {
-                            if (childLeafs[1].pushDoor(3, DoorCoordinates))
+                            if (childLeaves[1].pushDoor(3, DoorCoordinates))
                             {
                                 break;
                             }
-                            childLeafs[0].removeDoor(1, DoorCoordinates);
+                            childLeaves[0].removeDoor(1, DoorCoordinates);
                         }
                     }
                 }
@@ -206,10 +206,10 @@ namespace ScaryHouse
         /// </summary>
         public bool connectToSpecificRoom(byte wallIndexOfConnectingRoom, Point DoorCoordinates)
         {
-            if (childLeafs[0] != null)
+            if (childLeaves[0] != null)
             {
-                if (childLeafs[0].connectToSpecificRoom(wallIndexOfConnectingRoom, DoorCoordinates)) return true;
-                if (childLeafs[1].connectToSpecificRoom(wallIndexOfConnectingRoom, DoorCoordinates)) return true;
+                if (childLeaves[0].connectToSpecificRoom(wallIndexOfConnectingRoom, DoorCoordinates)) return true;
+                if (childLeaves[1].connectToSpecificRoom(wallIndexOfConnectingRoom, DoorCoordinates)) return true;
                 return false;
             }
 
@@ -260,42 +260,42 @@ namespace ScaryHouse
         /// </summary>
         private bool pushDoor(byte wall, Point position)
         {
-            if (childLeafs[0] != null)
+            if (childLeaves[0] != null)
             {
                 switch (wall)
                 {
                     case 0:
                         if (horizontalSplit)
-                            return childLeafs[0].pushDoor(wall, position);
+                            return childLeaves[0].pushDoor(wall, position);
 
-                        // Positions in the first two cells of childLeafs[1] fall through to it and
+                        // Positions in the first two cells of childLeaves[1] fall through to it and
                         // are rejected there by its own range check.
-                        if (position.X > childLeafs[0].area.X + 1 && position.X < childLeafs[0].area.Right - 1)
-                            return childLeafs[0].pushDoor(wall, position);
-                        return childLeafs[1].pushDoor(wall, position);
+                        if (position.X > childLeaves[0].area.X + 1 && position.X < childLeaves[0].area.Right - 1)
+                            return childLeaves[0].pushDoor(wall, position);
+                        return childLeaves[1].pushDoor(wall, position);
                     case 1:
                         if (horizontalSplit)
                         {
-                            if (position.Y > childLeafs[0].area.Y + 1 && position.Y < childLeafs[0].area.Bottom - 1)
-                                return childLeafs[0].pushDoor(wall, position);
-                            return childLeafs[1].pushDoor(wall, position);
+                            if (position.Y > childLeaves[0].area.Y + 1 && position.Y < childLeaves[0].area.Bottom - 1)
+                                return childLeaves[0].pushDoor(wall, position);
+                            return childLeaves[1].pushDoor(wall, position);
                         }
-                        return childLeafs[1].pushDoor(wall, position);
+                        return childLeaves[1].pushDoor(wall, position);
                     case 2:
                         if (horizontalSplit)
-                            return childLeafs[1].pushDoor(wall, position);
+                            return childLeaves[1].pushDoor(wall, position);
 
-                        if (position.X > childLeafs[0].area.X + 1 && position.X < childLeafs[0].area.Right - 1)
-                            return childLeafs[0].pushDoor(wall, position);
-                        return childLeafs[1].pushDoor(wall, position);
+                        if (position.X > childLeaves[0].area.X + 1 && position.X < childLeaves[0].area.Right - 1)
+                            return childLeaves[0].pushDoor(wall, position);
+                        return childLeaves[1].pushDoor(wall, position);
                     case 3:
                         if (horizontalSplit)
                         {
-                            if (position.Y > childLeafs[0].area.Y + 1 && position.Y < childLeafs[0].area.Bottom - 1)
-                                return childLeafs[0].pushDoor(wall, position);
-                            return childLeafs[1].pushDoor(wall, position);
+                            if (position.Y > childLeaves[0].area.Y + 1 && position.Y < childLeaves[0].area.Bottom - 1)
+                                return childLeaves[0].pushDoor(wall, position);
+                            return childLeaves[1].pushDoor(wall, position);
                         }
-                        return childLeafs[0].pushDoor(wall, position);
+                        return childLeaves[0].pushDoor(wall, position);
                 }
                 return false;
             }
@@ -342,53 +342,53 @@ namespace ScaryHouse
         /// </summary>
         private void removeDoor(byte wall, Point position)
         {
-            if (childLeafs[0] != null)
+            if (childLeaves[0] != null)
             {
                 switch (wall)
                 {
                     case 0:
                         if (horizontalSplit)
-                            childLeafs[0].removeDoor(wall, position);
+                            childLeaves[0].removeDoor(wall, position);
                         else
                         {
-                            if (position.X > childLeafs[0].area.X + 1 && position.X < childLeafs[0].area.Right - 1)
-                                childLeafs[0].removeDoor(wall, position);
+                            if (position.X > childLeaves[0].area.X + 1 && position.X < childLeaves[0].area.Right - 1)
+                                childLeaves[0].removeDoor(wall, position);
                             else
-                                childLeafs[1].removeDoor(wall, position);
+                                childLeaves[1].removeDoor(wall, position);
                         }
                         break;
                     case 1:
                         if (horizontalSplit)
                         {
-                            if (position.Y > childLeafs[0].area.Y + 1 && position.Y < childLeafs[0].area.Bottom - 1)
-                                childLeafs[0].removeDoor(wall, position);
+                            if (position.Y > childLeaves[0].area.Y + 1 && position.Y < childLeaves[0].area.Bottom - 1)
+                                childLeaves[0].removeDoor(wall, position);
                             else
-                                childLeafs[1].removeDoor(wall, position);
+                                childLeaves[1].removeDoor(wall, position);
                         }
                         else
-                            childLeafs[1].removeDoor(wall, position);
+                            childLeaves[1].removeDoor(wall, position);
                         break;
                     case 2:
                         if (horizontalSplit)
-                            childLeafs[1].removeDoor(wall, position);
+                            childLeaves[1].removeDoor(wall, position);
                         else
                         {
-                            if (position.X > childLeafs[0].area.X + 1 && position.X < childLeafs[0].area.Right - 1)
-                                childLeafs[0].removeDoor(wall, position);
+                            if (position.X > childLeaves[0].area.X + 1 && position.X < childLeaves[0].area.Right - 1)
+                                childLeaves[0].removeDoor(wall, position);
                             else
-                                childLeafs[1].removeDoor(wall, position);
+                                childLeaves[1].removeDoor(wall, position);
                         }
                         break;
                     case 3:
                         if (horizontalSplit)
                         {
-                            if (position.Y > childLeafs[0].area.Y + 1 && position.Y < childLeafs[0].area.Bottom - 1)
-                                childLeafs[0].removeDoor(wall, position);
+                            if (position.Y > childLeaves[0].area.Y + 1 && position.Y < childLeaves[0].area.Bottom - 1)
+                                childLeaves[0].removeDoor(wall, position);
                             else
-                                childLeafs[1].removeDoor(wall, position);
+                                childLeaves[1].removeDoor(wall, position);
                         }
                         else
-                            childLeafs[0].removeDoor(wall, position);
+                            childLeaves[0].removeDoor(wall, position);
                         break;
                 }
             }
@@ -424,7 +424,7 @@ namespace ScaryHouse
         /// </summary>
         public void createRooms(List<Room> roomsList)
         {
-            if (childLeafs[0] == null)
+            if (childLeaves[0] == null)
             {
                 area = new Rectangle(area.X * Constants.PFGridScale, area.Y * Constants.PFGridScale,
                     area.Width * Constants.PFGridScale, area.Height * Constants.PFGridScale);
@@ -448,8 +448,8 @@ namespace ScaryHouse
             }
             else
             {
-                childLeafs[0].createRooms(roomsList);
-                childLeafs[1].createRooms(roomsList);
+                childLeaves[0].createRooms(roomsList);
+                childLeaves[1].createRooms(roomsList);
             }
         }
 
@@ -461,10 +461,10 @@ namespace ScaryHouse
         /// </summary>
         public void fillRoughCollisionGrid(byte[,,] startCollisionGrid)
         {
-            if (childLeafs[0] != null)
+            if (childLeaves[0] != null)
             {
-                childLeafs[0].fillRoughCollisionGrid(startCollisionGrid);
-                childLeafs[1].fillRoughCollisionGrid(startCollisionGrid);
+                childLeaves[0].fillRoughCollisionGrid(startCollisionGrid);
+                childLeaves[1].fillRoughCollisionGrid(startCollisionGrid);
             }
 
             for (int i = area.X; i < area.Right; i++)
