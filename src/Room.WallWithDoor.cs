@@ -25,7 +25,7 @@ namespace ScaryHouse
             float floor = centre.Y - dimensions.Y * 0.5f;
             // The ceiling edge sits one unit below the room's top face.
             float ceiling = centre.Y + dimensions.Y * 0.5f - 1f;
-            float tmpWallCentre = 0;
+            float wallEnd = 0;
             // A wallIndex outside 0..3 matches no case in any switch. normal stays zero,
             // doorCentre is not written, and wallTransform stays the all-zero matrix, which moves
             // every vertex to the origin.
@@ -39,7 +39,7 @@ namespace ScaryHouse
                     // Each case picks the world directions the wall faces and the end of the wall
                     // from which doorWallCentre is measured. doorWallCentre is a world coordinate
                     // along the wall's own axis.
-                    tmpWallCentre = centre.X - widthOfWall;
+                    wallEnd = centre.X - widthOfWall;
                     // The recorded door position lies on the wall plane at the room's mid height.
                     // The door set-up below reads it from here.
                     doorCentre[wallIndex] = new Vector3(doorWallCentre, centre.Y, centre.Z - dimensions.Z * 0.5f);
@@ -48,27 +48,27 @@ namespace ScaryHouse
                     normal = Vector3.Left;
                     leftSide = Vector3.Forward;
                     rightSide = Vector3.Backward;
-                    tmpWallCentre = centre.Z - widthOfWall;
+                    wallEnd = centre.Z - widthOfWall;
                     doorCentre[wallIndex] = new Vector3(centre.X + dimensions.X * 0.5f, centre.Y, doorWallCentre);
                     break;
                 case (2): // south wall
                     normal = Vector3.Forward;
                     leftSide = Vector3.Right;
                     rightSide = Vector3.Left;
-                    tmpWallCentre = centre.X + widthOfWall;
+                    wallEnd = centre.X + widthOfWall;
                     doorCentre[wallIndex] = new Vector3(doorWallCentre, centre.Y, centre.Z + dimensions.Z * 0.5f);
                     break;
                 case (3): // west wall
                     normal = Vector3.Right;
                     leftSide = Vector3.Backward;
                     rightSide = Vector3.Forward;
-                    tmpWallCentre = centre.Z + widthOfWall;
+                    wallEnd = centre.Z + widthOfWall;
                     doorCentre[wallIndex] = new Vector3(centre.X - dimensions.X * 0.5f, centre.Y, doorWallCentre);
                     break;
             }
             // normalize doorWallCentre, so that value 0 on the x or z axis is the centre of the
             // wall, while the left and right edges are at -widthOfWall and widthOfWall.
-            doorWallCentre = Math.Abs(tmpWallCentre - doorWallCentre) - widthOfWall;
+            doorWallCentre = Math.Abs(wallEnd - doorWallCentre) - widthOfWall;
             // determine the wall and texture coordinates for the door edges.
             float doorFrameLeft = doorWallCentre - 50f;
             float doorFrameRight = doorWallCentre + 50f;
