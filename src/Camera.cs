@@ -54,7 +54,7 @@ namespace ScaryHouse
 
         public Matrix view;
         public Matrix projection;
-        public BoundingFrustum cameraFrustrum;
+        public BoundingFrustum cameraFrustum;
 
         private float fieldOfView = MathHelper.PiOver4;
 
@@ -99,7 +99,7 @@ namespace ScaryHouse
         private VertexPositionNormalTexture [] torchVertices = new VertexPositionNormalTexture[6];
         public Matrix torchView;
         public Matrix torchProjection;
-        public BoundingFrustum torchFrustrum;
+        public BoundingFrustum torchFrustum;
         public bool torchOn = false;
         public float torchPower = Constants.maxTorchPower;
 
@@ -151,11 +151,11 @@ namespace ScaryHouse
             // Near plane 0.2 and far plane 2500; the torch uses a near plane of 50 and a square
             // aspect ratio.
             projection = Matrix.CreatePerspectiveFieldOfView(fieldOfView, Game1.graphics.GraphicsDevice.Viewport.AspectRatio, 0.2f, Constants.viewDepth);
-            cameraFrustrum = new BoundingFrustum(view * projection);
+            cameraFrustum = new BoundingFrustum(view * projection);
 
             torchView = Matrix.CreateLookAt(position, targetView, up);
             torchProjection = Matrix.CreatePerspectiveFieldOfView(fieldOfView, 1, 50.0f, Constants.viewDepth);
-            torchFrustrum = new BoundingFrustum(torchView * torchProjection);
+            torchFrustum = new BoundingFrustum(torchView * torchProjection);
 
             height = position.Y;
 
@@ -398,7 +398,7 @@ namespace ScaryHouse
 
             //Update view and frustrum
             view = Matrix.CreateLookAt(position, targetView, up) * Matrix.CreateRotationY(rotation.Y) * Matrix.CreateRotationX(rotation.X) * Matrix.CreateRotationZ(rotation.Z);
-            cameraFrustrum.Matrix = view * projection;
+            cameraFrustum.Matrix = view * projection;
         }
 
         private void updateTorch()
@@ -414,7 +414,7 @@ namespace ScaryHouse
             // value; drawTorch later draws at this point.
             targetView = torchPosition + Vector3.Transform(torchViewOffset, Matrix.CreateRotationX(-torchRotation.X) * Matrix.CreateRotationY(-torchRotation.Y));
             torchView = Matrix.CreateLookAt(torchPosition, targetView, up);
-            torchFrustrum.Matrix = torchView * torchProjection;
+            torchFrustum.Matrix = torchView * torchProjection;
 
             //Check for switch interaction
             if (Game1.controllingPlayers.buttonPressed(0, Buttons.Y))
@@ -1044,7 +1044,7 @@ namespace ScaryHouse
 
             //Update view and frustrum
             view = Matrix.CreateLookAt(position, targetView, up) * Matrix.CreateRotationY(rotation.Y) * Matrix.CreateRotationX(rotation.X) * Matrix.CreateRotationZ(rotation.Z);
-            cameraFrustrum.Matrix = view * projection;
+            cameraFrustum.Matrix = view * projection;
         }
         private void updateAILookAt()
         {
@@ -1054,7 +1054,7 @@ namespace ScaryHouse
 
             //Update view and frustrum
             view = Matrix.CreateLookAt(position, targetView, up) * Matrix.CreateRotationY(rotation.Y) * Matrix.CreateRotationX(rotation.X) * Matrix.CreateRotationZ(rotation.Z);
-            cameraFrustrum.Matrix = view * projection;
+            cameraFrustum.Matrix = view * projection;
         }
         private void updateAITorch()
         {
@@ -1068,7 +1068,7 @@ namespace ScaryHouse
 
             targetView = torchPosition + Vector3.Transform(torchViewOffset, Matrix.CreateRotationX(-torchRotation.X) * Matrix.CreateRotationY(-torchRotation.Y));
             torchView = Matrix.CreateLookAt(torchPosition, targetView, up);
-            torchFrustrum.Matrix = torchView * torchProjection;
+            torchFrustum.Matrix = torchView * torchProjection;
         }
         private void updateAIMovement(Vector3 desiredPosition)
         {
@@ -1138,7 +1138,7 @@ namespace ScaryHouse
 
             //Update view and frustrum
             view = Matrix.CreateLookAt(position, targetView, up) * Matrix.CreateRotationY(rotation.Y) * Matrix.CreateRotationX(rotation.X) * Matrix.CreateRotationZ(rotation.Z);
-            cameraFrustrum.Matrix = view * projection;
+            cameraFrustum.Matrix = view * projection;
             // The catch lasts 1500 ms before the throw.
             timer = 1500;
         }
@@ -1389,7 +1389,7 @@ namespace ScaryHouse
 
             //Update view and frustrum
             view = Matrix.CreateLookAt(position, targetView, up) * Matrix.CreateRotationY(rotation.Y) * Matrix.CreateRotationX(rotation.X) * Matrix.CreateRotationZ(rotation.Z);
-            cameraFrustrum.Matrix = view * projection;
+            cameraFrustum.Matrix = view * projection;
         }
 
         private void updateThrownTorch(float lerpSpeed)
@@ -1399,7 +1399,7 @@ namespace ScaryHouse
 
             targetView = torchPosition + Vector3.Transform(torchViewOffset, Matrix.CreateRotationX(-torchRotation.X) * Matrix.CreateRotationY(-torchRotation.Y));
             torchView = Matrix.CreateLookAt(torchPosition, targetView, up);
-            torchFrustrum.Matrix = torchView * torchProjection;
+            torchFrustum.Matrix = torchView * torchProjection;
 
             //Check for switch interaction
             if (Game1.controllingPlayers.buttonPressed(0, Buttons.Y))
@@ -1502,14 +1502,14 @@ namespace ScaryHouse
 
             //Update view and frustrum
             view = Matrix.CreateLookAt(position, targetView, up) * Matrix.CreateRotationY(rotation.Y) * Matrix.CreateRotationX(rotation.X) * Matrix.CreateRotationZ(rotation.Z);
-            cameraFrustrum.Matrix = view * projection;
+            cameraFrustum.Matrix = view * projection;
 
             torchPosition = position + Vector3.Transform(torchOffset, Matrix.CreateRotationX(-rotation.X) * Matrix.CreateRotationY(-rotation.Y));
             torchRotation = rotation;
 
             targetView = torchPosition + Vector3.Transform(torchViewOffset, Matrix.CreateRotationX(-torchRotation.X) * Matrix.CreateRotationY(-torchRotation.Y));
             torchView = Matrix.CreateLookAt(torchPosition, targetView, up);
-            torchFrustrum.Matrix = torchView * torchProjection;
+            torchFrustum.Matrix = torchView * torchProjection;
 
             startGetUp();
         }
@@ -2050,7 +2050,7 @@ namespace ScaryHouse
 
             //Update view and frustrum
             view = Matrix.CreateLookAt(position, targetView, up) * Matrix.CreateRotationY(rotation.Y) * Matrix.CreateRotationX(rotation.X) * Matrix.CreateRotationZ(rotation.Z);
-            cameraFrustrum.Matrix = view * projection;
+            cameraFrustum.Matrix = view * projection;
         }
         private void updateAICameraToEnemyTorch()
         {
@@ -2064,7 +2064,7 @@ namespace ScaryHouse
 
             targetView = torchPosition + Vector3.Transform(torchViewOffset, Matrix.CreateRotationX(-torchRotation.X) * Matrix.CreateRotationY(-torchRotation.Y));
             torchView = Matrix.CreateLookAt(torchPosition, targetView, up);
-            torchFrustrum.Matrix = torchView * torchProjection;
+            torchFrustum.Matrix = torchView * torchProjection;
         }
         private void nextCameraToEnemyStage()
         {

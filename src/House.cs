@@ -1021,7 +1021,7 @@ namespace ScaryHouse
             {
                 // First check is if the rooms bounding box is within the camera's view frustrum.
                 if (rooms[i].boundingBox.Intersects
-                    (technique == "ShadowMap" ? Game1.gameplay.camera.torchFrustrum : Game1.gameplay.camera.cameraFrustrum))
+                    (technique == "ShadowMap" ? Game1.gameplay.camera.torchFrustum : Game1.gameplay.camera.cameraFrustum))
                 {
                     rooms[i].draw(technique);
                 }
@@ -1085,7 +1085,7 @@ namespace ScaryHouse
             {
                 if (rooms[roomIndex].doors[0].isOpen())
                 {
-                    if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors[0].doorwaySphere))
+                    if (Game1.gameplay.camera.cameraFrustum.Intersects(rooms[roomIndex].doors[0].doorwaySphere))
                     {
                         Vector3 rayTarget = rooms[roomIndex].doorCentre[0];
                         if (Vector3.Distance(rayTarget, Game1.gameplay.camera.position) < closePrimaryDistance)
@@ -1116,7 +1116,7 @@ namespace ScaryHouse
             {
                 if (rooms[roomIndex].doors2[0].isOpen())
                 {
-                    if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors2[0].doorwaySphere))
+                    if (Game1.gameplay.camera.cameraFrustum.Intersects(rooms[roomIndex].doors2[0].doorwaySphere))
                     {
                         Vector3 rayTarget = rooms[roomIndex].door2Centre[0];
                         if (Vector3.Distance(rayTarget, Game1.gameplay.camera.position) < closePrimaryDistance)
@@ -1142,7 +1142,7 @@ namespace ScaryHouse
             {
                 if (rooms[roomIndex].doors[1].isOpen())
                 {
-                    if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors[1].doorwaySphere))
+                    if (Game1.gameplay.camera.cameraFrustum.Intersects(rooms[roomIndex].doors[1].doorwaySphere))
                     {
                         Vector3 rayTarget = rooms[roomIndex].doorCentre[1];
                         if (Vector3.Distance(rayTarget, Game1.gameplay.camera.position) < closePrimaryDistance)
@@ -1169,7 +1169,7 @@ namespace ScaryHouse
             {
                 if (rooms[roomIndex].doors2[1].isOpen())
                 {
-                    if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors2[1].doorwaySphere))
+                    if (Game1.gameplay.camera.cameraFrustum.Intersects(rooms[roomIndex].doors2[1].doorwaySphere))
                     {
                         Vector3 rayTarget = rooms[roomIndex].door2Centre[1];
                         if (Vector3.Distance(rayTarget, Game1.gameplay.camera.position) < closePrimaryDistance)
@@ -1194,7 +1194,7 @@ namespace ScaryHouse
             {
                 if (rooms[roomIndex].doors[2].isOpen())
                 {
-                    if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors[2].doorwaySphere))
+                    if (Game1.gameplay.camera.cameraFrustum.Intersects(rooms[roomIndex].doors[2].doorwaySphere))
                     {
                         Vector3 rayTarget = rooms[roomIndex].doorCentre[2];
                         if (Vector3.Distance(rayTarget, Game1.gameplay.camera.position) < closePrimaryDistance)
@@ -1219,7 +1219,7 @@ namespace ScaryHouse
             {
                 if (rooms[roomIndex].doors2[2].isOpen())
                 {
-                    if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors2[2].doorwaySphere))
+                    if (Game1.gameplay.camera.cameraFrustum.Intersects(rooms[roomIndex].doors2[2].doorwaySphere))
                     {
                         Vector3 rayTarget = rooms[roomIndex].door2Centre[2];
                         if (Vector3.Distance(rayTarget, Game1.gameplay.camera.position) < closePrimaryDistance)
@@ -1244,7 +1244,7 @@ namespace ScaryHouse
             {
                 if (rooms[roomIndex].doors[3].isOpen())
                 {
-                    if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors[3].doorwaySphere))
+                    if (Game1.gameplay.camera.cameraFrustum.Intersects(rooms[roomIndex].doors[3].doorwaySphere))
                     {
                         Vector3 rayTarget = rooms[roomIndex].doorCentre[3];
                         if (Vector3.Distance(rayTarget, Game1.gameplay.camera.position) < closePrimaryDistance)
@@ -1269,7 +1269,7 @@ namespace ScaryHouse
             {
                 if (rooms[roomIndex].doors2[3].isOpen())
                 {
-                    if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors2[3].doorwaySphere))
+                    if (Game1.gameplay.camera.cameraFrustum.Intersects(rooms[roomIndex].doors2[3].doorwaySphere))
                     {
                         Vector3 rayTarget = rooms[roomIndex].door2Centre[3];
                         if (Vector3.Distance(rayTarget, Game1.gameplay.camera.position) < closePrimaryDistance)
@@ -1325,7 +1325,7 @@ namespace ScaryHouse
                 {
                     if (rooms[roomIndex].doors[0].isOpen())
                     {
-                        if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors[0].doorwaySphere))
+                        if (Game1.gameplay.camera.cameraFrustum.Intersects(rooms[roomIndex].doors[0].doorwaySphere))
                         {
                             Vector3 rayTarget = rooms[roomIndex].doorCentre[0];
                             float startPoint = rooms[roomIndex].doorCentre[0].X - 50;
@@ -1343,7 +1343,7 @@ namespace ScaryHouse
                 {
                     if (rooms[roomIndex].doors2[0].isOpen())
                     {
-                        if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors2[0].doorwaySphere))
+                        if (Game1.gameplay.camera.cameraFrustum.Intersects(rooms[roomIndex].doors2[0].doorwaySphere))
                         {
                             Vector3 rayTarget = rooms[roomIndex].door2Centre[0];
                             float startPoint = rooms[roomIndex].door2Centre[0].X - 50;
@@ -1364,7 +1364,7 @@ namespace ScaryHouse
                 {
                     if (rooms[roomIndex].doors[1].isOpen())
                     {
-                        if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors[1].doorwaySphere))
+                        if (Game1.gameplay.camera.cameraFrustum.Intersects(rooms[roomIndex].doors[1].doorwaySphere))
                         {
                             Vector3 rayTarget = rooms[roomIndex].doorCentre[1];
                             float startPoint = rooms[roomIndex].doorCentre[1].Z - 50;
@@ -1382,7 +1382,7 @@ namespace ScaryHouse
                 {
                     if (rooms[roomIndex].doors2[1].isOpen())
                     {
-                        if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors2[1].doorwaySphere))
+                        if (Game1.gameplay.camera.cameraFrustum.Intersects(rooms[roomIndex].doors2[1].doorwaySphere))
                         {
                             Vector3 rayTarget = rooms[roomIndex].door2Centre[1];
                             float startPoint = rooms[roomIndex].door2Centre[1].Z - 50;
@@ -1403,7 +1403,7 @@ namespace ScaryHouse
                 {
                     if (rooms[roomIndex].doors[2].isOpen())
                     {
-                        if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors[2].doorwaySphere))
+                        if (Game1.gameplay.camera.cameraFrustum.Intersects(rooms[roomIndex].doors[2].doorwaySphere))
                         {
                             Vector3 rayTarget = rooms[roomIndex].doorCentre[2];
                             float startPoint = rooms[roomIndex].doorCentre[2].X - 50;
@@ -1421,7 +1421,7 @@ namespace ScaryHouse
                 {
                     if (rooms[roomIndex].doors2[2].isOpen())
                     {
-                        if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors2[2].doorwaySphere))
+                        if (Game1.gameplay.camera.cameraFrustum.Intersects(rooms[roomIndex].doors2[2].doorwaySphere))
                         {
                             Vector3 rayTarget = rooms[roomIndex].door2Centre[2];
                             float startPoint = rooms[roomIndex].door2Centre[2].X - 50;
@@ -1442,7 +1442,7 @@ namespace ScaryHouse
                 {
                     if (rooms[roomIndex].doors[3].isOpen())
                     {
-                        if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors[3].doorwaySphere))
+                        if (Game1.gameplay.camera.cameraFrustum.Intersects(rooms[roomIndex].doors[3].doorwaySphere))
                         {
                             Vector3 rayTarget = rooms[roomIndex].doorCentre[3];
                             float startPoint = rooms[roomIndex].doorCentre[3].Z - 50;
@@ -1460,7 +1460,7 @@ namespace ScaryHouse
                 {
                     if (rooms[roomIndex].doors2[3].isOpen())
                     {
-                        if (Game1.gameplay.camera.cameraFrustrum.Intersects(rooms[roomIndex].doors2[3].doorwaySphere))
+                        if (Game1.gameplay.camera.cameraFrustum.Intersects(rooms[roomIndex].doors2[3].doorwaySphere))
                         {
                             Vector3 rayTarget = rooms[roomIndex].door2Centre[3];
                             float startPoint = rooms[roomIndex].door2Centre[3].Z - 50;

@@ -116,7 +116,7 @@ namespace ScaryHouse {
                     // every 250 ms. Going from 0 to 1 takes about 100 steps, roughly 25 seconds.
                     // Out of the torch it falls back toward the ambient level faster, one step
                     // every 100 ms.
-                    if(Game1.gameplay.camera.torchFrustrum.Intersects(boundingSphere)) {
+                    if(Game1.gameplay.camera.torchFrustum.Intersects(boundingSphere)) {
                         if(currentLight < 1) {
                             timer -= gt.ElapsedGameTime.Milliseconds;
                             if(timer <= 0) {
@@ -254,7 +254,7 @@ namespace ScaryHouse {
                 case State.hiddenInSight:
                     // The shadow-map pass culls against the torch frustum, and every other
                     // technique culls against the camera frustum.
-                    if((technique == "ShadowMap" ? Game1.gameplay.camera.torchFrustrum : Game1.gameplay.camera.cameraFrustrum).Intersects(boundingSphere)) {
+                    if((technique == "ShadowMap" ? Game1.gameplay.camera.torchFrustum : Game1.gameplay.camera.cameraFrustum).Intersects(boundingSphere)) {
                         for(int c = 0; c < models[lockIndex].Meshes.Count(); c++) {
                             for(int f = 0; f < models[lockIndex].Meshes[c].Effects.Count(); f++) {
                                 // The technique and every parameter named here must exist in the
@@ -310,7 +310,7 @@ namespace ScaryHouse {
                 case State.inactive:
                     break;
                 case State.hiddenInSight:
-                    if(Game1.gameplay.camera.cameraFrustrum.Intersects(boundingSphere)) {
+                    if(Game1.gameplay.camera.cameraFrustum.Intersects(boundingSphere)) {
                         foreach(ModelMesh mesh in models[lockIndex].Meshes) {
                             foreach(BasicEffect effect in mesh.Effects.OfType<BasicEffect>()) {
                                 effect.EnableDefaultLighting();

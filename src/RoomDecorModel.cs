@@ -838,8 +838,8 @@ namespace ScaryHouse
                 // The shadow pass culls against the torch frustum and every other technique
                 // against the camera frustum. This keeps pieces that are out of view but in the
                 // torch's light casting shadows.
-                if (technique == "ShadowMap" ? Game1.gameplay.camera.torchFrustrum.Intersects(boundingSphere) :
-                    Game1.gameplay.camera.cameraFrustrum.Intersects(boundingSphere))
+                if (technique == "ShadowMap" ? Game1.gameplay.camera.torchFrustum.Intersects(boundingSphere) :
+                    Game1.gameplay.camera.cameraFrustum.Intersects(boundingSphere))
                 {
                     //draw model
                     for (int p = 0; p < model.Meshes.Count(); p++)
